@@ -7,12 +7,10 @@ using System.Linq;
 using Autodesk.Revit.UI.Selection;
 
 using forms = System.Windows.Forms;
-using PelreLia.Revit.BID.LorroZo.Model;
 using PelreLia.Revit.BID.LorroZo.Utilities;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB.Structure;
-using PelreLia.Revit.BID.LorroZo.Models.EXCEL;
 using System.Data;
 
 namespace PelreLia.Revit.BID.LorroZo.Common
@@ -765,7 +763,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common
                     {
                         return oParameter.AsDouble();
                     }
-                    Autodesk.Revit.DB.ElementType oElementType = ElementUtil.GetObjectType(oBeam);
+                    Autodesk.Revit.DB.ElementType oElementType = MyElement.GetObjectTypeAsElementType(oBeam);
                     if (oElementType != null)
                     {
                         oParameter = oElementType.get_Parameter("h");

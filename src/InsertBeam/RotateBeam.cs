@@ -3,7 +3,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using System;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI.Events;
 using Microsoft.Win32;
 using PelreLia.Revit.BID.LorroZo.Utilities;
 
@@ -64,7 +63,7 @@ namespace PelreLia.Revit.BID.LorroZo.InsertBeam
             LocationCurve locCurve = curtainWall.Location as LocationCurve;
             // A curved wall gives a null line here.
             Line curveElement = locCurve.Curve as Line;
-            XYZ pointMiddle = GetLineMiddle._GetLineMiddle(curveElement);
+            XYZ pointMiddle = Common.MyGeometry._GetLineMiddle(curveElement);
 
 
 

@@ -5,6 +5,7 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
     using System.Text;
     using Autodesk.Revit.DB;
 	using System.Windows.Forms;
+	using Binding = Autodesk.Revit.DB.Binding;
 #pragma warning disable CS0219 // Variable is assigned but its value is never used
 	
 	

@@ -40,7 +40,7 @@ class  SolidUtilities
             }
             catch (Exception Error) // handle errors
             {
-                Utilities.DebugUtilities.WriteLine( "public static void aa(Document doc, XYZ centerPoint, double height, double elevation)" , Error);
+                DebugUtilities.WriteLine( "public static void aa(Document doc, XYZ centerPoint, double height, double elevation)" , Error);
             }
             return null;
         }

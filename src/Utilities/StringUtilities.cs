@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using PelreLia.Revit.BID.LorroZo.Forms;
+using PelreLia.Revit.BID.LorroZo.Common.Controls.SortGrids;
 
 using System.Text.RegularExpressions;
 using PelreLia.Revit.BID.LorroZo.Common;
@@ -88,17 +88,17 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
                 {
                     // The lowercase test comes first, and IsLower also holds for strings with no
                     // letters at all, so such strings take the lowercase branch.
-                    if (NamingConfigurationForm.IsLower(symbol))
+                    if (IsLower(symbol))
                     {
-                        int SymbolNumber = NamingConfigurationForm.LetterToNumberLower(symbol);
+                        int SymbolNumber = LetterToNumberLower(symbol);
                         SymbolNumber += 1;
-                        nextSymbol = NamingConfigurationForm.NumberToLetterLower(SymbolNumber);
+                        nextSymbol = MyFunc.NumberToLetterLower(SymbolNumber);
                     }
-                    else if (NamingConfigurationForm.IsUpper(symbol))
+                    else if (IsUpper(symbol))
                     {
-                        int SymbolNumber = NamingConfigurationForm.LetterToNumber(symbol);
+                        int SymbolNumber = LetterToNumber(symbol);
                         SymbolNumber += 1;
-                        nextSymbol = NamingConfigurationForm.NumberToLetter(SymbolNumber);
+                        nextSymbol = MyFunc.NumberToLetter(SymbolNumber);
                     }
                 }
 

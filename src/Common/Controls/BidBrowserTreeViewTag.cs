@@ -1,7 +1,6 @@
 using System;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using PelreLia.Revit.BID.LorroZo.Common.Exceptions;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 {

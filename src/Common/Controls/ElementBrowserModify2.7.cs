@@ -13,7 +13,7 @@ using SortMark = PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark;
 using System.Collections;
 using PelreLia.Revit.BID.LorroZo.CalculateValue;
 using System.Globalization;
-using MyUnit = PelreLia.Revit.BID.LorroZo.UnitConversion.UnitConversion;
+using MyUnit = PelreLia.Revit.BID.LorroZo.Common.MyUnit;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2MenuCommands;
 using PelreLia.Revit.BID.LorroZo.Common.Misc.CommonBIDStylesCreate;
 

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using PelreLia.Revit.BID.LorroZo.LinkFinder;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.StorageClasses 
 {

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace PelreLia.Revit.BID.LorroZo.Common
+{
+    /// <summary>
+    /// Helpers over the open documents: regeneration and linked documents.
+    /// </summary>
+    public static class DocumentManager
+    {
+        /// <summary>
+        /// The entry of the linked document that holds the element, or null when the element is
+        /// not in one of them.
+        /// </summary>
+        public static LinkedDocumentInformation GetLinkedDocument(List<LinkedDocumentInformation> linkedDocumentInformation, Element element)
+        {
+            return linkedDocumentInformation.FirstOrDefault(info => info.document != null && info.document.Equals(element.Document));
+        }
+
+        public static void RegenerateDocument(Document document)
+        {
+            document.Regenerate();
+        }
+
+        /// <summary>
+        /// Regenerates the document, so that the elements changed so far are up to date for the
+        /// next reads.
+        /// </summary>
+        public static void RegenerateWithRefreshActiveView(Document document)
+        {
+            document.Regenerate();
+        }
+    }
+}
