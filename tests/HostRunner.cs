@@ -23,6 +23,12 @@ namespace BID.Tests
             return path;
         }
 
+        /// <summary>The command data of a copy of the model, for calling the add-in's code on it directly.</summary>
+        public static Autodesk.Revit.UI.ExternalCommandData Open(string model)
+        {
+            return Host.Open(CopyModel(model));
+        }
+
         /// <summary>Runs COMMAND (null lists the commands) on a copy of the model; the result holds the output text,
         /// the document after the run, the changes and the selection.</summary>
         public static HostRun Run(string model, string command, IList<string> select = null, IList<string> picks = null, string savePath = null)

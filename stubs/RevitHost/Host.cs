@@ -70,6 +70,14 @@ namespace RevitHost
             }
         }
 
+        /// <summary>Starts the add-in and opens the model, for calls made on it directly (as by tests).</summary>
+        public static ExternalCommandData Open(string modelPath)
+        {
+            Autodesk.Revit.ApplicationServices.Application app = Start();
+            UIApplication uiApp = new UIApplication(app) { ActiveUIDocument = new UIDocument(ModelFile.Load(modelPath, app)) };
+            return new ExternalCommandData(uiApp);
+        }
+
         public static HostRun Run(string modelPath, string command, IList<string> select, IList<string> picks, string savePath, TextWriter output)
         {
             HostRun run = new HostRun();

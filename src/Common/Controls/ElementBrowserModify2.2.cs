@@ -37,7 +37,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                     bool temp, 
                 ref string selectedCategory, 
                 Dictionary<int, int> elementSpaceDictionary,
-                Utilities.InterferenceCheckInterferenceRun.I_InterferenceRun InterferenceRunManager)
+                InterferenceCheck.WithTable.I_InterferenceRun InterferenceRunManager)
             {
                 _selectedCategories = new List<Category>();
                 _allElements = elements;

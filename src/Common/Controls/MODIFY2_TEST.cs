@@ -557,7 +557,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
         /// </summary>
         public void ShowDialog(ExternalCommandData commandData, Dictionary<Element, List<Element>> elementsDictionary,
             Dictionary<int, int> elementSpaceDictionary
-            ,Utilities.InterferenceCheckInterferenceRun.I_InterferenceRun InterferenceRunManager, string CategorySelectedParameterXmlFile = "")
+            ,InterferenceCheck.WithTable.I_InterferenceRun InterferenceRunManager, string CategorySelectedParameterXmlFile = "")
         {
             List<ElementInfoCS> elements = new List<ElementInfoCS>();
             

@@ -4,6 +4,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using PelreLia.Revit.BID.LorroZo.Common;
+using PelreLia.Revit.BID.LorroZo.Common.InterferenceCheck.WithTable;
 
 namespace PelreLia.Revit.BID.LorroZo.Utilities.InterferenceCheckInterferenceRun
 {

@@ -5,6 +5,7 @@ using PelreLia.Revit.BID.LorroZo.MEP.Utilities;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
+using PelreLia.Revit.BID.LorroZo.Common.InterferenceCheck.WithTable;
 
 
 namespace PelreLia.Revit.BID.LorroZo.Utilities.InterferenceCheckUtilitiesSelectionMethods
