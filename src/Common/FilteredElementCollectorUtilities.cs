@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace PelreLia.Revit.BID.LorroZo.Common
@@ -15,6 +18,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         {
             Outline outline = new Outline(point, point + new XYZ(0, 0, distanceUp));
             return new FilteredElementCollector(document).WherePasses(new BoundingBoxIntersectsFilter(outline));
+        }
+
+        public static List<Element> GetElementsOfClass(Document document, Type type)
+        {
+            return new FilteredElementCollector(document).OfClass(type).ToElements().ToList();
         }
     }
 }

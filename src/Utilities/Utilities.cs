@@ -11,5 +11,10 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
         {
             document.Regenerate();
         }
+
+        public static void ShowText(string text)
+        {
+            MessageBoxUtilities.ShowText(text);
+        }
     }
 }

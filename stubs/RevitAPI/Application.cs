@@ -17,6 +17,9 @@ namespace Autodesk.Revit.ApplicationServices
         public string SharedParametersFilename { get; set; }
         public string Username { get { return Environment.UserName; } }
 
+        /// <summary>The folder of the user's host settings (keyboard shortcuts): here the host stand-in's own folder.</summary>
+        public string CurrentUsersDataFolderPath { get { return System.IO.Path.GetDirectoryName(new Uri(typeof(Application).Assembly.CodeBase).LocalPath); } }
+
         /// <summary>The shared-parameter file named by SharedParametersFilename; null when there is no such file.</summary>
         public DefinitionFile OpenSharedParameterFile() { return DefinitionFile.Open(SharedParametersFilename); }
     }
@@ -168,8 +171,45 @@ namespace Autodesk.Revit.DB
 
     public enum ViewType { Undefined = 0, FloorPlan = 1, CeilingPlan = 2, Elevation = 3, ThreeD = 4, Schedule = 5, DrawingSheet = 6, Section = 117, DraftingView = 10, Detail = 118 }
 
+    public enum ViewDuplicateOption { Duplicate = 0, AsDependent = 1, WithDetailing = 2 }
+
     public class View : Element
     {
+        private List<int> Hidden()
+        {
+            string h = Get<string>("hiddenCategories");
+            return string.IsNullOrEmpty(h) ? new List<int>() : h.Split(',').Select(int.Parse).ToList();
+        }
+
+        /// <summary>Whether the category is shown in the view; the model lists the hidden ones ("hiddenCategories": "id,id").</summary>
+        public bool getVisibility(Category category) { return !Hidden().Contains(category.Id.IntegerValue); }
+
+        public void setVisibility(Category category, bool visible)
+        {
+            doc.CheckModifiable();
+            List<int> hidden = Hidden().Where(id => id != category.Id.IntegerValue).ToList();
+            if (!visible) hidden.Add(category.Id.IntegerValue);
+            Put("hiddenCategories", string.Join(",", hidden));
+        }
+
+        public ElementId AssociatedAssemblyInstanceId { get { return Get<ElementId>("assembly") ?? ElementId.InvalidElementId; } }
+
+        /// <summary>A copy of the view named "NAME Copy N"; with detailing, the elements drawn in the view are copied into the new view.</summary>
+        public ElementId Duplicate(ViewDuplicateOption option)
+        {
+            doc.CheckModifiable();
+            View copy = (View)Activator.CreateInstance(GetType());
+            copy.State = new Dictionary<string, object>(State);
+            int n = 1;
+            while (doc.Elements.Any(e => e is View && e.Name == Name + " Copy " + n)) n++;
+            copy.Put("name", Name + " Copy " + n);
+            doc.Add(copy);
+            if (option == ViewDuplicateOption.WithDetailing)
+                foreach (Element detail in doc.Elements.Where(e => Id.Equals(e.Get<ElementId>("ownerView"))).ToList())
+                    doc.GetElement(ElementTransformUtils.CopyElement(doc, detail.Id, XYZ.Zero).First()).Put("ownerView", copy.Id);
+            return copy.Id;
+        }
+
         public ViewType ViewType { get { return Get<ViewType>("viewType"); } }
         public int Scale { get { int s = Get<int>("scale"); return s == 0 ? 100 : s; } }
         public Level GenLevel { get { return Level; } }

@@ -196,6 +196,8 @@ namespace Autodesk.Revit.DB
     public class DetailLine : DetailCurve { }
     public class ViewPlan : View { }
 
+    public class AssemblyInstance : Element { }
+
     public class Grid : Element
     {
         public Curve Curve { get { LocationCurve lc = location as LocationCurve; return lc == null ? null : lc.Curve; } }

@@ -29,6 +29,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Guid GUID { get; private set; }
         public string SchemaName { get; internal set; }
         public string VendorId { get; internal set; }
+        public string Documentation { get; internal set; }
         public AccessLevel ReadAccessLevel { get; internal set; }
         public AccessLevel WriteAccessLevel { get; internal set; }
         public bool IsValidObject { get { return Registered.Contains(this); } }
@@ -70,7 +71,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public SchemaBuilder SetVendorId(string vendorId) { schema.VendorId = vendorId; return this; }
         public SchemaBuilder SetReadAccessLevel(AccessLevel level) { schema.ReadAccessLevel = level; return this; }
         public SchemaBuilder SetWriteAccessLevel(AccessLevel level) { schema.WriteAccessLevel = level; return this; }
-        public SchemaBuilder SetDocumentation(string documentation) { return this; }
+        public SchemaBuilder SetDocumentation(string documentation) { schema.Documentation = documentation; return this; }
         public FieldBuilder AddSimpleField(string name, Type type) { Field f = new Field(schema, name, type); schema.Fields.Add(f); return new FieldBuilder(f); }
         public Schema Finish() { return Schema.Register(schema); }
     }

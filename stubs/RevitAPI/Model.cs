@@ -26,12 +26,17 @@ namespace Autodesk.Revit.DB
 
     public class Category : APIObject
     {
-        internal Category(BuiltInCategory builtIn, string name)
+        internal Category(BuiltInCategory builtIn, string name) : this((int)builtIn, name) { }
+
+        internal Category(int id, string name)
         {
-            Id = new ElementId((int)builtIn);
+            Id = new ElementId(id);
             Name = name;
             SubCategories = new CategoryNameMap();
         }
+
+        public bool get_Visible(View view) { return view.getVisibility(this); }
+        public void set_Visible(View view, bool visible) { view.setVisibility(this, visible); }
         public ElementId Id { get; private set; }
         public string Name { get; private set; }
         public bool AllowsBoundParameters { get { return true; } }
@@ -62,9 +67,16 @@ namespace Autodesk.Revit.DB
         {
             foreach (BuiltInCategory b in Enum.GetValues(typeof(BuiltInCategory)))
                 if (b != BuiltInCategory.INVALID) Items.Add(new Category(b, NameOf(b)));
+            // Rooms and spaces have the subcategories of their fill and reference lines.
+            int subId = -2009000;
+            foreach (BuiltInCategory b in new[] { BuiltInCategory.OST_Rooms, BuiltInCategory.OST_MEPSpaces })
+                foreach (string sub in new[] { "Interior Fill", "Reference" })
+                    get_Item(b).SubCategories.Items.Add(new Category(subId--, sub));
         }
 
         public Category get_Item(BuiltInCategory category) { return Items.FirstOrDefault(c => c.Id.IntegerValue == (int)category); }
+        [System.Runtime.CompilerServices.IndexerName("ItemAt")]
+        public Category this[BuiltInCategory category] { get { return get_Item(category); } }
         public Category get_Item(ElementId id) { return id == null ? null : Items.FirstOrDefault(c => c.Id == id); }
 
         private static readonly Dictionary<BuiltInCategory, string> Names = new Dictionary<BuiltInCategory, string>
@@ -131,6 +143,7 @@ namespace Autodesk.Revit.DB
             }
         }
 
+        public ElementId OwnerViewId { get { return Get<ElementId>("ownerView") ?? ElementId.InvalidElementId; } }
         public ElementId LevelId { get { return Get<ElementId>("level") ?? ElementId.InvalidElementId; } }
         public Level Level { get { return doc == null ? null : doc.GetElement(LevelId) as Level; } }
         public Location Location { get { return location; } }

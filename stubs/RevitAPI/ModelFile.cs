@@ -23,9 +23,9 @@ namespace Autodesk.Revit.StandIn
     public static class ModelFile
     {
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-        private static readonly string[] IdKeys = { "type", "level", "host", "family", "superComponent" };
+        private static readonly string[] IdKeys = { "type", "level", "host", "family", "superComponent", "ownerView", "assembly", "zone", "room", "phase", "group", "sketchPlane" };
         private static readonly string[] VectorKeys = { "facing", "hand" };
-        private static readonly string[] NumberKeys = { "elevation", "width" };
+        private static readonly string[] NumberKeys = { "elevation", "width", "depth", "height", "diameter" };
 
         public static Document Load(string path, Autodesk.Revit.ApplicationServices.Application application)
         {
@@ -232,11 +232,12 @@ namespace Autodesk.Revit.StandIn
             foreach (int id in after.Keys.Where(k => !before.ContainsKey(k)).OrderBy(k => k)) lines.Add("added " + id + " " + after[id]["class"]);
             foreach (int id in before.Keys.Where(k => !after.ContainsKey(k)).OrderBy(k => k)) lines.Add("deleted " + id + " " + before[id]["class"]);
             foreach (int id in after.Keys.Where(before.ContainsKey).OrderBy(k => k))
-                foreach (KeyValuePair<string, string> kv in after[id])
+                foreach (string key in after[id].Keys.Union(before[id].Keys))
                 {
-                    string old;
-                    before[id].TryGetValue(kv.Key, out old);
-                    if (old != kv.Value) lines.Add("changed " + id + " " + kv.Key + ": " + (old ?? "(none)") + " -> " + kv.Value);
+                    string old, now;
+                    before[id].TryGetValue(key, out old);
+                    after[id].TryGetValue(key, out now);
+                    if (old != now) lines.Add("changed " + id + " " + key + ": " + (old ?? "(none)") + " -> " + (now ?? "(none)"));
                 }
             return lines;
         }

@@ -103,8 +103,10 @@ namespace RevitHost
             if (picks != null) uidoc.Selection.PendingPicks.AddRange(picks);
             var before = ModelFile.Capture(doc);
 
+            Shortcuts shortcuts = new Shortcuts();
             Thread thread = new Thread(() =>
             {
+                Forms.Form main = shortcuts.Open(doc.Title);
                 string message = "";
                 Transaction transaction = null;
                 try
@@ -128,8 +130,9 @@ namespace RevitHost
                 {
                     if (run.Result == Result.Succeeded) transaction.Commit(); else transaction.RollBack();
                 }
+                shortcuts.RunTyped(doc, print);
                 // A modeless window of the add-in keeps the host running until it closes.
-                while (Forms.Application.OpenForms.Cast<Forms.Form>().Any(f => f.Visible && !f.InvokeRequired))
+                while (Forms.Application.OpenForms.Cast<Forms.Form>().Any(f => f != main && f.Visible && !f.InvokeRequired))
                 {
                     Forms.Application.DoEvents();
                     Thread.Sleep(20);

@@ -8,7 +8,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormSettings
 {
     /// <summary>
     /// Keeps window settings per form type in FormSettingsManager.xml. They are read once on first
-    /// use and written back only by Dispose.
+    /// use and written back by Dispose, which each save calls.
     /// </summary>
     public class FormSettingsManager : IDisposable
     {
@@ -75,6 +75,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormSettings
                 // Keyed by the full type name, so every instance of a form type shares one entry
                 // and the last save wins.
                 Instance.Items[form.GetType().FullName] = new FormData(form);
+                Instance.Dispose();
             }
             catch(System.Exception Error) // handle errors
             {

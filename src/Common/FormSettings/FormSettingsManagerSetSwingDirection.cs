@@ -9,7 +9,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormSettings
 {
     /// <summary>
     /// Keeps dialog size and position per form type in one XML file, loaded once and written back
-    /// only when Dispose runs.
+    /// by Dispose, which each save calls.
     /// </summary>
     class FormSettingsManagerSetSwingDirection : IDisposable
     {
@@ -71,6 +71,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormSettings
             try
             {
                 Instance.Items[form.GetType().FullName] = new FormData(form);
+                Instance.Dispose();
             }
             catch (Exception ex)
             {
