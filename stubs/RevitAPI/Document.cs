@@ -27,7 +27,7 @@ namespace Autodesk.Revit.DB
         public Settings Settings { get; private set; }
         public string Title { get; set; }
         public string PathName { get; set; }
-        public bool IsFamilyDocument { get { return false; } }
+        public bool IsFamilyDocument { get { return FamilyManager != null; } }
         public bool IsLinked { get { return false; } }
         public bool IsModifiable { get { return OpenTransactions > 0; } }
         public bool IsReadOnly { get { return false; } }
@@ -155,6 +155,7 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Commit()
         {
             if (status != TransactionStatus.Started) throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction has not been started.");
+            if (this is Transaction) UpdaterRegistry.Run(document, snapshot);
             document.OpenTransactions--;
             return status = TransactionStatus.Committed;
         }

@@ -198,7 +198,7 @@ namespace Autodesk.Revit.DB
 
     public class AssemblyInstance : Element { }
 
-    public class Grid : Element
+    public partial class Grid : Element
     {
         public Curve Curve { get { LocationCurve lc = location as LocationCurve; return lc == null ? null : lc.Curve; } }
     }

@@ -5,7 +5,6 @@ using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.DefineConnections;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark;
-using PelreLia.Revit.BID.LorroZo.Common.Exceptions;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortGrids
