@@ -29,7 +29,7 @@ namespace Autodesk.Revit.ApplicationServices
 
 namespace Autodesk.Revit.Creation
 {
-    public class Application : APIObject
+    public partial class Application : APIObject
     {
         public Line NewLineBound(XYZ start, XYZ end)
         {
@@ -54,7 +54,7 @@ namespace Autodesk.Revit.Creation
         public CurveArray NewCurveArray() { return new CurveArray(); }
     }
 
-    public class Document : APIObject
+    public partial class Document : APIObject
     {
         private readonly Autodesk.Revit.DB.Document document;
         internal Document(Autodesk.Revit.DB.Document document) { this.document = document; }
@@ -173,7 +173,7 @@ namespace Autodesk.Revit.DB
 
     public enum ViewDuplicateOption { Duplicate = 0, AsDependent = 1, WithDetailing = 2 }
 
-    public class View : Element
+    public partial class View : Element
     {
         private List<int> Hidden()
         {
@@ -220,7 +220,7 @@ namespace Autodesk.Revit.DB
         public string ViewName { get { return Name; } }
     }
 
-    public class Reference : APIObject
+    public partial class Reference : APIObject
     {
         public Reference(Element element) { ElementId = element.Id; Element = element; }
         public ElementId ElementId { get; internal set; }

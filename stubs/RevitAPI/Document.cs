@@ -198,7 +198,7 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Assimilate() { return Commit(); }
     }
 
-    public static class ElementTransformUtils
+    public static partial class ElementTransformUtils
     {
         public static void RotateElement(Document document, ElementId id, Line axis, double angle)
         {

@@ -7,7 +7,7 @@ using Autodesk.Revit.DB.Structure;
 
 namespace Autodesk.Revit.DB
 {
-    public class ElementType : Element
+    public partial class ElementType : Element
     {
         public string FamilyName { get { return Get<string>("familyName") ?? ""; } }
     }
@@ -113,7 +113,7 @@ namespace Autodesk.Revit.DB
 
     public class HostObject : Element { }
 
-    public class WallType : ElementType
+    public partial class WallType : ElementType
     {
         public double Width { get { return Get<double>("width"); } }
         public WallKind Kind { get { return Get<WallKind>("kind"); } }

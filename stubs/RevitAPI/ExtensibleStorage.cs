@@ -77,7 +77,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     }
 
     /// <summary>Values of a schema's fields; numbers and points are kept in internal units.</summary>
-    public class Entity : APIObject
+    public partial class Entity : APIObject
     {
         internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 

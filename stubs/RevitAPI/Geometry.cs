@@ -237,7 +237,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Line : Curve
+    public partial class Line : Curve
     {
         private XYZ p0, p1;
         private bool bound = true;
@@ -293,7 +293,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Arc : Curve
+    public partial class Arc : Curve
     {
         private readonly XYZ center, xDir, yDir;
         private readonly double radius, start, end;
@@ -440,7 +440,7 @@ namespace Autodesk.Revit.DB
         internal override Location Copy() { return new LocationPoint(Point, Rotation); }
     }
 
-    public class LocationCurve : Location
+    public partial class LocationCurve : Location
     {
         public LocationCurve(Curve curve) { Curve = curve; }
         public Curve Curve { get; set; }

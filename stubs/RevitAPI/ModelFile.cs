@@ -4,6 +4,7 @@
 // <Model title="..."> <Element class="FamilyInstance" id="30" uniqueId="..." category="OST_Doors"
 //   name="..." type="20" level="10" host="5" family="21" elevation="0" width="0.5"
 //   facing="0,1,0" hand="1,0,0" structuralType="Beam" viewType="FloorPlan">
+//   (a wall type's layers: layers="Finish1:0.3:11;Structure:0.6:12", see Walls.cs)
 //   <Point x="0" y="0" z="0" rotation="0"/>  or  <Line start="x,y,z" end="x,y,z"/>  or
 //   <Arc start="x,y,z" end="x,y,z" mid="x,y,z"/>
 //   <Parameter name="Mark" storage="String" value="A1" builtin="ALL_MODEL_MARK" type="Text"

@@ -150,8 +150,9 @@ namespace Autodesk.Revit.UI.Selection
     {
         private readonly Document document;
         private SelElementSet elements = new SelElementSet();
-        /// <summary>Pick answers in order: an element id, or a point "x,y,z" in feet.</summary>
+        /// <summary>Pick answers in order: an element id (picked at "id@x,y,z"), or a point "x,y,z" in feet.</summary>
         public readonly List<string> PendingPicks = new List<string>();
+        private XYZ pickedPoint;
 
         internal Selection(Document document) { this.document = document; }
 
@@ -181,10 +182,12 @@ namespace Autodesk.Revit.UI.Selection
             for (int i = 0; i < PendingPicks.Count; i++)
             {
                 int id;
-                if (!int.TryParse(PendingPicks[i], out id)) continue;
+                string[] at = PendingPicks[i].Split('@');
+                if (!int.TryParse(at[0], out id)) continue;
                 Element e = document.GetElement(new ElementId(id));
                 if (e == null || (filter != null && !filter.AllowElement(e))) continue;
                 PendingPicks.RemoveAt(i);
+                pickedPoint = at.Length > 1 ? Autodesk.Revit.StandIn.ModelFile.ParseXYZ(at[1]) : CentreOf(e);
                 return e;
             }
             return null;
@@ -198,7 +201,7 @@ namespace Autodesk.Revit.UI.Selection
         {
             Element e = TakeElement(filter);
             if (e == null) throw new Autodesk.Revit.Exceptions.OperationCanceledException("The pick was cancelled.");
-            return new Reference(e) { GlobalPoint = CentreOf(e) };
+            return new Reference(e) { GlobalPoint = pickedPoint };
         }
 
         public IList<Reference> PickObjects(ObjectType type) { return PickObjects(type, null, null); }
@@ -210,7 +213,7 @@ namespace Autodesk.Revit.UI.Selection
         {
             List<Reference> refs = new List<Reference>();
             Element e;
-            while ((e = TakeElement(filter)) != null) refs.Add(new Reference(e) { GlobalPoint = CentreOf(e) });
+            while ((e = TakeElement(filter)) != null) refs.Add(new Reference(e) { GlobalPoint = pickedPoint });
             if (refs.Count == 0) throw new Autodesk.Revit.Exceptions.OperationCanceledException("The pick was cancelled.");
             return refs;
         }

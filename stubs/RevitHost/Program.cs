@@ -1,5 +1,5 @@
 // Stand-in of the host program: the command line.
-// RevitHost MODEL.xml COMMAND [--select ID,ID,...] [--pick ID|X,Y,Z ...] [--save OUT.xml]
+// RevitHost MODEL.xml COMMAND [--select ID,ID,...] [--pick ID|ID@X,Y,Z|X,Y,Z ...] [--save OUT.xml]
 // RevitHost [MODEL.xml]  lists the manifest's commands.
 using System;
 using System.Collections.Generic;
@@ -26,7 +26,7 @@ namespace RevitHost
             }
             if (positional.Count > 2)
             {
-                Console.Error.WriteLine("usage: RevitHost MODEL.xml COMMAND [--select ID,ID,...] [--pick ID|X,Y,Z ...] [--save OUT.xml]");
+                Console.Error.WriteLine("usage: RevitHost MODEL.xml COMMAND [--select ID,ID,...] [--pick ID|ID@X,Y,Z|X,Y,Z ...] [--save OUT.xml]");
                 return 2;
             }
             HostRun run = Host.Run(positional.FirstOrDefault(), positional.Skip(1).FirstOrDefault(), select, picks, save, Console.Out);
