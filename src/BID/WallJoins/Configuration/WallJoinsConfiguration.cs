@@ -117,7 +117,9 @@ namespace PelreLia.Revit.BID.LorroZo.BID.WallJoins.Configuration
         private static DataTable GetShorteningTypesDt()
         {
             DataTable dt = new DataTable();
-            dt.Columns.Add("ShorteningType", typeof(WallShorteningType));
+            // An object column keeps the enum values; a column of the enum type keeps the underlying
+            // ints, which SelectedValue would not match.
+            dt.Columns.Add("ShorteningType", typeof(object));
             dt.Columns.Add("Name", typeof(string));
             dt.Rows.Add(WallShorteningType.AtStartPoint, Localization.GetString("globalCaptionStartPoint"));
             dt.Rows.Add(WallShorteningType.AtEndPoint,   Localization.GetString("globalCaptionEndPoint"));

@@ -2970,7 +2970,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
         {
             CommandRunner runner = new CommandRunner(_commandData);
             List<Element> selectedElements = this._elementBrowser.GetSelectedElements();
-            var mapFavemap = runner.Explode(selectedElements);
+            runner.Explode(selectedElements);
 
             #region new element info created in new documents
 

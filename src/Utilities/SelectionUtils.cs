@@ -1,0 +1,27 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+
+namespace PelreLia.Revit.BID.LorroZo.Utilities
+{
+    /// <summary>
+    /// Prompts the user to pick in the model.
+    /// </summary>
+    public static class SelectionUtils
+    {
+        /// <summary>
+        /// The picked reference, or null when the user ends the pick with Esc.
+        /// </summary>
+        public static Reference PromptUserToSelectInModelReference(ExternalCommandData commandData, ObjectType objectType, ISelectionFilter selectionFilter, string prompt)
+        {
+            try
+            {
+                return commandData.Application.ActiveUIDocument.Selection.PickObject(objectType, selectionFilter, prompt);
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+        }
+    }
+}
