@@ -31,5 +31,14 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         {
             document.Regenerate();
         }
+
+        /// <summary>
+        /// Regenerates the document and redraws the active view, so a changed selection shows.
+        /// </summary>
+        public static void RegenerateWithRefreshActiveView(Autodesk.Revit.UI.UIDocument uiDocument)
+        {
+            uiDocument.Document.Regenerate();
+            uiDocument.RefreshActiveView();
+        }
     }
 }

@@ -14,6 +14,10 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         public Element Element;
         public Autodesk.Revit.DB.Architecture.Room Room { get; set; }
         public Autodesk.Revit.DB.Mechanical.Space Space { get; set; }
+        /// <summary>
+        /// The element's host (GetHostData), null when it has none.
+        /// </summary>
+        public Element HostElement;
 
         public ElementInfoCS()
         {
@@ -48,6 +52,74 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         public static Autodesk.Revit.DB.Architecture.Room GetRoom(Element element)
         {
             return RoomUtil.GetRoom(element, false);
+        }
+
+        /// <summary>
+        /// The element's room; when its own document has none, the room at its location point in
+        /// the documents given (linked documents), if any.
+        /// </summary>
+        public static Autodesk.Revit.DB.Architecture.Room GetRoom(Element element, List<Document> documents)
+        {
+            Autodesk.Revit.DB.Architecture.Room room = GetRoom(element);
+            XYZ point = MyGeometry.GetLocationPointPoint(element);
+            if (room == null && documents != null && point != null)
+            {
+                foreach (Document document in documents)
+                {
+                    room = document.GetRoomAtPoint(point);
+                    if (room != null)
+                    {
+                        break;
+                    }
+                }
+            }
+            return room;
+        }
+
+        /// <summary>
+        /// The element's type as an element, or null. The type lives in the element's own
+        /// document, so the linked documents are not needed to find it.
+        /// </summary>
+        public static Element GetObjectTypeAsElement(Element element)
+        {
+            return MyElement.GetObjectTypeAsElement(element);
+        }
+
+        public static Element GetObjectTypeAsElement(Element element, List<LinkedDocumentInformation> linkedDocumentInformation)
+        {
+            return GetObjectTypeAsElement(element);
+        }
+
+        /// <summary>
+        /// Information about the element with its host (the host of a family instance) in
+        /// HostElement.
+        /// </summary>
+        public static ElementInfoCS GetHostData(Element element)
+        {
+            ElementInfoCS info = new ElementInfoCS(element);
+            FamilyInstance familyInstance = element as FamilyInstance;
+            if (familyInstance != null)
+            {
+                info.HostElement = familyInstance.Host;
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// The element's level, else its host's level; null when neither has one.
+        /// </summary>
+        public static Level GetLevel(Element element)
+        {
+            Level level = element.Document.GetElement(element.LevelId) as Level;
+            if (level == null)
+            {
+                Element host = GetHostData(element).HostElement;
+                if (host != null)
+                {
+                    level = host.Document.GetElement(host.LevelId) as Level;
+                }
+            }
+            return level;
         }
 
         /// <summary>

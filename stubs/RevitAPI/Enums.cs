@@ -69,6 +69,9 @@ namespace Autodesk.Revit.DB
         TEXT_SIZE = -1005201,
         VIEW_DETAIL_LEVEL = -1005100,
         ZONE_TEMPERATURE = -1150200,
+        ID_PARAM = -1009101,
+        INSTANCE_STRUCT_USAGE_PARAM = -1009102,
+        SPACE_ZONE_NAME = -1009103,
     }
 
     public enum BuiltInParameterGroup

@@ -11,8 +11,6 @@ using Ac.Mui;
 using Microsoft.VisualBasic;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark.Forms;
-using PelreLia.Revit.BID.LorroZo.Appalication.ViewControllers.Pickers.Forms;
-using PelreLia.Revit.BID.LorroZo.FilterComponents;
 using PelreLia.Revit.BID.LorroZo.ElementsFilter;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark.Config;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark.ElementData;

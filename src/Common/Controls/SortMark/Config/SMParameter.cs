@@ -22,6 +22,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark.Config
             Parameter = 1,
             BuildInParameter = 2,
             Calculated = 3,
+            ExternalDefinition = 4,
+            Predefined = 5,
         }
         public enum ParameterStorageType
         {

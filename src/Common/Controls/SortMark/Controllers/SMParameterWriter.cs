@@ -1,7 +1,6 @@
 using System;
 using Ac.Gui;
 using Ac.Gui.Forms;
-using Ac.Helpers;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;

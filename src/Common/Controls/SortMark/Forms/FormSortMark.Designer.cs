@@ -1,7 +1,6 @@
 using Ac.Mui;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark.Config;
 using PelreLia.Revit.BID.LorroZo.Common.FormSettings;
-using PelreLia.Revit.BID.LorroZo.Ini;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark.Forms;
 

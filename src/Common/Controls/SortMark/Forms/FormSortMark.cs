@@ -3,7 +3,6 @@ using Ac.Mui;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark.Config;
 using PelreLia.Revit.BID.LorroZo.Common.FormSettings;
 using PelreLia.Revit.BID.LorroZo.Utilities;
-using PelreLia.Revit.BID.LorroZo.Ini;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark.Forms;
 
@@ -121,6 +120,7 @@ internal partial class FormSortMark : global::System.Windows.Forms.Form, F1Help
 
     private void OK_Button_Click(object sender, global::System.EventArgs e)
     {
+        config.SetToleration(SmParameterCollectorSortBy.tbTolerance);
         DialogResult = global::System.Windows.Forms.DialogResult.OK;
         Close();
     }

@@ -1,0 +1,34 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+
+namespace PelreLia.Revit.BID.LorroZo.Utilities
+{
+    /// <summary>
+    /// Picks in the model.
+    /// </summary>
+    public static class SelectionUtils
+    {
+        /// <summary>
+        /// The element the user picks among those the filter allows. Esc gives null, or with
+        /// throwOnCancel passes the host's OperationCanceledException on.
+        /// </summary>
+        public static Element PromptUserToSelectInModel(ExternalCommandData commandData, ObjectType objectType, ISelectionFilter filter, string prompt, bool throwOnCancel)
+        {
+            UIDocument uidoc = commandData.Application.ActiveUIDocument;
+            try
+            {
+                Reference reference = uidoc.Selection.PickObject(objectType, filter, prompt);
+                return uidoc.Document.GetElement(reference);
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                if (throwOnCancel)
+                {
+                    throw;
+                }
+            }
+            return null;
+        }
+    }
+}
