@@ -18,7 +18,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common
             return linkedDocumentInformation.FirstOrDefault(info => info.document != null && info.document.Equals(element.Document));
         }
 
-        public static void RegenerateDocument(Document document)
+        public static void RegenerateDocument(this Document document)
         {
             document.Regenerate();
         }
@@ -27,7 +27,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         /// Regenerates the document, so that the elements changed so far are up to date for the
         /// next reads.
         /// </summary>
-        public static void RegenerateWithRefreshActiveView(Document document)
+        public static void RegenerateWithRefreshActiveView(this Document document)
         {
             document.Regenerate();
         }

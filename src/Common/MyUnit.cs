@@ -60,5 +60,15 @@ namespace PelreLia.Revit.BID.LorroZo.Common
             }
             return ConvertFromApiWithRounding(parameter.AsDouble(), parameter.DisplayUnitType, unitType, parameter.Element.Document);
         }
+
+        /// <summary>
+        /// The value in the project's display unit for the unit type as text: with its fractional
+        /// part rounded to accuracy decimals when fractional, else rounded to a whole number.
+        /// </summary>
+        public static string CovertFromAPI_Fractional(this Document document, UnitType unitType, double value, bool fractional, int accuracy)
+        {
+            double converted = CovertFromAPI(document, unitType, value);
+            return Math.Round(converted, fractional ? accuracy : 0).ToString();
+        }
     }
 }

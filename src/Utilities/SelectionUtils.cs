@@ -45,5 +45,27 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
             }
             return null;
         }
+            /// <summary>
+        /// The picked reference; Esc gives null and sets cancel.
+        /// </summary>
+        public static Reference PromptUserToSelectInModelReference(ExternalCommandData commandData, ObjectType objectType, ISelectionFilter selectionFilter, string prompt, ref bool cancel)
+        {
+            Reference reference = PromptUserToSelectInModelReference(commandData, objectType, selectionFilter, prompt);
+            cancel = reference == null;
+            return reference;
+        }
+
+        /// <summary>
+        /// Adds the elements to the document's selection.
+        /// </summary>
+        public static void SelectElementsInDocument(UIDocument uiDocument, System.Collections.Generic.List<Element> elements)
+        {
+            SelElementSet selection = uiDocument.Selection.Elements;
+            foreach (Element element in elements)
+            {
+                selection.Add(element);
+            }
+            uiDocument.Selection.Elements = selection;
+        }
     }
 }

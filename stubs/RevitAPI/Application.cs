@@ -24,7 +24,7 @@ namespace Autodesk.Revit.ApplicationServices
         public DefinitionFile OpenSharedParameterFile() { return DefinitionFile.Open(SharedParametersFilename); }
     }
 
-    public enum LanguageType { Unknown = -1, English_USA = 0, German = 1 }
+    public enum LanguageType { Unknown = -1, English_USA = 0, German = 1, Russian = 10 }
 }
 
 namespace Autodesk.Revit.Creation

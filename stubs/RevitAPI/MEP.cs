@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
 {
     public enum Domain { DomainUndefined = 0, DomainHvac = 1, DomainElectrical = 2, DomainPiping = 3, DomainCableTrayConduit = 4 }
 
-    public class Connector : APIObject
+    public partial class Connector : APIObject
     {
         internal Connector(Element owner, int id, XYZ origin, XYZ direction)
         {
@@ -130,12 +130,12 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.DB.Plumbing
 {
-    public class Pipe : MEPCurve
+    public partial class Pipe : MEPCurve
     {
         public PipeType PipeType { get { return doc.GetElement(GetTypeId()) as PipeType; } }
     }
 
-    public class PipeType : MEPCurveType { }
+    public partial class PipeType : MEPCurveType { }
 }
 
 namespace Autodesk.Revit.DB.Mechanical
