@@ -201,5 +201,110 @@ namespace PelreLia.Revit.BID.LorroZo.Common
             familyAndTypeName = familyName + ":" + typeName;
             space = GetSpace(element, null);
         }
+            /// <summary>
+        /// The element's information as seen from a link: with fillSpatialInfo its room and space,
+        /// looked up in the linked documents too.
+        /// </summary>
+        public ElementInfoCS(Element element, RevitLinkInstance linkInstance, bool fillSpatialInfo, List<LinkedDocumentInformation> linkedDocumentInformation)
+            : this(element)
+        {
+            if (fillSpatialInfo)
+            {
+                Room = GetRoom(element);
+                Space = GetSpace(element, linkedDocumentInformation);
+            }
+        }
+
+        public static Parameter GetParameter(Element element, string parameterName)
+        {
+            return element == null ? null : element.get_Parameter(parameterName);
+        }
+
+        /// <summary>
+        /// The value of the named parameter in internal units, 0 when the element lacks it or it
+        /// is not a number.
+        /// </summary>
+        public static double GetParameterValueAsDoubleNotNullable(Element element, string parameterName)
+        {
+            Parameter parameter = GetParameter(element, parameterName);
+            return parameter == null || parameter.StorageType != StorageType.Double ? 0 : parameter.AsDouble();
+        }
+
+        /// <summary>
+        /// The value of the built-in parameter in internal units, null when the element lacks it.
+        /// </summary>
+        public static double? GetParameterValueAsDoubleNullable(Element element, BuiltInParameter builtInParameter)
+        {
+            Parameter parameter = element == null ? null : element.get_Parameter(builtInParameter);
+            return parameter == null ? (double?)null : parameter.AsDouble();
+        }
+
+        /// <summary>
+        /// A Yes/No parameter's value; false when the element lacks it.
+        /// </summary>
+        public static bool GetParameterValueAsBooleanNotNullable(Element element, string parameterName)
+        {
+            Parameter parameter = GetParameter(element, parameterName);
+            return parameter != null && parameter.StorageType == StorageType.Integer && parameter.AsInteger() == 1;
+        }
+
+        /// <summary>
+        /// The built-in parameter's value by its storage (int, double, string or ElementId), null
+        /// when the element lacks it.
+        /// </summary>
+        public static object GetParameterValue(Element element, BuiltInParameter builtInParameter)
+        {
+            Parameter parameter = element.get_Parameter(builtInParameter);
+            if (parameter == null)
+            {
+                return null;
+            }
+            switch (parameter.StorageType)
+            {
+                case StorageType.Integer: return parameter.AsInteger();
+                case StorageType.Double: return parameter.AsDouble();
+                case StorageType.String: return parameter.AsString();
+                case StorageType.ElementId: return parameter.AsElementId();
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Writes the value in internal units to the named parameter; false when the element lacks
+        /// it or it is read-only.
+        /// </summary>
+        public static bool SetParameterValue(Element element, string parameterName, double value)
+        {
+            Parameter parameter = GetParameter(element, parameterName);
+            if (parameter == null || parameter.IsReadOnly)
+            {
+                return false;
+            }
+            return parameter.Set(value);
+        }
+
+        public static ElementType GetObjectTypeAsElementType(Element element)
+        {
+            return GetObjectTypeAsElement(element) as ElementType;
+        }
+
+        /// <summary>
+        /// Gives the element the type; the element is the changed one afterwards.
+        /// </summary>
+        public static void ChangeTypeId(ref Element element, ElementId typeId)
+        {
+            if (element.GetTypeId() != typeId)
+            {
+                element = element.ChangeTypeId(typeId) ?? element;
+            }
+        }
+
+        /// <summary>
+        /// The element of the document with that unique id, or null.
+        /// </summary>
+        public static Element GetElement(Document document, string uniqueId)
+        {
+            return document.GetElement(uniqueId);
+        }
     }
 }

@@ -24,5 +24,16 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         {
             return new FilteredElementCollector(document).OfClass(type).ToElements().ToList();
         }
+            /// <summary>
+        /// The elements whose bounding box meets the box of the two points grown by delta on
+        /// every side.
+        /// </summary>
+        public static FilteredElementCollector GetFilteredElementCollectorByOutlinePoints(Document document, XYZ point1, XYZ point2, double delta)
+        {
+            XYZ grow = new XYZ(delta, delta, delta);
+            XYZ min = new XYZ(Math.Min(point1.X, point2.X), Math.Min(point1.Y, point2.Y), Math.Min(point1.Z, point2.Z)) - grow;
+            XYZ max = new XYZ(Math.Max(point1.X, point2.X), Math.Max(point1.Y, point2.Y), Math.Max(point1.Z, point2.Z)) + grow;
+            return new FilteredElementCollector(document).WherePasses(new BoundingBoxIntersectsFilter(new Outline(min, max)));
+        }
     }
 }

@@ -121,7 +121,7 @@ namespace Autodesk.Revit.DB
         public MEPModel MEPModel { get { return new MEPModel(this); } }
     }
 
-    public class RevitLinkInstance : Element
+    public class RevitLinkInstance : Instance
     {
         public Transform GetTransform() { return Transform.Identity; }
         public Document GetLinkDocument() { return null; }

@@ -149,7 +149,7 @@ namespace PelreLia.Revit.BID.LorroZo.Calculate.Heating
         }
 
 
-        public class FoundRadiatorsData
+        public partial class FoundRadiatorsData
         {
             public List<FoundRadiator> Radiators;
             List<ElementInfoCS> _windowsInRoom;

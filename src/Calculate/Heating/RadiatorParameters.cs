@@ -7,7 +7,6 @@ using Ac.Mui;
 using Microsoft.Win32;
 using Autodesk.Revit.DB;
 using Ac.Gui.Forms;
-using Ac.Application;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
@@ -419,24 +418,24 @@ namespace PelreLia.Revit.BID.LorroZo.Calculate.Heating
                 // splitting.
                 if (LayoutValue == "2")
                 {
-                    this.MinimalRadiatorWidthPercent = 0.75;
+                    MinimalRadiatorWidthPercent = 0.75;
                     splitRadiators = true;
                 }
                 else if (LayoutValue == "3")
                 {
-                    this.MinimalRadiatorWidthPercent = 0.75;
+                    MinimalRadiatorWidthPercent = 0.75;
                     splitRadiators = true;
                     splitRadiatorsDifferentHeights = true;
                 }
                 else if (LayoutValue == "4")
                 {
-                    this.MinimalRadiatorWidthPercent = 0.65;
+                    MinimalRadiatorWidthPercent = 0.65;
                     splitRadiators = true;
                     splitRadiatorsDifferentHeights = true;
                 }
                 else if (LayoutValue == "5")
                 {
-                    this.MinimalRadiatorWidthPercent = 0.65;
+                    MinimalRadiatorWidthPercent = 0.65;
                     splitRadiators = true;
                 }
 
