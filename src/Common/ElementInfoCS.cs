@@ -306,5 +306,19 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         {
             return document.GetElement(uniqueId);
         }
+
+        /// <summary>
+        /// Writes the text to the named parameter; false when the element lacks it or it is
+        /// read-only.
+        /// </summary>
+        public static bool SetParameterValue(Element element, string parameterName, string value)
+        {
+            Parameter parameter = GetParameter(element, parameterName);
+            if (parameter == null || parameter.IsReadOnly)
+            {
+                return false;
+            }
+            return parameter.Set(value);
+        }
     }
 }

@@ -12,7 +12,6 @@ using Ac.Mui;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.DataReader;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
-using PelreLia.Revit.BID.LorroZo.Tools.CM.RoomNumberer.Forms;
 using PelreLia.Revit.BID.LorroZo.Utilities;
 
 using Microsoft.VisualBasic;
@@ -22,8 +21,6 @@ using Microsoft.VisualBasic;
 using System.Data;
 
 
-using Excepts = PelreLia.Revit.BID.LorroZo.Utilities.Excepts;
-using Option = PelreLia.Revit.BID.LorroZo.Tools.CM.RoomNumberer.Option;
 using ConfigCollections=PelreLia.Revit.BID.LorroZo.Common;
 using System.Drawing;
 
