@@ -201,5 +201,13 @@ namespace PelreLia.Revit.BID.LorroZo.Common
             familyAndTypeName = familyName + ":" + typeName;
             space = GetSpace(element, null);
         }
+
+        /// <summary>
+        /// Deletes the element from its document.
+        /// </summary>
+        public static void DeleteElement(Element element)
+        {
+            element.Document.Delete(element.Id);
+        }
     }
 }

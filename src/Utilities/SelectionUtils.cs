@@ -45,5 +45,22 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
             }
             return null;
         }
+
+        /// <summary>
+        /// The element the user picks among those the filter allows; null when the pick ends
+        /// with Esc.
+        /// </summary>
+        public static Element PromptUserToSelectInModel(UIDocument uidoc, ObjectType objectType, ISelectionFilter filter, string prompt)
+        {
+            try
+            {
+                Reference reference = uidoc.Selection.PickObject(objectType, filter, prompt);
+                return uidoc.Document.GetElement(reference);
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+        }
     }
 }

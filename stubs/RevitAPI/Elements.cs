@@ -153,7 +153,7 @@ namespace Autodesk.Revit.DB
 
     public class CurtainGrid : APIObject { }
 
-    public class Level : Element
+    public partial class Level : Element
     {
         public double Elevation { get { return Get<double>("elevation"); } }
         public double ProjectElevation { get { return Elevation; } }

@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB
         OST_Doors = -2000023,
         OST_Floors = -2000032,
         OST_Roofs = -2000035,
+        OST_Ceilings = -2000038,
         OST_Lines = -2000051,
         OST_GenericModel = -2000151,
         OST_Columns = -2000100,

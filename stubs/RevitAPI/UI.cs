@@ -83,7 +83,7 @@ namespace Autodesk.Revit.UI
 
     public class UIDocument : APIObject
     {
-        public UIDocument(Document document) { Document = document; Selection = new Selection.Selection(document); }
+        public UIDocument(Document document) { Document = document; Selection = Autodesk.Revit.UI.Selection.Selection.Of(document); }
         public Document Document { get; private set; }
         public Selection.Selection Selection { get; private set; }
         public View ActiveView { get { return Document.ActiveView; } }
@@ -146,7 +146,7 @@ namespace Autodesk.Revit.UI.Selection
         public void Remove(Element e) { Erase(e); }
     }
 
-    public class Selection : APIObject
+    public partial class Selection : APIObject
     {
         private readonly Document document;
         private SelElementSet elements = new SelElementSet();

@@ -6,7 +6,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common.Serializations;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
-using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3.Controllers;
 
 namespace PelreLia.Revit.BID.LorroZo.InsertElements.VirtualGrid
 {
