@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
+using PelreLia.Revit.BID.LorroZo.InsertElements.VirtualGrid;
 using RevitHost;
 using Xunit;
 
@@ -114,6 +115,48 @@ namespace BID.Tests
             Assert.Equal("6096", length);
             double z = 5.905511811018;
             AssertPoints(new List<XYZ> { new XYZ(15, 10 - Spacing / 2, z), new XYZ(15, 10 + Spacing / 2, z) }, Terminals(run));
+        }
+
+        [Fact]
+        public void AdjustViewKeepsTheEditsAndTheDistanceChoice()
+        {
+            string numberX = null;
+            object enterDistances = null;
+            DialogDriver.When<FormExtendedRuleParameters>(first =>
+            {
+                DialogDriver.When(f => f is FormExtendedRuleParameters && f != first, f =>
+                {
+                    numberX = Row((FormExtendedRuleParameters)f, "Number_X").Cells["Value"].Value.ToString();
+                    enterDistances = Row((FormExtendedRuleParameters)f, "Calculate_Array_Distance").Cells["Value"].Value;
+                    DialogDriver.Click(f, "buttonCancel");
+                });
+                Row(first, "Number_X").Cells["Value"].Value = "3";
+                DialogDriver.Click(first, "buttonAdjustView");
+            });
+            HostRunner.Run("virtualgrid.xml", "VirtualGrid", null, new[] { "400" });
+
+            Assert.Equal("3", numberX);
+            Assert.Equal(true, enterDistances);
+        }
+
+        [Fact]
+        public void LayoutKeepsTheWallClearanceRoundsCalculatedDistancesAndMirrors()
+        {
+            VirtualGridInfo info = new VirtualGridInfo { Origin = XYZ.Zero, XVec = XYZ.BasisX, YVec = XYZ.BasisY, Length = 30, Width = 20,
+                Min_Distance_From_Wall = 2, Number_X = 3, Number_Y = 1, Calculate_Array_Distance = true, Default_X = 1, Reverse_X = true };
+            VirtualGrid grid = new VirtualGrid(null);
+            grid.SetInfo(info);
+
+            // 26 ft between the clearances in 3 cells: 8.667 ft, rounded to 50 mm steps.
+            double step = 0.1640419947505;
+            double dx = 53 * step;
+            Assert.Equal(dx, info.Distance_X, 9);
+            double start = 2 + (26 - 2 * dx) / 2 + 1;
+            XYZ[,] coords = grid.GetCoords();
+            Assert.Equal(3, coords.GetLength(0));
+            Assert.Equal(30 - start, coords[0, 0].X, 9);
+            Assert.Equal(30 - start - 2 * dx, coords[2, 0].X, 9);
+            Assert.Equal(10, coords[0, 0].Y, 9);
         }
     }
 }

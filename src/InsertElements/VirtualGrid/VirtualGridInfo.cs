@@ -795,8 +795,11 @@ namespace PelreLia.Revit.BID.LorroZo.InsertElements.VirtualGrid
 
                     formRuleParameters.RefreshParameterSet();
                     // Edits made before the view adjustment are carried into the next dialog
-                    // through the refreshed set.
+                    // through the refreshed set. It holds Calculate_Array_Distance as shown, so the
+                    // flag is put back in stored sense for the next dialog's BindData to invert.
                     ruleParameterSet = formRuleParameters.ParameterSet;
+                    RuleParameter shownFlag = ruleParameterSet.GetRuleParameter("Calculate_Array_Distance");
+                    shownFlag.ValueString = (!bool.Parse(shownFlag.ValueString)).ToString();
                 }
                 else if (formRuleParameters.ExitCode == FormExitCodes.PickElement)
                 {
