@@ -11,9 +11,75 @@ namespace PelreLia.Revit.BID.LorroZo.Common
     /// </summary>
     public class ElementInfoCS
     {
+        /// <summary>
+        /// The groups of fields (the element's data beside its parameters) that are read for the
+        /// element browser's grouping tree; each group is read only when asked for.
+        /// </summary>
+        [Flags]
+        public enum ElementFieldGroups
+        {
+            Common = 1,
+            Architectural = 2,
+            Host = 4,
+            Mechanical = 8,
+            Cost = 16,
+            Assembly = 32
+        }
+
+        /// <summary>
+        /// Properties that a tool hangs on the element for the browser's rows.
+        /// </summary>
+        public class ElementAdditionalProperties
+        {
+            internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+            /// <summary>
+            /// The property's value, or null when the element has none under that name.
+            /// </summary>
+            public object GetValue(string name)
+            {
+                object value;
+                return values.TryGetValue(name, out value) ? value : null;
+            }
+        }
+
+        /// <summary>
+        /// The grouping fields, their column names in the browser's table and the group that
+        /// reads each one.
+        /// </summary>
+        public static readonly Dictionary<string, ElementFieldGroups> GroupingFields = new Dictionary<string, ElementFieldGroups>
+        {
+            { "BID Category", ElementFieldGroups.Common },
+            { "BID Family", ElementFieldGroups.Common },
+            { "BID Type", ElementFieldGroups.Common },
+            { "BID Level", ElementFieldGroups.Common },
+            { "BID Room", ElementFieldGroups.Architectural },
+            { "BID Host", ElementFieldGroups.Host },
+            { "BID Host Type", ElementFieldGroups.Host },
+            { "BID Space", ElementFieldGroups.Mechanical },
+            { "BID Cost", ElementFieldGroups.Cost },
+            { "BID Assembly Code", ElementFieldGroups.Assembly }
+        };
+
         public Element Element;
         public Autodesk.Revit.DB.Architecture.Room Room { get; set; }
         public Autodesk.Revit.DB.Mechanical.Space Space { get; set; }
+        /// <summary>
+        /// An element of a linked document is shown but not edited.
+        /// </summary>
+        public bool ReadOnly { get; set; }
+        /// <summary>
+        /// The host of a hosted element (null for others) and its id.
+        /// </summary>
+        public Element HostElement;
+        public ElementId HostID;
+        public ElementAdditionalProperties AdditionalProperties = new ElementAdditionalProperties();
+        /// <summary>
+        /// The element's document and unique id: the same element read twice has the same FullId.
+        /// </summary>
+        public string FullId { get; private set; }
+        private readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+        private ElementFieldGroups initializedGroups;
 
         public ElementInfoCS()
         {
@@ -22,6 +88,279 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         public ElementInfoCS(Element element)
         {
             Element = element;
+            SetFullId();
+        }
+
+        /// <summary>
+        /// fillSpatialInfo as in ElementInfoCS(Element, bool); the linked documents are not read.
+        /// </summary>
+        public ElementInfoCS(Element element, List<LinkedDocumentInformation> linkedDocumentInformation, bool fillSpatialInfo, List<LinkedDocumentInformation> allLinkedDocumentInformation)
+            : this(element, fillSpatialInfo)
+        {
+        }
+
+        /// <summary>
+        /// The category name ("" when the element has none).
+        /// </summary>
+        public string Category
+        {
+            get { return Element == null || Element.Category == null ? "" : Element.Category.Name; }
+        }
+
+        public int Id
+        {
+            get { return Element == null ? -1 : Element.Id.IntegerValue; }
+        }
+
+        public Level Level
+        {
+            get { return GetLevel(Element); }
+        }
+
+        public void SetFullId()
+        {
+            FullId = Element == null ? null : Element.Document.PathName + "|" + Element.UniqueId;
+        }
+
+        public override bool Equals(object obj)
+        {
+            ElementInfoCS other = obj as ElementInfoCS;
+            if (other == null)
+            {
+                return false;
+            }
+            if (FullId == null || other.FullId == null)
+            {
+                return ReferenceEquals(this, other);
+            }
+            return FullId == other.FullId;
+        }
+
+        public override int GetHashCode()
+        {
+            return FullId == null ? 0 : FullId.GetHashCode();
+        }
+
+        public void AddOrRefreshAdditionalProperty(string name, object value)
+        {
+            AdditionalProperties.values[name] = value;
+        }
+
+        /// <summary>
+        /// Reads the grouping fields of the asked groups that are not read yet (Common always).
+        /// With fillSpatialInfo the room and the space are looked up even when their groups are
+        /// not asked for.
+        /// </summary>
+        public void InitalizeFieldsByGroups(Element element, List<Document> allDocuments, bool fillSpatialInfo, ElementFieldGroups groups)
+        {
+            Element = element;
+            if (FullId == null)
+            {
+                SetFullId();
+            }
+            groups |= ElementFieldGroups.Common;
+            if ((groups & ElementFieldGroups.Common) != 0 && (initializedGroups & ElementFieldGroups.Common) == 0)
+            {
+                Element type = GetObjectTypeAsElement(element);
+                FamilySymbol symbol = type as FamilySymbol;
+                Level level = GetLevel(element);
+                fields["BID Category"] = Category;
+                fields["BID Family"] = symbol != null && symbol.Family != null ? symbol.Family.Name : "";
+                fields["BID Type"] = type == null ? "" : type.Name;
+                fields["BID Level"] = level == null ? "" : level.Name;
+            }
+            if ((fillSpatialInfo || (groups & ElementFieldGroups.Architectural) != 0) && Room == null)
+            {
+                Room = GetRoom(element);
+            }
+            if ((fillSpatialInfo || (groups & ElementFieldGroups.Mechanical) != 0) && Space == null)
+            {
+                Space = GetSpace(element, null);
+            }
+            if ((groups & ElementFieldGroups.Architectural) != 0)
+            {
+                fields["BID Room"] = Room == null ? "" : Room.Name;
+            }
+            if ((groups & ElementFieldGroups.Mechanical) != 0)
+            {
+                fields["BID Space"] = Space == null ? "" : Space.Name;
+            }
+            if ((groups & ElementFieldGroups.Host) != 0 && (initializedGroups & ElementFieldGroups.Host) == 0)
+            {
+                ElementInfoCS hostData = GetHostData(element);
+                HostElement = hostData.HostElement;
+                HostID = hostData.HostID;
+                Element hostType = HostElement == null ? null : GetObjectTypeAsElement(HostElement);
+                fields["BID Host"] = HostElement == null ? "" : HostElement.Name;
+                fields["BID Host Type"] = hostType == null ? "" : hostType.Name;
+            }
+            if ((groups & ElementFieldGroups.Cost) != 0)
+            {
+                fields["BID Cost"] = GetTypeParameterValueString(element, "Cost");
+            }
+            if ((groups & ElementFieldGroups.Assembly) != 0)
+            {
+                fields["BID Assembly Code"] = GetTypeParameterValueString(element, "Assembly Code");
+            }
+            initializedGroups |= groups;
+        }
+
+        /// <summary>
+        /// The value of a grouping field, or null when its group has not been read.
+        /// </summary>
+        public string GetFieldValue(string fieldName)
+        {
+            string value;
+            return fields.TryGetValue(fieldName, out value) ? value : null;
+        }
+
+        private static string GetTypeParameterValueString(Element element, string parameterName)
+        {
+            Parameter parameter = GetParameter(GetObjectTypeAsElement(element), parameterName);
+            return parameter == null ? "" : parameter.AsValueString() ?? parameter.AsString() ?? "";
+        }
+
+        /// <summary>
+        /// The element with its host: the host of a family instance;
+        /// HostElement stays null (and HostID null) for an element without a host.
+        /// </summary>
+        public static ElementInfoCS GetHostData(Element element)
+        {
+            ElementInfoCS info = new ElementInfoCS(element);
+            FamilyInstance familyInstance = element as FamilyInstance;
+            if (familyInstance != null)
+            {
+                info.HostElement = familyInstance.Host;
+            }
+            if (info.HostElement != null)
+            {
+                info.HostID = info.HostElement.Id;
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// The level of the element, or of the element's host when it has none; null without
+        /// either.
+        /// </summary>
+        public static Level GetLevel(Element element)
+        {
+            if (element == null)
+            {
+                return null;
+            }
+            Level level = element.Document.GetElement(element.LevelId) as Level;
+            if (level == null)
+            {
+                Element host = GetHostData(element).HostElement;
+                if (host != null)
+                {
+                    level = host.Document.GetElement(host.LevelId) as Level;
+                }
+            }
+            return level;
+        }
+
+        public static Element GetObjectTypeAsElement(Element element)
+        {
+            return MyElement.GetObjectTypeAsElement(element);
+        }
+
+        /// <summary>
+        /// The type of the element; it lies in the element's own document, linked or not.
+        /// </summary>
+        public static Element GetObjectTypeAsElement(Element element, List<LinkedDocumentInformation> linkedDocumentInformation)
+        {
+            return MyElement.GetObjectTypeAsElement(element);
+        }
+
+        /// <summary>
+        /// The element's parameter of that name, or null.
+        /// </summary>
+        public static Parameter GetParameter(Element element, string parameterName)
+        {
+            return element == null ? null : element.get_Parameter(parameterName);
+        }
+
+        /// <summary>
+        /// The parameter's value in internal units: a Yes/No integer as bool, else int, double,
+        /// string or ElementId; null for none or when it cannot be read.
+        /// </summary>
+        public static object GetParameterValue(Parameter parameter)
+        {
+            try
+            {
+                switch (parameter.StorageType)
+                {
+                    case StorageType.Integer:
+                        if (parameter.Definition.ParameterType == ParameterType.YesNo)
+                        {
+                            return parameter.AsInteger() == 1;
+                        }
+                        return parameter.AsInteger();
+                    case StorageType.Double:
+                        return parameter.AsDouble();
+                    case StorageType.String:
+                        return parameter.AsString();
+                    case StorageType.ElementId:
+                        return parameter.AsElementId();
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Writes the value in internal units (a bool or number for Yes/No, an int for an element
+        /// id); false when the parameter is missing, read-only or the value does not fit.
+        /// </summary>
+        public static bool SetParameterValue(Parameter parameter, object value)
+        {
+            try
+            {
+                if (parameter == null)
+                {
+                    return false;
+                }
+                switch (parameter.StorageType)
+                {
+                    case StorageType.Integer:
+                        if (parameter.Definition.ParameterType == ParameterType.YesNo)
+                        {
+                            return parameter.Set(Convert.ToBoolean(value) ? 1 : 0);
+                        }
+                        return parameter.Set(Convert.ToInt32(value));
+                    case StorageType.Double:
+                        return parameter.Set(Convert.ToDouble(value));
+                    case StorageType.String:
+                        return parameter.Set(value == null ? "" : Convert.ToString(value));
+                    case StorageType.ElementId:
+                        return parameter.Set(new ElementId(Convert.ToInt32(value)));
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The value of the named parameter in internal units, 0 when the element lacks it or it
+        /// is not a number.
+        /// </summary>
+        public static double GetParameterValueAsDoubleNotNullable(Element element, string parameterName)
+        {
+            try
+            {
+                object value = GetParameterValue(element.get_Parameter(parameterName));
+                return value == null ? 0 : Convert.ToDouble(value);
+            }
+            catch (Exception)
+            {
+            }
+            return 0;
         }
 
         /// <summary>

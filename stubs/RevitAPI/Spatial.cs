@@ -154,7 +154,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>The user-visible labels of built-in parameters; a parameter without one shows its enumeration name.</summary>
-    public static class LabelUtils
+    public static partial class LabelUtils
     {
         private static readonly Dictionary<BuiltInParameter, string> Labels = new Dictionary<BuiltInParameter, string>
         {

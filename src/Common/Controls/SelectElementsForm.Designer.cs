@@ -1,0 +1,170 @@
+namespace PelreLia.Revit.BID.LorroZo.Common.Controls
+{
+    partial class SelectElementsForm
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.checkBoxCommonOnly = new System.Windows.Forms.CheckBox();
+            this.listBoxAvailable = new System.Windows.Forms.ListBox();
+            this.listBoxSelected = new System.Windows.Forms.ListBox();
+            this.buttonAdd = new System.Windows.Forms.Button();
+            this.buttonRemove = new System.Windows.Forms.Button();
+            this.buttonUp = new System.Windows.Forms.Button();
+            this.buttonDown = new System.Windows.Forms.Button();
+            this.buttonOK = new System.Windows.Forms.Button();
+            this.buttonCancel = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // 
+            // checkBoxCommonOnly
+            // 
+            this.checkBoxCommonOnly.AutoSize = true;
+            this.checkBoxCommonOnly.Location = new System.Drawing.Point(12, 12);
+            this.checkBoxCommonOnly.Name = "checkBoxCommonOnly";
+            this.checkBoxCommonOnly.Size = new System.Drawing.Size(160, 17);
+            this.checkBoxCommonOnly.TabIndex = 0;
+            this.checkBoxCommonOnly.Text = "Common parameters only";
+            this.checkBoxCommonOnly.UseVisualStyleBackColor = true;
+            this.checkBoxCommonOnly.CheckedChanged += new System.EventHandler(this.checkBoxCommonOnly_CheckedChanged);
+            // 
+            // listBoxAvailable
+            // 
+            this.listBoxAvailable.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            | System.Windows.Forms.AnchorStyles.Left)));
+            this.listBoxAvailable.FormattingEnabled = true;
+            this.listBoxAvailable.IntegralHeight = false;
+            this.listBoxAvailable.Location = new System.Drawing.Point(12, 35);
+            this.listBoxAvailable.Name = "listBoxAvailable";
+            this.listBoxAvailable.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
+            this.listBoxAvailable.Size = new System.Drawing.Size(200, 280);
+            this.listBoxAvailable.TabIndex = 1;
+            // 
+            // buttonAdd
+            // 
+            this.buttonAdd.Location = new System.Drawing.Point(222, 100);
+            this.buttonAdd.Name = "buttonAdd";
+            this.buttonAdd.Size = new System.Drawing.Size(60, 23);
+            this.buttonAdd.TabIndex = 2;
+            this.buttonAdd.Text = ">";
+            this.buttonAdd.UseVisualStyleBackColor = true;
+            this.buttonAdd.Click += new System.EventHandler(this.buttonAdd_Click);
+            // 
+            // buttonRemove
+            // 
+            this.buttonRemove.Location = new System.Drawing.Point(222, 129);
+            this.buttonRemove.Name = "buttonRemove";
+            this.buttonRemove.Size = new System.Drawing.Size(60, 23);
+            this.buttonRemove.TabIndex = 3;
+            this.buttonRemove.Text = "<";
+            this.buttonRemove.UseVisualStyleBackColor = true;
+            this.buttonRemove.Click += new System.EventHandler(this.buttonRemove_Click);
+            // 
+            // listBoxSelected
+            // 
+            this.listBoxSelected.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            | System.Windows.Forms.AnchorStyles.Left)));
+            this.listBoxSelected.FormattingEnabled = true;
+            this.listBoxSelected.IntegralHeight = false;
+            this.listBoxSelected.Location = new System.Drawing.Point(292, 35);
+            this.listBoxSelected.Name = "listBoxSelected";
+            this.listBoxSelected.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
+            this.listBoxSelected.Size = new System.Drawing.Size(200, 280);
+            this.listBoxSelected.TabIndex = 4;
+            // 
+            // buttonUp
+            // 
+            this.buttonUp.Location = new System.Drawing.Point(502, 100);
+            this.buttonUp.Name = "buttonUp";
+            this.buttonUp.Size = new System.Drawing.Size(60, 23);
+            this.buttonUp.TabIndex = 5;
+            this.buttonUp.Text = "Up";
+            this.buttonUp.UseVisualStyleBackColor = true;
+            this.buttonUp.Click += new System.EventHandler(this.buttonUp_Click);
+            // 
+            // buttonDown
+            // 
+            this.buttonDown.Location = new System.Drawing.Point(502, 129);
+            this.buttonDown.Name = "buttonDown";
+            this.buttonDown.Size = new System.Drawing.Size(60, 23);
+            this.buttonDown.TabIndex = 6;
+            this.buttonDown.Text = "Down";
+            this.buttonDown.UseVisualStyleBackColor = true;
+            this.buttonDown.Click += new System.EventHandler(this.buttonDown_Click);
+            // 
+            // buttonOK
+            // 
+            this.buttonOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.buttonOK.Location = new System.Drawing.Point(436, 326);
+            this.buttonOK.Name = "buttonOK";
+            this.buttonOK.Size = new System.Drawing.Size(60, 23);
+            this.buttonOK.TabIndex = 7;
+            this.buttonOK.Text = "OK";
+            this.buttonOK.UseVisualStyleBackColor = true;
+            this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
+            // 
+            // buttonCancel
+            // 
+            this.buttonCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.buttonCancel.Location = new System.Drawing.Point(502, 326);
+            this.buttonCancel.Name = "buttonCancel";
+            this.buttonCancel.Size = new System.Drawing.Size(60, 23);
+            this.buttonCancel.TabIndex = 8;
+            this.buttonCancel.Text = "Cancel";
+            this.buttonCancel.UseVisualStyleBackColor = true;
+            this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
+            // 
+            // SelectElementsForm
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(574, 361);
+            this.Controls.Add(this.checkBoxCommonOnly);
+            this.Controls.Add(this.listBoxAvailable);
+            this.Controls.Add(this.buttonAdd);
+            this.Controls.Add(this.buttonRemove);
+            this.Controls.Add(this.listBoxSelected);
+            this.Controls.Add(this.buttonUp);
+            this.Controls.Add(this.buttonDown);
+            this.Controls.Add(this.buttonOK);
+            this.Controls.Add(this.buttonCancel);
+            this.Name = "SelectElementsForm";
+            this.ShowIcon = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.Text = "Select Parameters";
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        #endregion
+
+        internal System.Windows.Forms.CheckBox checkBoxCommonOnly;
+        internal System.Windows.Forms.ListBox listBoxAvailable;
+        internal System.Windows.Forms.ListBox listBoxSelected;
+        internal System.Windows.Forms.Button buttonAdd;
+        internal System.Windows.Forms.Button buttonRemove;
+        internal System.Windows.Forms.Button buttonUp;
+        internal System.Windows.Forms.Button buttonDown;
+        internal System.Windows.Forms.Button buttonOK;
+        internal System.Windows.Forms.Button buttonCancel;
+    }
+}

@@ -1,0 +1,22 @@
+namespace PelreLia.Revit.BID.LorroZo.Common
+{
+    /// <summary>
+    /// Names shared by the add-in's tables and folders.
+    /// </summary>
+    public static class GlobalConstantsBid
+    {
+        /// <summary>
+        /// The hidden column of the element browser's table that holds each row's ElementInfoCS.
+        /// </summary>
+        public const string ZALTEZAElementHid_ParameterName = "ZALTEZAElementHid";
+        public const string BidBrowserField_ZALTEZAElementHid = ZALTEZAElementHid_ParameterName;
+        /// <summary>
+        /// The hidden column that holds the names of the row's parameters that may be edited.
+        /// </summary>
+        public const string ZALTEZAElementHID_All_Parameters_ParameterName = "ZALTEZAElementHIDParameters";
+        /// <summary>
+        /// The hidden column that marks a row as shown (false hides it).
+        /// </summary>
+        public const string ZALTEZARowVisible_ParameterName = "ZALTEZARowVisible_PARA";
+    }
+}
