@@ -39,6 +39,7 @@ namespace BID.Tests
             // The hidden column holds an ElementInfoCS equal to any other read of the same element.
             Assert.Contains("ZALTEZAElementHid", hidden);
             Assert.Equal(new ElementInfoCS(Doc.GetElement(new ElementId(300)), true), wall["ZALTEZAElementHid"]);
+            Assert.NotEqual(wall["ZALTEZAElementHid"], wall2["ZALTEZAElementHid"]);
             Assert.Equal("W1", wall["Mark"]);
             Assert.Equal(3048.0, (double)wall["Unconnected Height"], 3);
             Assert.Equal(true, wall["Room Bounding"]);
