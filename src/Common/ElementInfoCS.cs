@@ -92,14 +92,6 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         }
 
         /// <summary>
-        /// fillSpatialInfo as in ElementInfoCS(Element, bool); the linked documents are not read.
-        /// </summary>
-        public ElementInfoCS(Element element, List<LinkedDocumentInformation> linkedDocumentInformation, bool fillSpatialInfo, List<LinkedDocumentInformation> allLinkedDocumentInformation)
-            : this(element, fillSpatialInfo)
-        {
-        }
-
-        /// <summary>
         /// The category name ("" when the element has none).
         /// </summary>
         public string Category
@@ -159,7 +151,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common
                 SetFullId();
             }
             groups |= ElementFieldGroups.Common;
-            if ((groups & ElementFieldGroups.Common) != 0 && (initializedGroups & ElementFieldGroups.Common) == 0)
+            if ((initializedGroups & ElementFieldGroups.Common) == 0)
             {
                 Element type = GetObjectTypeAsElement(element);
                 FamilySymbol symbol = type as FamilySymbol;
