@@ -203,5 +203,5 @@ namespace Autodesk.Revit.DB
         public Curve Curve { get { LocationCurve lc = location as LocationCurve; return lc == null ? null : lc.Curve; } }
     }
     public class ViewSection : View { }
-    public class View3D : View { }
+    public partial class View3D : View { }
 }
