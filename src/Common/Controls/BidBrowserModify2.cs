@@ -828,7 +828,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             {
                 return;
             }
-            FormGetValue formGetValue = new FormGetValue(Localization.GetString("menuItemChangeValue"), dataGridView.SelectedCells[0]);
+            // The value type is the column's: a bound cell may report only object as its own.
+            FormGetValue formGetValue = new FormGetValue("Change Value", dataGridView.SelectedCells[0].OwningColumn.ValueType);
             formGetValue.ShowDialog();
             if (formGetValue.DialogResult != DialogResult.OK)
             {
