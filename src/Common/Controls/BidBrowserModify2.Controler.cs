@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.DataSerializations;
+using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
 using PelreLia.Revit.BID.LorroZo.Utilities;
 

@@ -50,6 +50,50 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
         }
 
         /// <summary>
+        /// Reads the elements' grouping fields of the given groups and adds their columns and
+        /// values to the rows of the table that show the same elements; returns the table.
+        /// </summary>
+        public DataTable RefillDataTable(List<ElementInfoCS> elements, HashSet<string> hiddenColumns, ref Dictionary<string, ParameterInfo> allParameters, ref Dictionary<string, ParameterInfo> commonParameters, List<Document> allDocuments, bool addBidGouping, DataTable dataTable, ElementInfoCS.ElementFieldGroups groups, List<Document> linkedDocuments)
+        {
+            foreach (ElementInfoCS elementInfo in elements)
+            {
+                elementInfo.InitalizeFieldsByGroups(elementInfo.Element, allDocuments, false, groups);
+            }
+            Dictionary<string, ParameterInfo> groupingFields = new Dictionary<string, ParameterInfo>();
+            DataTable refilled = BuildTable(elements, hiddenColumns, ref allParameters, ref commonParameters, allDocuments, addBidGouping, true, ref groupingFields);
+            if (dataTable == null || refilled == null)
+            {
+                return refilled;
+            }
+            string elementColumn = GlobalConstantsBid.ZALTEZAElementHid_ParameterName;
+            Dictionary<ElementInfoCS, DataRow> rowsByElement = new Dictionary<ElementInfoCS, DataRow>();
+            foreach (DataRow row in refilled.Rows)
+            {
+                rowsByElement[(ElementInfoCS)row[elementColumn]] = row;
+            }
+            foreach (string field in groupingFields.Keys)
+            {
+                if (!dataTable.Columns.Contains(field))
+                {
+                    dataTable.Columns.Add(field, refilled.Columns[field].DataType);
+                }
+            }
+            foreach (DataRow row in dataTable.Rows)
+            {
+                ElementInfoCS elementInfo = row[elementColumn] as ElementInfoCS;
+                DataRow source;
+                if (elementInfo != null && rowsByElement.TryGetValue(elementInfo, out source))
+                {
+                    foreach (string field in groupingFields.Keys)
+                    {
+                        row[field] = source[field];
+                    }
+                }
+            }
+            return dataTable;
+        }
+
+        /// <summary>
         /// As BuildTable, and each row also takes the values of the data row paired with its
         /// element (the columns of the openings' data).
         /// </summary>
