@@ -1,7 +1,4 @@
-using PelreLia.Revit.BID.LorroZo.Common.Controllers;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
-using PelreLia.Revit.BID.LorroZo.Common.LanguageResources;
-using PelreLia.Revit.BID.LorroZo.CustomContol;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using System;

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.ComponentModel;
 using System.Linq;
 using Autodesk.Revit.DB;
-using PelreLia.Revit.BID.LorroZo.KeynotesViews.Data;
 
 #endregion
 

@@ -15,7 +15,6 @@ using PelreLia.Revit.BID.LorroZo.CalculateValue;
 using System.Globalization;
 using MyUnit = PelreLia.Revit.BID.LorroZo.Common.MyUnit;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2MenuCommands;
-using PelreLia.Revit.BID.LorroZo.Common.Misc.CommonBIDStylesCreate;
 
 
 namespace PelreLia.Revit.BID.LorroZo.Common.Controls

@@ -4,7 +4,6 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
     using Autodesk.Revit.DB.Mechanical;
     using Autodesk.Revit.UI;
     using Modify2.Controllers;
-    using Modify2.States;
     using System;
     using System.Data;
     using System.Collections.Generic;
@@ -15,7 +14,6 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
     using PelreLia.Revit.BID.LorroZo.Common.Forms;
     using Ac.Gui.Forms;
     using Autodesk.Revit.DB.Structure;
-    using ATG.Excel.Controls;
     using PelreLia.Revit.BID.LorroZo.Utilities;
     using Ac.Mui;
 

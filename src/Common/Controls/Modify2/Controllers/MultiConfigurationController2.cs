@@ -19,15 +19,10 @@ using forms = System.Windows.Forms;
 using utils = PelreLia.Revit.BID.LorroZo.Utilities.Utilities;
 using winforms = PelreLia.Revit.BID.LorroZo.Utilities.FormsUtilities;
 using inOut = PelreLia.Revit.BID.LorroZo.Utilities.InputOutputUtilities;
-using revit = PelreLia.Revit.BID.LorroZo.Utilities.RevitUtilities;
 using appData = PelreLia.Revit.BID.LorroZo.Utilities.ApplicationData;
 using dataSetUtils = PelreLia.Revit.BID.LorroZo.Utilities.DataSetUtilities;
-using ElementServices = PelreLia.Revit.BID.LorroZo.Common.Serialization.ElementServices;
-using CalculatedValueClasses = PelreLia.Revit.BID.LorroZo.Common.Serialization.ElementServices.CalculatedValue.CalculatedValueClasses;
-using elementServices = PelreLia.Revit.BID.LorroZo.Common.Serialization.ElementServices;
 using debug = PelreLia.Revit.BID.LorroZo.Utilities.DebugUtilities;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.DataSerializations;
-using PelreLia.Revit.BID.LorroZo.Revit.Groupping;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
 #endregion
 
