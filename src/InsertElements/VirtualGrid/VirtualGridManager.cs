@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml.Serialization;
 
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 
 using PelreLia.Revit.BID.LorroZo.Common;
@@ -93,15 +92,14 @@ namespace PelreLia.Revit.BID.LorroZo.InsertElements.VirtualGrid
         }
 
         /// <summary>
-        /// Starts the grid from its proxy in the space (the proxy's space when none is given): the
-        /// grid's family type, the distribution area fitted to the space and the group named after
-        /// the proxy.
+        /// Starts the grid from its proxy in the space: the grid's family type, the distribution
+        /// area fitted to the space and the group named after the proxy.
         /// </summary>
         public void Initalize(FamilyInstance vgSubComponent, SpatialElement spatialElement = null)
         {
             this.VgSubComponent = vgSubComponent;
             this.GridFs = vgSubComponent.Symbol;
-            this.Space = spatialElement ?? vgSubComponent.Space;
+            this.Space = spatialElement;
             this.VGridID = vgSubComponent.UniqueId;
 
             this.VGrid = new VirtualGrid(this.Space);
