@@ -64,8 +64,20 @@ namespace BID.Tests
             System.Drawing.Point screen = control.PointToScreen(point);
             new Thread(() =>
             {
-                System.Diagnostics.Process.Start("xdotool", "mousemove " + screen.X + " " + screen.Y + " click 3").WaitForExit();
-                Thread.Sleep(300);
+                // Clicks again until the menu is open (the window may still be settling).
+                for (int attempt = 0; attempt < 5; attempt++)
+                {
+                    System.Diagnostics.Process.Start("xdotool", "mousemove " + screen.X + " " + screen.Y + " click 3").WaitForExit();
+                    for (int i = 0; i < 20; i++)
+                    {
+                        Thread.Sleep(100);
+                        if ((bool)control.Invoke((Func<bool>)(() => control.ContextMenuStrip != null && control.ContextMenuStrip.Visible)))
+                        {
+                            control.BeginInvoke(then);
+                            return;
+                        }
+                    }
+                }
                 control.BeginInvoke(then);
             }) { IsBackground = true }.Start();
         }

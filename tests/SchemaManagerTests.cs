@@ -22,8 +22,10 @@ namespace BID.Tests
             {
                 listed = f.dataGrid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["SchemaName"].Value.ToString()).ToArray();
                 f.dataGrid.ClearSelection();
-                f.dataGrid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["SchemaName"].Value.ToString() == "SampleData").Selected = true;
-                DialogDriver.RightClick(f.dataGrid, new Point(60, 40), () =>
+                DataGridViewRow row = f.dataGrid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["SchemaName"].Value.ToString() == "SampleData");
+                row.Selected = true;
+                Rectangle cell = f.dataGrid.GetCellDisplayRectangle(0, row.Index, false);
+                DialogDriver.RightClick(f.dataGrid, new Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2), () =>
                 {
                     f.GridContextMenuStrip.Items["miDeleteSchemas"].PerformClick();
                     f.GridContextMenuStrip.Close();
