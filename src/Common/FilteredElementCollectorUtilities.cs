@@ -24,7 +24,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         {
             return new FilteredElementCollector(document).OfClass(type).ToElements().ToList();
         }
-            /// <summary>
+
+        /// <summary>
         /// The elements whose bounding box meets the box of the two points grown by delta on
         /// every side.
         /// </summary>

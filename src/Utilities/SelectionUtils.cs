@@ -45,7 +45,25 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
             }
             return null;
         }
-            /// <summary>
+
+        /// <summary>
+        /// The element the user picks among those the filter allows; null when the pick ends
+        /// with Esc.
+        /// </summary>
+        public static Element PromptUserToSelectInModel(UIDocument uidoc, ObjectType objectType, ISelectionFilter filter, string prompt)
+        {
+            try
+            {
+                Reference reference = uidoc.Selection.PickObject(objectType, filter, prompt);
+                return uidoc.Document.GetElement(reference);
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// The picked reference; Esc gives null and sets cancel.
         /// </summary>
         public static Reference PromptUserToSelectInModelReference(ExternalCommandData commandData, ObjectType objectType, ISelectionFilter selectionFilter, string prompt, ref bool cancel)

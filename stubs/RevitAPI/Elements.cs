@@ -153,7 +153,7 @@ namespace Autodesk.Revit.DB
 
     public class CurtainGrid : APIObject { }
 
-    public class Level : Element
+    public partial class Level : Element
     {
         public double Elevation { get { return Get<double>("elevation"); } }
         public double ProjectElevation { get { return Elevation; } }
@@ -203,5 +203,5 @@ namespace Autodesk.Revit.DB
         public Curve Curve { get { LocationCurve lc = location as LocationCurve; return lc == null ? null : lc.Curve; } }
     }
     public class ViewSection : View { }
-    public class View3D : View { }
+    public partial class View3D : View { }
 }

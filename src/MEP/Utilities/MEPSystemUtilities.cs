@@ -31,7 +31,8 @@ namespace PelreLia.Revit.BID.LorroZo.MEP.Utilities
             }
             return groups;
         }
-            /// <summary>
+
+        /// <summary>
         /// For each curve in the list's order, its connector at the point (within 0.001 feet).
         /// </summary>
         public static List<Connector> GetConnectorsAtPoint(List<MEPCurve> curves, XYZ point)
