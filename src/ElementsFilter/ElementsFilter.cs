@@ -78,7 +78,7 @@ namespace PelreLia.Revit.BID.LorroZo.ElementsFilter
                     ElementInfoCS elInfo = new ElementInfoCS(el);
 
 
-                    ElementFilterInfo filNew = ElementFilter.GetElementFilterFromElementInfo(elInfo, set.FilterSettings.FilteringFields.Select(f => f.FieldName ));
+                    ElementFilterInfo filNew = Common.Controls.DataSerializations.ElementFilter.GetElementFilterFromElementInfo(elInfo, set.FilterSettings.FilteringFields.Select(f => f.FieldName ));
                     dataFilters2.Add(filNew);
                 }
 

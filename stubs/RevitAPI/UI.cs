@@ -161,9 +161,8 @@ namespace Autodesk.Revit.UI.Selection
         {
             get
             {
-                SelElementSet live = new SelElementSet();
-                foreach (Element e in elements) if (e.IsValidObject) live.Insert(e);
-                return live;
+                foreach (Element e in elements.ToList()) if (!e.IsValidObject) elements.Erase(e);
+                return elements;
             }
             set { elements = value ?? new SelElementSet(); }
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PelreLia.Revit.BID.LorroZo.Common.FormElementSettings;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.Controls.DataSerializations
 {
@@ -16,5 +17,18 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.DataSerializations
         }
 
         public List<Field> Fields = new List<Field>();
+
+        /// <summary>
+        /// A filter that passes the element's values of the given fields (FilterFieldNames, Document).
+        /// </summary>
+        public static ElementFilterInfo GetElementFilterFromElementInfo(ElementInfoCS elementInfo, IEnumerable<string> fieldNames)
+        {
+            ElementFilterInfo filter = new ElementFilterInfo();
+            foreach (string fieldName in fieldNames)
+            {
+                filter[fieldName] = ElementFilterInfo.GetFieldValue(elementInfo, fieldName);
+            }
+            return filter;
+        }
     }
 }

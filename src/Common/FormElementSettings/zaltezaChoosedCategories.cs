@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
+{
+    /// <summary>
+    /// The chosen elements as filters (an element is chosen when it passes one of them) and the
+    /// fields the tree groups by, in order.
+    /// </summary>
+    public class zaltezaChoosedCategories
+    {
+        public List<ElementFilterInfo> dataFilters = new List<ElementFilterInfo>();
+        public List<zaltezaChoosedCategoryGroupingField> FilteringFields = new List<zaltezaChoosedCategoryGroupingField>();
+
+        /// <summary>
+        /// No filters, grouped by category, family and type.
+        /// </summary>
+        public static zaltezaChoosedCategories DefaultValue
+        {
+            get
+            {
+                zaltezaChoosedCategories value = new zaltezaChoosedCategories();
+                value.FilteringFields.Add(new zaltezaChoosedCategoryGroupingField("Category"));
+                value.FilteringFields.Add(new zaltezaChoosedCategoryGroupingField("Family"));
+                value.FilteringFields.Add(new zaltezaChoosedCategoryGroupingField("Type"));
+                return value;
+            }
+        }
+    }
+}
