@@ -1,5 +1,6 @@
 using System.IO;
 using Autodesk.Revit.DB;
+using PelreLia.Revit.BID.LorroZo.ElementsFilter;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
 {
@@ -44,7 +45,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
             return true;
         }
 
-        public static readonly string[] FieldNames = { "Document", "Category", "Level", "Family", "Type", "RoomName", "RoomNumber", "Department", "SpaceName", "Phase", "Id" };
+        public static readonly string[] FieldNames = { "Document", FilterFieldNames.Category, FilterFieldNames.Level, FilterFieldNames.Family, FilterFieldNames.Type, FilterFieldNames.RoomName,
+                                                        FilterFieldNames.RoomNumber, FilterFieldNames.Department, FilterFieldNames.SpaceName, FilterFieldNames.Phase, FilterFieldNames.Id };
 
         /// <summary>
         /// The element's value of the field ("" when it has none).
@@ -56,34 +58,34 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
             {
                 case "Document":
                     return Path.GetFileName(element.Document.PathName);
-                case "Category":
+                case FilterFieldNames.Category:
                     return elementInfo.Category;
-                case "Level":
+                case FilterFieldNames.Level:
                     return elementInfo.Level == null ? "" : elementInfo.Level.Name;
-                case "Family":
-                case "Type":
+                case FilterFieldNames.Family:
+                case FilterFieldNames.Type:
                     string familyName = "", typeName = "", familyAndTypeName = "";
                     Autodesk.Revit.DB.Mechanical.Space space = null;
                     ElementInfoCS.GetFamilyAndTypeInfo(element, ref familyName, ref typeName, ref familyAndTypeName, ref space);
-                    return (fieldName == "Family" ? familyName : typeName) ?? "";
-                case "RoomName":
-                case "RoomNumber":
-                case "Department":
+                    return (fieldName == FilterFieldNames.Family ? familyName : typeName) ?? "";
+                case FilterFieldNames.RoomName:
+                case FilterFieldNames.RoomNumber:
+                case FilterFieldNames.Department:
                     Autodesk.Revit.DB.Architecture.Room room = elementInfo.Room ?? ElementInfoCS.GetRoom(element);
                     if (room == null)
                         return "";
-                    if (fieldName == "RoomName")
+                    if (fieldName == FilterFieldNames.RoomName)
                         return room.Name;
-                    if (fieldName == "RoomNumber")
+                    if (fieldName == FilterFieldNames.RoomNumber)
                         return room.Number;
                     Parameter department = room.get_Parameter("Department");
                     return department == null ? "" : department.AsString() ?? "";
-                case "SpaceName":
+                case FilterFieldNames.SpaceName:
                     Autodesk.Revit.DB.Mechanical.Space elementSpace = elementInfo.Space ?? ElementInfoCS.GetSpace(element, null);
                     return elementSpace == null ? "" : elementSpace.Name;
-                case "Phase":
+                case FilterFieldNames.Phase:
                     return ElementInfoCS.GetParameterValueString(element, BuiltInParameter.PHASE_CREATED) ?? "";
-                case "Id":
+                case FilterFieldNames.Id:
                     return elementInfo.Id.ToString();
             }
             return "";

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using PelreLia.Revit.BID.LorroZo.ElementsFilter;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
 {
@@ -133,7 +134,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
             _checking = true;
             treeViewElements.BeginUpdate();
             treeViewElements.Nodes.Clear();
-            List<string> grouping = GroupingFields.Where(f => f != FilterFieldNamesId).ToList();
+            List<string> grouping = GroupingFields.Where(f => f != FilterFieldNames.Id).ToList();
             foreach (ElementInfoCS elementInfo in _elements.OrderBy(i => i.Id))
             {
                 TreeNodeCollection nodes = treeViewElements.Nodes;
@@ -162,8 +163,6 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
             treeViewElements.EndUpdate();
             _checking = false;
         }
-
-        private const string FilterFieldNamesId = "Id";
 
         /// <summary>
         /// Checks a group whose nodes are all checked.
@@ -237,7 +236,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
                     ElementInfoCS first = elementInfo ?? AllNodes(node.Nodes).Select(n => n.Tag).OfType<ElementInfoCS>().First();
                     List<string> fields = new List<string>(pathFields) { DocumentField };
                     if (elementInfo != null)
-                        fields.Add(FilterFieldNamesId);
+                        fields.Add(FilterFieldNames.Id);
                     else
                         fields.Add((string)node.Tag);
                     filters.Add(Common.Controls.DataSerializations.ElementFilter.GetElementFilterFromElementInfo(first, fields.Distinct()));

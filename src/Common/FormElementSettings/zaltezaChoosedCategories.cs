@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PelreLia.Revit.BID.LorroZo.ElementsFilter;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
 {
@@ -19,9 +20,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormElementSettings
             get
             {
                 zaltezaChoosedCategories value = new zaltezaChoosedCategories();
-                value.FilteringFields.Add(new zaltezaChoosedCategoryGroupingField("Category"));
-                value.FilteringFields.Add(new zaltezaChoosedCategoryGroupingField("Family"));
-                value.FilteringFields.Add(new zaltezaChoosedCategoryGroupingField("Type"));
+                value.FilteringFields.Add(new zaltezaChoosedCategoryGroupingField(FilterFieldNames.Category));
+                value.FilteringFields.Add(new zaltezaChoosedCategoryGroupingField(FilterFieldNames.Family));
+                value.FilteringFields.Add(new zaltezaChoosedCategoryGroupingField(FilterFieldNames.Type));
                 return value;
             }
         }
