@@ -3719,6 +3719,6 @@ namespace PelreLia.Revit.BID.LorroZo.Common
 			}
 		}
 
-		public enum VectorDirection { Undefined, Right, Left }
+		public enum VectorDirection { Undefined, Right, Left, S = Right, O = Left }
 	}
 }

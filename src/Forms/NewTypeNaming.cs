@@ -1,0 +1,9 @@
+namespace PelreLia.Revit.BID.LorroZo.Forms
+{
+    /// <summary>
+    /// The naming of a new family type that the naming form returns.
+    /// </summary>
+    public class NewTypeNaming
+    {
+    }
+}
