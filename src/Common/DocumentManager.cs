@@ -18,6 +18,16 @@ namespace PelreLia.Revit.BID.LorroZo.Common
             return linkedDocumentInformation.FirstOrDefault(info => info.document != null && info.document.Equals(element.Document));
         }
 
+        /// <summary>
+        /// The elements of the model, element types left out; with onlyWithCategory only those
+        /// that have a category (what a view can show).
+        /// </summary>
+        public static HashSet<Element> GetAllElementFromModel(Document document, bool onlyWithCategory)
+        {
+            return new HashSet<Element>(new FilteredElementCollector(document).WhereElementIsNotElementType()
+                .Where(e => !onlyWithCategory || e.Category != null));
+        }
+
         public static void RegenerateDocument(this Document document)
         {
             document.Regenerate();

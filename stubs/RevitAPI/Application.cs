@@ -211,13 +211,13 @@ namespace Autodesk.Revit.DB
         }
 
         public ViewType ViewType { get { return Get<ViewType>("viewType"); } }
-        public int Scale { get { int s = Get<int>("scale"); return s == 0 ? 100 : s; } }
+        public int Scale { get { int s = Get<int>("scale"); return s == 0 ? 100 : s; } set { Put("scale", value); } }
         public Level GenLevel { get { return Level; } }
         public bool IsTemplate { get { return false; } }
         public XYZ ViewDirection { get { return ViewType == ViewType.FloorPlan || ViewType == ViewType.CeilingPlan ? XYZ.BasisZ : XYZ.BasisY; } }
         public XYZ UpDirection { get { return ViewType == ViewType.FloorPlan || ViewType == ViewType.CeilingPlan ? XYZ.BasisY : XYZ.BasisZ; } }
         public XYZ RightDirection { get { return XYZ.BasisX; } }
-        public string ViewName { get { return Name; } }
+        public string ViewName { get { return Name; } set { Name = value; } }
     }
 
     public partial class Reference : APIObject

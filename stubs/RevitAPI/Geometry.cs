@@ -91,7 +91,7 @@ namespace Autodesk.Revit.DB
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.000000000}, {1:0.000000000})", u, v); }
     }
 
-    public class Transform : APIObject
+    public partial class Transform : APIObject
     {
         public XYZ Origin { get; set; }
         public XYZ BasisX { get; set; }
