@@ -67,9 +67,18 @@ namespace Autodesk.Revit.Creation
 
     public partial class Document
     {
+        /// <summary>A new view has the detail level parameter, coarse.</summary>
+        private static T WithDetailLevel<T>(T view) where T : View
+        {
+            Parameter p = new Parameter(view, new InternalDefinition { Name = "Detail Level", ParameterType = ParameterType.Integer, BuiltInParameter = BuiltInParameter.VIEW_DETAIL_LEVEL }, StorageType.Integer, BuiltInParameter.VIEW_DETAIL_LEVEL);
+            view.OwnParameters.Add(p);
+            p.Set((int)ViewDetailLevel.Coarse);
+            return view;
+        }
+
         public ViewPlan NewViewPlan(string pViewName, Level pLevel, ViewPlanType viewPlanType)
         {
-            ViewPlan plan = document.New(new ViewPlan());
+            ViewPlan plan = WithDetailLevel(document.New(new ViewPlan()));
             plan.Put("name", pViewName);
             plan.Put("viewType", viewPlanType == ViewPlanType.CeilingPlan ? ViewType.CeilingPlan : ViewType.FloorPlan);
             if (pLevel != null) plan.Put("level", pLevel.Id);
@@ -79,7 +88,7 @@ namespace Autodesk.Revit.Creation
         /// <summary>A section of the box: the box's transform places it, its Min and Max bound it.</summary>
         public ViewSection NewViewSection(BoundingBoxXYZ box)
         {
-            ViewSection section = document.New(new ViewSection());
+            ViewSection section = WithDetailLevel(document.New(new ViewSection()));
             int n = 1;
             while (document.Elements.Any(e => e is View && e.Name == "Section " + n)) n++;
             section.Put("name", "Section " + n);

@@ -18,6 +18,7 @@ namespace Autodesk.Revit.DB
         OST_CurtainWallMullions = -2000171,
         OST_Grids = -2000220,
         OST_Levels = -2000240,
+        OST_TitleBlocks = -2000280,
         OST_Materials = -2000700,
         OST_MechanicalEquipment = -2001140,
         OST_PlumbingFixtures = -2001160,
