@@ -70,6 +70,13 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             miCalculateValue.Click += new EventHandler(this.miCalculateValue_Click_NEW);
             bidBrowser.GridContextMenu.Items.Add(miCalculateValue);
 
+            miCreateBluePrint = new ToolStripMenuItem();
+            miCreateBluePrint.Name = "miCreateBluePrint";
+            miCreateBluePrint.Size = new System.Drawing.Size(203, 22);
+            miCreateBluePrint.Text = Localization.GetString("menuItemCreateBluePrint");
+            miCreateBluePrint.Click += new EventHandler(this.miCreateBluePrint_Click);
+            bidBrowser.GridContextMenu.Items.Add(miCreateBluePrint);
+
             int indx = FormsUtilities.GetFirstMenuSeparatorIndex(BidBrowser.GridContextMenu.Items);
 
             // Create 'Set Parameter.Value As...' item

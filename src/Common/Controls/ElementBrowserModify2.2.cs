@@ -56,14 +56,14 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 var dataGenerator = new ElementsToDataTable(false);
                 _selectedParametersInfoList = LoadSelectedParameters();
                 if (_selectedParametersInfoList != null)
-                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.ParameterName));
+                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.Name));
                 else
                 {
                     // When nothing was loaded, the defaults are built and saved at once so the
                     // next load finds them.
                     _selectedParametersInfoList = DefaultColumnsInitialization(_selectedParametersInfoList);
                     SaveSelectedParameters(_selectedParametersInfoList);
-                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.ParameterName));
+                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.Name));
                 }
                 
                 AddSpecialColumns();
@@ -142,12 +142,12 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 var dataGenerator = new ElementsToDataTable(false);
                 _selectedParametersInfoList = LoadSelectedParameters();
                 if (_selectedParametersInfoList != null)
-                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.ParameterName));
+                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.Name));
                 else
                 {
                     _selectedParametersInfoList = DefaultColumnsInitialization(_selectedParametersInfoList);
                     SaveSelectedParameters(_selectedParametersInfoList);
-                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.ParameterName));
+                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.Name));
                 }
                 
                 AddSpecialColumns();
@@ -566,14 +566,14 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                     _selectedParametersInfoList = null;
                 }
                 if (_selectedParametersInfoList != null)
-                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.ParameterName));
+                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.Name));
                 else
                 {
                     try
                     {
                         SaveSelectedParameters(defaultParametersList);
                         _selectedParametersInfoList = defaultParametersList;
-                        selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.ParameterName));
+                        selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.Name));
                     }
                     catch
                     {
@@ -623,12 +623,12 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 _specifiedParametersFileName = specifiedParametersFileName;
                 _selectedParametersInfoList = LoadSelectedParameters();
                 if (_selectedParametersInfoList != null)
-                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.ParameterName));
+                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.Name));
                 else
                 {
                     _selectedParametersInfoList = DefaultColumnsInitialization(_selectedParametersInfoList);
                     SaveSelectedParameters(_selectedParametersInfoList);
-                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.ParameterName));
+                    selectedParameters = new List<string>(_selectedParametersInfoList.Select(pi => pi.Name));
                 }
                 AddSpecialColumns();
             }

@@ -353,9 +353,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 
                         this._specifiedParametersFileName = categoryFileName;
                         // The file name and controller are set before RefreshSelectedParameters
-                        // and CategoryChanged, so both work against the new category's settings.
+                        // and SelectedCategoriesChanged, so both work against the new category's settings.
                         this.RefreshSelectedParameters(categoryFileName);
-                        this.CategoryChanged(_selectedCategories[0].Name, null);
+                        this.SelectedCategoriesChanged(_selectedCategories[0].Name, null);
                     }
                     else
                     {
@@ -366,7 +366,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 
                         this._specifiedParametersFileName = categoryFileName;
                         this.RefreshSelectedParameters(categoryFileName);
-                        this.CategoryChanged("", null);
+                        this.SelectedCategoriesChanged("", null);
                     }
                     // The groups are read once and reused for every category. Elements from all
                     // categories are appended to the same list.
@@ -503,6 +503,14 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             }
         }
 
+        /// <summary>
+        /// True when the row's element is one of the elements shown before.
+        /// </summary>
+        private bool MatchWithPreviouslySelectededElements(HashSet<ElementInfoCS> previouslySelected, System.Data.DataRow dataRow)
+        {
+            return previouslySelected.Contains(dataRow["ZALTEZAElementHid"] as ElementInfoCS);
+        }
+
         private void bidBrowser_BeforeConfigure(object sender, EventArgs e)
         {
             // The current rows are captured before configuring so that bidBrowser_AfterConfigure
@@ -620,9 +628,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 
                 bool regenerateTree = true;
 
-                // When a SelectedParametersChanged handler is attached, it takes over the refresh
+                // When an AfterSelectParameters handler is attached, it takes over the refresh
                 // completely and the grid is not reinitialised here.
-                if (this.SelectedParametersChanged == null)
+                if (this.AfterSelectParameters == null)
                 {
                     // With a tree and existing elements, the browser init alone restores the view,
                     // so the row filter further down is skipped.
@@ -658,7 +666,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 }
                 else
                 {
-                    this.SelectedParametersChanged(null, null);
+                    this.AfterSelectParameters(null, null);
                 }
             }
         }
@@ -687,7 +695,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 
                 bool regenerateTree = true;
 
-                if (this.SelectedParametersChanged == null)
+                if (this.AfterSelectParameters == null)
                 {
                     if (this.bidBrowser.treeViewController != null && this.bidBrowser.ElementsDictionary != null && this.bidBrowser.ElementsDictionary.Count > 0)
                     {
@@ -719,7 +727,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 }
                 else
                 {
-                    this.SelectedParametersChanged(null, null);
+                    this.AfterSelectParameters(null, null);
                 }
             }
         }

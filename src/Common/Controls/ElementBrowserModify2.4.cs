@@ -396,9 +396,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 
         public virtual void DataGridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
-            // When qh is set, it takes over formatting completely. Exceptions are swallowed
+            // When CellFormatting has a handler, it takes over formatting completely. Exceptions are swallowed
             // because formatting runs on every paint, including rows without the hidden cells.
-            if (qh == null)
+            if (CellFormatting == null)
             {
                 try
                 {
@@ -424,7 +424,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             {
                 try
                 {
-                    qh.Invoke(sender, e);
+                    CellFormatting.Invoke(sender, e);
                 }
                 catch { }
             }

@@ -735,7 +735,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             List<KeyValuePair<string, object>> listZones = zones.ToList();
             listZones.Add(new KeyValuePair<string, object>("<" + Localization.GetString("globalCaptionNewZone") + ">", null));
 
-            FormListSelector packageSelector = new Forms.FormListSelector(listZones);
+            var packageSelector = new Forms.FormListSelector(listZones);
 
             if (packageSelector.ShowDialog() == DialogResult.OK)
             {

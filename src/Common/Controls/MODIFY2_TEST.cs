@@ -420,7 +420,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 elementInfoController.Init("grouping_" + categorySelectedParameterXmlFile, categorySelectedParameterXmlFile);
             }
 
-            ElementFilter filter;
+            DataSerializations.ElementFilter filter;
             ElementFilterSelected filterSelected;
             elementInfoController.GetFilter(out filter, out filterSelected);
             // Every category is collected from every document: the active one plus those
@@ -684,7 +684,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 elementInfoController.Init("grouping_" + categorySelectedParameterXmlFile, categorySelectedParameterXmlFile);
             }
 
-            ElementFilter filter;
+            DataSerializations.ElementFilter filter;
             ElementFilterSelected filterSelected;
             elementInfoController.GetFilter(out filter, out filterSelected);
 
@@ -856,7 +856,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 elementInfoController.Init("grouping_" + categorySelectedParameterXmlFile, categorySelectedParameterXmlFile);
             }
 
-            ElementFilter filter;
+            DataSerializations.ElementFilter filter;
             ElementFilterSelected filterSelected;
             elementInfoController.GetFilter(out filter, out filterSelected);
 
@@ -1196,7 +1196,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 elementInfoController.FormDefaultParameters = FormDefaultParameters;
             }
 
-            ElementFilter filter;
+            DataSerializations.ElementFilter filter;
             ElementFilterSelected filterSelected;
             elementInfoController.GetFilter(out filter, out filterSelected);
 
@@ -1477,7 +1477,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 elementInfoController.Init("grouping_" + categorySelectedParameterXmlFile, categorySelectedParameterXmlFile);
             }
 
-            ElementFilter filter;
+            DataSerializations.ElementFilter filter;
             ElementFilterSelected filterSelected;
             elementInfoController.GetFilter(out filter, out filterSelected);
             foreach (var id in categories)
