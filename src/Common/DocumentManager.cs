@@ -19,6 +19,41 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         }
 
         /// <summary>
+        /// The document and the loaded documents of its links.
+        /// </summary>
+        public static List<Document> GetAllDocuments(Document document)
+        {
+            List<Document> documents = new List<Document> { document };
+            foreach (RevitLinkInstance link in new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>())
+            {
+                Document linked = link.GetLinkDocument();
+                if (linked != null && !documents.Contains(linked))
+                {
+                    documents.Add(linked);
+                }
+            }
+            return documents;
+        }
+
+        /// <summary>
+        /// Adds the elements of the category in the documents to the list, with the fields of the
+        /// given groups read.
+        /// </summary>
+        public static void GetCategoryPartialElementInfoCS(List<Document> allDocuments, Category category, ref List<ElementInfoCS> elements, ElementInfoCS.ElementFieldGroups groups)
+        {
+            foreach (Document document in allDocuments)
+            {
+                foreach (Element element in new FilteredElementCollector(document).WhereElementIsNotElementType()
+                    .Where(e => e.Category != null && e.Category.Id.IntegerValue == category.Id.IntegerValue))
+                {
+                    ElementInfoCS info = new ElementInfoCS(element, false);
+                    info.InitalizeFieldsByGroups(element, allDocuments, false, groups);
+                    elements.Add(info);
+                }
+            }
+        }
+
+        /// <summary>
         /// The elements of the model, element types left out; with onlyWithCategory only those
         /// that have a category (what a view can show).
         /// </summary>

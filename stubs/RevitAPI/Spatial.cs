@@ -118,7 +118,7 @@ namespace Autodesk.Revit.DB.Mechanical
         public Autodesk.Revit.DB.Architecture.Room Room { get { return doc.GetElement(Get<ElementId>("room") ?? ElementId.InvalidElementId) as Autodesk.Revit.DB.Architecture.Room; } }
     }
 
-    public class Zone : Element { }
+    public partial class Zone : Element { }
 }
 
 namespace Autodesk.Revit.DB

@@ -1358,7 +1358,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 {
                     elementBrowser.bidBrowser.treeView.SelectedNode = elementBrowser.bidBrowser.treeView.Nodes[0].Nodes[0];
                     var selElements = elementBrowser.GetGridViewElements();
-                    Utilities.Utilities.SelectElements(commandData.Application.ActiveUIDocument, selElements);
+                    Utilities.SelectionUtils.SelectElementsInDocument(commandData.Application.ActiveUIDocument, selElements);
                 }
 
                 if (FormMultiConfigurationController != null)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using Ac.Mui;
 using Autodesk.Revit.DB;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
@@ -39,6 +40,67 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark
                 return null;
             }
             return form.SelectedId as string;
+        }
+
+        /// <summary>
+        /// Asks for a writable parameter of the given type of the category's elements (for Text
+        /// the text parameters), with the key name first; null when cancelled.
+        /// </summary>
+        public static string GetAllVisibleNotReadOnlyParameters(Document document, Category category, string keyName, ParameterType parameterType, string caption)
+        {
+            List<string> names = SortMarkCommon.GetElementsByCategory(document, category)
+                .SelectMany(e => e.Parameters.Cast<Parameter>())
+                .Where(p => !p.IsReadOnly && (parameterType == ParameterType.Text ? p.StorageType == StorageType.String : p.Definition.ParameterType == parameterType))
+                .Select(p => p.Definition.Name)
+                .Distinct().OrderBy(n => n).ToList();
+            if (!string.IsNullOrEmpty(keyName))
+            {
+                names.Remove(keyName);
+                names.Insert(0, keyName);
+            }
+
+            FormListSelector form = new FormListSelector(names.Select(n => new KeyValuePair<string, object>(n, n)).ToList());
+            form.Text = caption;
+            if (form.ShowDialog() != DialogResult.OK)
+            {
+                return null;
+            }
+            return form.SelectedId as string;
+        }
+
+        /// <summary>
+        /// The parameters of the category's elements that hold values of the storage type, by
+        /// name (the first element's parameter of each name); with the type parameters when
+        /// includeTypeParameters is set.
+        /// </summary>
+        public static List<KeyValuePair<string, object>> GetAllVisibleInstanceParametersCalculateValue(Document document, Category category, StorageType storageType, bool includeTypeParameters)
+        {
+            List<Element> elements = SortMarkCommon.GetElementsByCategory(document, category);
+            IEnumerable<Parameter> parameters = elements.SelectMany(e => e.Parameters.Cast<Parameter>());
+            if (includeTypeParameters)
+            {
+                parameters = parameters.Concat(elements.Select(e => document.GetElement(e.GetTypeId())).Where(t => t != null)
+                    .SelectMany(t => t.Parameters.Cast<Parameter>()));
+            }
+            return parameters.Where(p => p.StorageType == storageType)
+                .GroupBy(p => p.Definition.Name)
+                .OrderBy(g => g.Key)
+                .Select(g => new KeyValuePair<string, object>(g.Key, g.First()))
+                .ToList();
+        }
+
+        /// <summary>
+        /// A double click in the parameter list selects the clicked row alone, which the form
+        /// then accepts.
+        /// </summary>
+        public static void FormShowData_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            DataGridView grid = sender as DataGridView;
+            if (grid != null && e.RowIndex >= 0)
+            {
+                grid.ClearSelection();
+                grid.Rows[e.RowIndex].Selected = true;
+            }
         }
     }
 }
