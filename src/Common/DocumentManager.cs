@@ -36,6 +36,14 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         }
 
         /// <summary>
+        /// True when the document is the one open in the active view.
+        /// </summary>
+        public static bool IsActiveUIDocument(Autodesk.Revit.UI.UIApplication uiApplication, Document document)
+        {
+            return uiApplication.ActiveUIDocument != null && uiApplication.ActiveUIDocument.Document.Equals(document);
+        }
+
+        /// <summary>
         /// Adds the elements of the category in the documents to the list, with the fields of the
         /// given groups read.
         /// </summary>

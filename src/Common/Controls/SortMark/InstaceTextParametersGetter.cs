@@ -43,6 +43,14 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark
         }
 
         /// <summary>
+        /// As GetTextParameter with the default caption, in the default place.
+        /// </summary>
+        public static string GetTextParameter(Document document, Category category, string keyName)
+        {
+            return GetTextParameter(document, category, keyName, null, 0, 0);
+        }
+
+        /// <summary>
         /// Asks for a writable parameter of the given type of the category's elements (for Text
         /// the text parameters), with the key name first; null when cancelled.
         /// </summary>
