@@ -6,13 +6,34 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
+using RevitHost;
 using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J4: the element browser's grid edits that stand on their own: blueprint sheets.</summary>
+    /// <summary>J1: the element browser over the selected elements; J4: blueprint sheets.</summary>
     public class BrowserEditsTests
     {
+        [Fact]
+        public void ACellEditedInTheBrowserWritesTheParameterOfTheRowsElement()
+        {
+            List<string> rows = new List<string>();
+            DialogDriver.When<MODIFY2_TEST>(f =>
+            {
+                DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
+                rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Mark"].Value));
+                grid.Rows[1].Cells["Mark"].Value = "W9";
+                DialogDriver.Click(f, "buttonOK");
+            });
+
+            HostRun run = HostRunner.Run("browser.xml", "Modify", new[] { "300", "301" });
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal(new[] { "W1", "W2" }, rows);
+            Assert.Equal("W9", run.Document.GetElement(new ElementId(301)).LookupParameter("Mark").AsString());
+            Assert.Equal("W1", run.Document.GetElement(new ElementId(300)).LookupParameter("Mark").AsString());
+        }
+
         [Fact]
         public void ABlueprintGivesTheElementThreeSectionsOnASheetWithTheOtherElementsHidden()
         {
