@@ -253,6 +253,22 @@ namespace PelreLia.Revit.BID.LorroZo.Common
             return level;
         }
 
+        /// <summary>
+        /// How deep the element is nested in other families: 0 for an element that is no shared
+        /// component of another one, 1 for a component of such an element, and so on.
+        /// </summary>
+        public static int GetNestLevel(Element element)
+        {
+            int level = 0;
+            FamilyInstance instance = element as FamilyInstance;
+            while (instance != null && instance.SuperComponent != null)
+            {
+                level++;
+                instance = instance.SuperComponent as FamilyInstance;
+            }
+            return level;
+        }
+
         public static Element GetObjectTypeAsElement(Element element)
         {
             return MyElement.GetObjectTypeAsElement(element);

@@ -6,7 +6,6 @@ using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common;
 using PelreLia.Revit.BID.LorroZo.Common.Serializations;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
-using PelreLia.Revit.BID.LorroZo.Common.Controls.Interfaces;
 using PelreLia.Revit.BID.LorroZo.Common.Interfaces;
 using PelreLia.Revit.BID.LorroZo.Utilities;
 using System.Drawing;

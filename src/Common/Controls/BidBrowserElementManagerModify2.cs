@@ -56,6 +56,18 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
         }
 
         /// <summary>
+        /// Adds to the grid's menu the item that selects the elements of the selected rows in the
+        /// model and refreshes the view.
+        /// </summary>
+        public void GenerateMenuDl()
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem("Select in Model");
+            item.Name = "menuItemSelectInModel";
+            item.Click += (sender, e) => SelectElementsInProject(true);
+            _bidBrowser.GridContextMenu.Items.Add(item);
+        }
+
+        /// <summary>
         /// Selection handler of the grid: outside a delete, the selected rows' elements are
         /// selected in the model.
         /// </summary>
