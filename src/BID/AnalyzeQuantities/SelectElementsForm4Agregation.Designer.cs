@@ -70,6 +70,7 @@ namespace PelreLia.Revit.BID.LorroZo.BID.AnalyzeQuantities
             this.dgSelected.RowHeadersVisible = false;
             this.dgSelected.Size = new System.Drawing.Size(260, 280);
             this.dgSelected.TabIndex = 4;
+            this.dgSelected.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.dgSelected_DataBindingComplete);
             // 
             // buttonAdd
             // 

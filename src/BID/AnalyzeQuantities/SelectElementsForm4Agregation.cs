@@ -41,9 +41,16 @@ namespace PelreLia.Revit.BID.LorroZo.BID.AnalyzeQuantities
                 }
             }
             this.dgSelected.DataSource = _selected;
+            FillAvailable();
+        }
+
+        /// <summary>
+        /// The bound grid shows the names and the Total check boxes only.
+        /// </summary>
+        private void dgSelected_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
             this.dgSelected.Columns["ParameterInfo"].Visible = false;
             this.dgSelected.Columns["Name"].ReadOnly = true;
-            FillAvailable();
         }
 
         /// <summary>
