@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using PelreLia.Revit.BID.LorroZo.Common.Controls;
+using PelreLia.Revit.BID.LorroZo.Common.Openings.Serialization;
+using RevitHost;
+using Xunit;
+
+namespace BID.Tests
+{
+    /// <summary>J10: the openings of the model in the element browser; the cut-outs kept in the project.</summary>
+    public class OpeningsTests
+    {
+        [Fact]
+        public void TheOpeningsBrowserListsTheDoorsAndWindowsWithTheirHostAndSize()
+        {
+            List<string> rows = new List<string>();
+            DialogDriver.When<MODIFY2_TEST>(f =>
+            {
+                DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
+                rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem).Row)
+                    .Select(r => r["Mark"] + ":" + r["Host Id"] + ":" + r["Opening Width"] + "x" + r["Opening Height"]));
+                DialogDriver.Click(f, "buttonOK");
+            });
+
+            HostRun run = HostRunner.Run("openings.xml", "Openings", new string[0]);
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal(new[] { "D1:300:3x7", "F1:301:3x4" }, rows);
+        }
+
+        [Fact]
+        public void StoredCutOutsAreReadBackWithoutThoseOfRemovedElements()
+        {
+            ExternalCommandData commandData = HostRunner.Open("openings.xml");
+            Document doc = commandData.Application.ActiveUIDocument.Document;
+            new Transaction(doc, "test").Start();
+            OpeningsProjectInfoPersistence persistence = OpeningsProjectInfoPersistence.Init(doc, true);
+            persistence.SetCutOut("a", new PelreLia_CutOut("a", 400, new PelreLiaElementPair()));
+            persistence.SetCutOut("b", new PelreLia_CutOut("b", 999, new PelreLiaElementPair()));
+            persistence.Serialize();
+
+            PelreLia_CutOuts cutOuts = PelreLia_CutOuts.DeserializeSchema(doc);
+
+            Assert.Equal(new[] { "a:400" }, cutOuts.CutOuts.Select(c => c.UID + ":" + c.Id));
+            Assert.Equal(new[] { "a" }, OpeningsProjectInfoPersistence.Init(doc, true).GetCutOuts().CutOuts.Select(c => c.UID));
+        }
+    }
+}
