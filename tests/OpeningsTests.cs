@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
+using PelreLia.Revit.BID.LorroZo.Common.Openings;
 using PelreLia.Revit.BID.LorroZo.Common.Openings.Serialization;
 using RevitHost;
 using Xunit;
@@ -30,6 +31,26 @@ namespace BID.Tests
 
             Assert.Equal(Result.Succeeded, run.Result);
             Assert.Equal(new[] { "D1:300:3x7", "F1:301:3x4" }, rows);
+        }
+
+        [Fact]
+        public void TheModelessOpeningsBrowserShowsItsFileBarAndKeepsTheHostRunningUntilItCloses()
+        {
+            List<string> rows = new List<string>();
+            bool fileBar = false;
+            DialogDriver.When<MODIFY2_TEST>(f =>
+            {
+                DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
+                rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Mark"].Value));
+                fileBar = f.FormMultiConfigurationController is BrowseForFileControl && DialogDriver.Find<CheckBox>(f, "checkBoxShowHideHost").Visible;
+                f.Close();
+            });
+
+            HostRun run = HostRunner.Run("openings.xml", "OpeningsModeless", new string[0]);
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal(new[] { "D1", "F1" }, rows);
+            Assert.True(fileBar);
         }
 
         [Fact]
