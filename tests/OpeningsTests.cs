@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
+using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3;
 using PelreLia.Revit.BID.LorroZo.Common.Openings;
 using PelreLia.Revit.BID.LorroZo.Common.Openings.Serialization;
 using RevitHost;
@@ -51,6 +52,23 @@ namespace BID.Tests
             Assert.Equal(Result.Succeeded, run.Result);
             Assert.Equal(new[] { "D1", "F1" }, rows);
             Assert.True(fileBar);
+        }
+
+        [Fact]
+        public void TheModify3BrowserListsTheOpeningsWithTheirHost()
+        {
+            List<string> rows = new List<string>();
+            DialogDriver.When<MODIFY3_TEST>(f =>
+            {
+                DataGridView grid = DialogDriver.Find<DataGridView>(f.elementBrowser, "dataGridView");
+                rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem).Row).Select(r => r["Mark"] + ":" + r["Host Id"]));
+                DialogDriver.Click(f, "buttonOK");
+            });
+
+            HostRun run = HostRunner.Run("openings.xml", "Openings3", new string[0]);
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal(new[] { "D1:300", "F1:301" }, rows);
         }
 
         [Fact]

@@ -25,7 +25,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
         /// whose category appears among the current elements. All exceptions are caught and
         /// ignored.
         /// </summary>
-        private void ExtractNewElementsForUpdate()
+        protected void ExtractNewElementsForUpdate()
         {
             try
             {

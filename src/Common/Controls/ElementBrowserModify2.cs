@@ -89,7 +89,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
         public List<Document> _allDocuments;
         public List<ElementInfoCS> _allElements;
         protected List<Category> _selectedCategories;
-        private List<ParameterInfo> _selectedParametersInfoList;
+        protected List<ParameterInfo> _selectedParametersInfoList;
         public List<ParameterInfo> SelectedParametersInfoList
         {
             get { return _selectedParametersInfoList; }

@@ -11,21 +11,17 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3
     using System.Xml;
     using Autodesk.Revit;
     using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3.Classes;
-    using PelreLia.Revit.BID.LorroZo.Analysis;
     using PelreLia.Revit.BID.LorroZo.CalculateValue;
     using PelreLia.Revit.BID.LorroZo.Common;
     using PelreLia.Revit.BID.LorroZo.Common.Controls;
-    using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify;
     using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2;
     using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2MenuCommands;
     using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3;
     using PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark;
-    using PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark.Efficiency;
-    using PelreLia.Revit.BID.LorroZo.Common.Controls.UI;
     using PelreLia.Revit.BID.LorroZo.Utilities;
     using Ac.Mui;
 
-    public partial class ElementBrowser3 : UserControl
+    public partial class ElementBrowser3 : ElementBrowserModify2
     {
         #region MODIFY 2 - CALCULATE VALUE 
 
@@ -98,11 +94,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3
                             // the target parameter.
                             if (category != null)
                             {
-                                parameters = InstaceTextParametersGetter.GetAllVisibleInstanceParametersCalculateValue(wrapedCommandData.commandData.Application.ActiveUIDocument.Document, category, param.StorageType);
+                                parameters = InstaceTextParametersGetter.GetAllVisibleInstanceParametersCalculateValue(wrapedCommandData.commandData.Application.ActiveUIDocument.Document, category, param.StorageType, false);
                             }
                             else
                             {
-                                parameters = InstaceTextParametersGetter.GetAllVisibleInstanceParametersCalculateValue(wrapedCommandData.commandData.Application.ActiveUIDocument.Document, elements[0].Category, param.StorageType);
+                                parameters = InstaceTextParametersGetter.GetAllVisibleInstanceParametersCalculateValue(wrapedCommandData.commandData.Application.ActiveUIDocument.Document, elements[0].Category, param.StorageType, false);
                             }
 
                             // value is declared outside both loops and is not cleared per element,

@@ -64,7 +64,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3
 
         List<ParameterInfo> FormDefaultParameters = null;
 
-        public FormExitCodes ExitCode = FormExitCodes.OK;
+        public FormExitCodes ExitCode = FormExitCodes.Ok;
 
         public bool RestoreState = false;
 
@@ -243,7 +243,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3
                 }
             }
 
-            if (!elementBrowser.InitOpenings(commandData, allDocuments, elements, selectedElements, CategoryIds, dtEPP, ref selectedCategoriesName))
+            if (!elementBrowser.InitOpenings(commandData, allDocuments, elements, selectedElements, CategoryIds, dtEPP, ref selectedCategoriesName, null))
             {
                 if (Ac.Gui.Forms.Progress.IsShown)
                 {
@@ -460,7 +460,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3
                 {
                     elementBrowser.bidBrowser.treeView.SelectedNode = elementBrowser.bidBrowser.treeView.Nodes[0].Nodes[0];
                     List<Element> elements = elementBrowser.GetGridViewElements();
-                    Utilities.Utilities.SelectElements(wrapedCommandData.commandData.Application.ActiveUIDocument, elements);
+                    Utilities.SelectionUtils.SelectElementsInDocument(wrapedCommandData.commandData.Application.ActiveUIDocument, elements);
                 }
                 if (FormMultiConfigurationController != null)
                 {
