@@ -77,6 +77,37 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark
         }
 
         /// <summary>
+        /// Asks for a writable parameter of the given type of the category's elements, with the
+        /// key name first; a place other than 0, 0 puts the list there. Null when cancelled.
+        /// </summary>
+        public static string GetParameter(Document document, Category category, string keyName, ParameterType parameterType, string caption, int x, int y)
+        {
+            List<string> names = SortMarkCommon.GetElementsByCategory(document, category)
+                .SelectMany(e => e.Parameters.Cast<Parameter>())
+                .Where(p => !p.IsReadOnly && (parameterType == ParameterType.Text ? p.StorageType == StorageType.String : p.Definition.ParameterType == parameterType))
+                .Select(p => p.Definition.Name)
+                .Distinct().OrderBy(n => n).ToList();
+            if (!string.IsNullOrEmpty(keyName))
+            {
+                names.Remove(keyName);
+                names.Insert(0, keyName);
+            }
+
+            FormListSelector form = new FormListSelector(names.Select(n => new KeyValuePair<string, object>(n, n)).ToList());
+            form.Text = string.IsNullOrEmpty(caption) ? Localization.GetString("globalCaptionSelectWhereToCopy") : caption;
+            if (x != 0 || y != 0)
+            {
+                form.StartPosition = FormStartPosition.Manual;
+                form.Location = new System.Drawing.Point(x, y);
+            }
+            if (form.ShowDialog() != DialogResult.OK)
+            {
+                return null;
+            }
+            return form.SelectedId as string;
+        }
+
+        /// <summary>
         /// The parameters of the category's elements that hold values of the storage type, by
         /// name (the first element's parameter of each name); with the type parameters when
         /// includeTypeParameters is set.
