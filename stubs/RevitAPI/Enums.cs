@@ -61,6 +61,7 @@ namespace Autodesk.Revit.DB
         ROOM_NAME = -1006901,
         ROOM_NUMBER = -1006900,
         ROOM_PHASE = -1006903,
+        ROOM_HEIGHT = -1006917,
         SPACE_ASSOC_ROOM_NAME = -1150002,
         SPACE_ASSOC_ROOM_NUMBER = -1150001,
         SPECTYPE_LEVEL = -1001803,

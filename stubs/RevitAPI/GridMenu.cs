@@ -1,0 +1,27 @@
+// Stand-in of the CAD host's API (Autodesk.Revit.DB): the project's shared-coordinate location that
+// the element browser's grid menu reads: the active location's position (east/west, north/south,
+// elevation and angle of the project origin in shared coordinates), all zero in a new model.
+namespace Autodesk.Revit.DB
+{
+    public partial class Document
+    {
+        private ProjectLocation activeProjectLocation;
+        public ProjectLocation ActiveProjectLocation { get { return activeProjectLocation ?? (activeProjectLocation = new ProjectLocation()); } }
+    }
+
+    public class ProjectLocation : APIObject
+    {
+        private ProjectPosition position = new ProjectPosition(0, 0, 0, 0);
+        public ProjectPosition get_ProjectPosition(XYZ point) { return position; }
+        public void set_ProjectPosition(XYZ point, ProjectPosition value) { position = value; }
+    }
+
+    public class ProjectPosition : APIObject
+    {
+        public ProjectPosition(double eastWest, double northSouth, double elevation, double angle) { EastWest = eastWest; NorthSouth = northSouth; Elevation = elevation; Angle = angle; }
+        public double EastWest { get; set; }
+        public double NorthSouth { get; set; }
+        public double Elevation { get; set; }
+        public double Angle { get; set; }
+    }
+}
