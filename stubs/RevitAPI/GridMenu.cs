@@ -1,12 +1,22 @@
 // Stand-in of the CAD host's API (Autodesk.Revit.DB): the project's shared-coordinate location that
 // the element browser's grid menu reads: the active location's position (east/west, north/south,
-// elevation and angle of the project origin in shared coordinates), all zero in a new model.
+// elevation and angle of the project origin in shared coordinates), all zero in a new model; and
+// whether a type fits an element (a type of the element's category, for an element that has a type).
 namespace Autodesk.Revit.DB
 {
     public partial class Document
     {
         private ProjectLocation activeProjectLocation;
         public ProjectLocation ActiveProjectLocation { get { return activeProjectLocation ?? (activeProjectLocation = new ProjectLocation()); } }
+    }
+
+    public partial class Element
+    {
+        public bool IsValidType(ElementId typeId)
+        {
+            Element type = doc == null ? null : doc.GetElement(typeId);
+            return CanHaveTypeAssigned() && type is ElementType && Category != null && type.Category != null && type.Category.Id.Equals(Category.Id);
+        }
     }
 
     public class ProjectLocation : APIObject
