@@ -19,6 +19,39 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         }
 
         /// <summary>
+        /// The link instances placed in the document.
+        /// </summary>
+        public static List<RevitLinkInstance> GetLinkedDocumentsInstances(Document document)
+        {
+            return new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).ToElements().Cast<RevitLinkInstance>().ToList();
+        }
+
+        /// <summary>
+        /// The link instances whose document is loaded.
+        /// </summary>
+        public static List<RevitLinkInstance> GetLinkedDocumentsFromLinkElements(List<RevitLinkInstance> linkInstances, Document document)
+        {
+            return linkInstances.Where(instance => instance.GetLinkDocument() != null).ToList();
+        }
+
+        /// <summary>
+        /// The document and instance of each loaded link.
+        /// </summary>
+        public static List<LinkedDocumentInformation> GetLinkedDocumentsInformation(Document document, List<RevitLinkInstance> linkInstances)
+        {
+            return linkInstances.Select(instance => new LinkedDocumentInformation(instance.GetLinkDocument(), instance)).ToList();
+        }
+
+        /// <summary>
+        /// The link entries (with an instance) whose document holds the element; empty for an
+        /// element of the host document.
+        /// </summary>
+        public static List<LinkedDocumentInformation> GetLinkedDocumentEPP(List<LinkedDocumentInformation> linkedDocumentInformation, Element element)
+        {
+            return linkedDocumentInformation.Where(info => info.instance != null && info.document != null && info.document.Equals(element.Document)).ToList();
+        }
+
+        /// <summary>
         /// The document and the loaded documents of its links.
         /// </summary>
         public static List<Document> GetAllDocuments(Document document)

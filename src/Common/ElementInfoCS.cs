@@ -12,6 +12,28 @@ namespace PelreLia.Revit.BID.LorroZo.Common
     public class ElementInfoCS
     {
         /// <summary>
+        /// The hosting behaviour of the type's family, from its placement type: one-level and
+        /// work-plane based families are point based.
+        /// </summary>
+        public static FamilyHostingBehavior GetFamilyHostingBehavior(FamilySymbol symbol)
+        {
+            switch (symbol.Family.FamilyPlacementType)
+            {
+                case FamilyPlacementType.OneLevelBased:
+                case FamilyPlacementType.WorkPlaneBased:
+                    return FamilyHostingBehavior.PointBased;
+                case FamilyPlacementType.OneLevelBasedHosted:
+                    return FamilyHostingBehavior.Hosted;
+                case FamilyPlacementType.CurveBased:
+                case FamilyPlacementType.CurveBasedDetail:
+                case FamilyPlacementType.CurveDrivenStructural:
+                    return FamilyHostingBehavior.LineBased;
+                default:
+                    return FamilyHostingBehavior.Other;
+            }
+        }
+
+        /// <summary>
         /// The groups of fields (the element's data beside its parameters) that are read for the
         /// element browser's grouping tree; each group is read only when asked for.
         /// </summary>

@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
         public string FamilyName { get { return Get<string>("familyName") ?? ""; } }
     }
 
-    public class Family : Element
+    public partial class Family : Element
     {
         /// <summary>The types of the family, in id order.</summary>
         public FamilySymbolSet Symbols

@@ -9,6 +9,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark
 {
     public static class InstaceTextParametersGetter
     {
+        public static string tools4RevitSharedFile = PelreLia.Revit.BID.LorroZo.Utilities.SharedParameters.tools4RevitSharedFile;
+
         /// <summary>
         /// Asks for a text parameter of the category's elements to write into: the writable text
         /// parameters of the elements, with the key name first (offered as a new parameter when

@@ -8,7 +8,6 @@ using System.Drawing;
 using Ac;
 using Ac.Gui.Forms;
 using Ac.Mui;
-using PelreLia.UNCL.Utilities;
 using System.Linq;
 using System.Xml.Linq;
 using PelreLia.Revit.BID.LorroZo.Utilities;
@@ -27,7 +26,6 @@ using PelreLia.Revit.BID.LorroZo.ExplodeWall;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.SwingDirection;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.CalculateDimensions;
 using System.ComponentModel;
-using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Forms;
 using PelreLia.Revit.BID.LorroZo.Common.Interfaces;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
@@ -680,7 +678,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                                             // so each parameter is defined once.
                                             foreach (var item in frm.SelectedRowCodes)
                                             {
-                                                creationParameterNames[item.Key] = new PelreLia.Revit.BID.LorroZo.Utilities.SharedParameters.Definition(item.Key, ParameterType.Text, categorySet, BuiltInParameterGroup.PG_GENERAL, true);
+                                                creationParameterNames[item.Key] = new PelreLia.Revit.BID.LorroZo.Utilities.SharedParameters.Definition(item.Key, ParameterType.Text, categorySet, BuiltInParameterGroup.PG_GENERAL, true, false);
                                             }
                                             #region shared parameters
 
