@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
     {
         public string Name { get; internal set; }
         public ParameterType ParameterType { get; internal set; }
-        public BuiltInParameterGroup ParameterGroup { get; internal set; }
+        public BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
     }
 
     public class InternalDefinition : Definition

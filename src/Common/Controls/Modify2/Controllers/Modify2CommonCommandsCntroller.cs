@@ -310,6 +310,16 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
             GridContextMenu.Items.Insert(++currIndex, menuItemSetSwingDirection);
             #endregion menu item menuItemSetSwingDirection
 
+            #region menu item menuItemWallJoins
+            menuItemAllowWallJoinsAtEnd = new ToolStripMenuItem(Localization.GetString("menuItemAllowWallJoinsAtEnd"), null, this.menuItemAllowWallJoinsAtEnd_Click, "menuItemAllowWallJoinsAtEnd");
+            menuItemDisallowWallJoinsAtEnd = new ToolStripMenuItem(Localization.GetString("menuItemDisallowWallJoinsAtEnd"), null, this.menuItemDisallowWallJoinsAtEnd_Click, "menuItemDisallowWallJoinsAtEnd");
+            menuItemAllowWallJoinsAtEndOnlyIntersections = new ToolStripMenuItem(Localization.GetString("menuItemAllowWallJoinsAtEndOnlyIntersections"), null, null, "menuItemAllowWallJoinsAtEndOnlyIntersections");
+            menuItemDisallowWallJoinsAtEndOnlyIntersections = new ToolStripMenuItem(Localization.GetString("menuItemDisallowWallJoinsAtEndOnlyIntersections"), null, null, "menuItemDisallowWallJoinsAtEndOnlyIntersections");
+            menuItemWallJoins = new ToolStripMenuItem(Localization.GetString("menuItemWallJoins"), null, new ToolStripItem[] { menuItemAllowWallJoinsAtEnd, menuItemDisallowWallJoinsAtEnd, menuItemAllowWallJoinsAtEndOnlyIntersections, menuItemDisallowWallJoinsAtEndOnlyIntersections });
+            menuItemWallJoins.Name = "menuItemWallJoins";
+            GridContextMenu.Items.Insert(++currIndex, menuItemWallJoins);
+            #endregion menu item menuItemWallJoins
+
             #region menu item menuItemCopyHostElementMark
             menuItemCopyHostElementMark = new ToolStripMenuItem();
             menuItemCopyHostElementMark.Name = "menuItemCopyHostElementMark";
