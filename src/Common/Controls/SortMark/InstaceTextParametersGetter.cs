@@ -9,6 +9,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark
 {
     public static class InstaceTextParametersGetter
     {
+        public static string tools4RevitSharedFile = PelreLia.Revit.BID.LorroZo.Utilities.SharedParameters.tools4RevitSharedFile;
+
         /// <summary>
         /// Asks for a text parameter of the category's elements to write into: the writable text
         /// parameters of the elements, with the key name first (offered as a new parameter when
@@ -69,6 +71,37 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark
 
             FormListSelector form = new FormListSelector(names.Select(n => new KeyValuePair<string, object>(n, n)).ToList());
             form.Text = caption;
+            if (form.ShowDialog() != DialogResult.OK)
+            {
+                return null;
+            }
+            return form.SelectedId as string;
+        }
+
+        /// <summary>
+        /// Asks for a writable parameter of the given type of the category's elements, with the
+        /// key name first; a place other than 0, 0 puts the list there. Null when cancelled.
+        /// </summary>
+        public static string GetParameter(Document document, Category category, string keyName, ParameterType parameterType, string caption, int x, int y)
+        {
+            List<string> names = SortMarkCommon.GetElementsByCategory(document, category)
+                .SelectMany(e => e.Parameters.Cast<Parameter>())
+                .Where(p => !p.IsReadOnly && (parameterType == ParameterType.Text ? p.StorageType == StorageType.String : p.Definition.ParameterType == parameterType))
+                .Select(p => p.Definition.Name)
+                .Distinct().OrderBy(n => n).ToList();
+            if (!string.IsNullOrEmpty(keyName))
+            {
+                names.Remove(keyName);
+                names.Insert(0, keyName);
+            }
+
+            FormListSelector form = new FormListSelector(names.Select(n => new KeyValuePair<string, object>(n, n)).ToList());
+            form.Text = string.IsNullOrEmpty(caption) ? Localization.GetString("globalCaptionSelectWhereToCopy") : caption;
+            if (x != 0 || y != 0)
+            {
+                form.StartPosition = FormStartPosition.Manual;
+                form.Location = new System.Drawing.Point(x, y);
+            }
             if (form.ShowDialog() != DialogResult.OK)
             {
                 return null;

@@ -8,7 +8,6 @@ using System.Drawing;
 using Ac;
 using Ac.Gui.Forms;
 using Ac.Mui;
-using PelreLia.UNCL.Utilities;
 using System.Linq;
 using System.Xml.Linq;
 using PelreLia.Revit.BID.LorroZo.Utilities;
@@ -27,7 +26,6 @@ using PelreLia.Revit.BID.LorroZo.ExplodeWall;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.SwingDirection;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.CalculateDimensions;
 using System.ComponentModel;
-using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Forms;
 using PelreLia.Revit.BID.LorroZo.Common.Interfaces;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
@@ -311,6 +309,16 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
             menuItemSetSwingDirection.Click += new System.EventHandler(this.menuItemSetSwingDirection_Click);
             GridContextMenu.Items.Insert(++currIndex, menuItemSetSwingDirection);
             #endregion menu item menuItemSetSwingDirection
+
+            #region menu item menuItemWallJoins
+            menuItemAllowWallJoinsAtEnd = new ToolStripMenuItem(Localization.GetString("menuItemAllowWallJoinsAtEnd"), null, this.menuItemAllowWallJoinsAtEnd_Click, "menuItemAllowWallJoinsAtEnd");
+            menuItemDisallowWallJoinsAtEnd = new ToolStripMenuItem(Localization.GetString("menuItemDisallowWallJoinsAtEnd"), null, this.menuItemDisallowWallJoinsAtEnd_Click, "menuItemDisallowWallJoinsAtEnd");
+            menuItemAllowWallJoinsAtEndOnlyIntersections = new ToolStripMenuItem(Localization.GetString("menuItemAllowWallJoinsAtEndOnlyIntersections"), null, null, "menuItemAllowWallJoinsAtEndOnlyIntersections");
+            menuItemDisallowWallJoinsAtEndOnlyIntersections = new ToolStripMenuItem(Localization.GetString("menuItemDisallowWallJoinsAtEndOnlyIntersections"), null, null, "menuItemDisallowWallJoinsAtEndOnlyIntersections");
+            menuItemWallJoins = new ToolStripMenuItem(Localization.GetString("menuItemWallJoins"), null, new ToolStripItem[] { menuItemAllowWallJoinsAtEnd, menuItemDisallowWallJoinsAtEnd, menuItemAllowWallJoinsAtEndOnlyIntersections, menuItemDisallowWallJoinsAtEndOnlyIntersections });
+            menuItemWallJoins.Name = "menuItemWallJoins";
+            GridContextMenu.Items.Insert(++currIndex, menuItemWallJoins);
+            #endregion menu item menuItemWallJoins
 
             #region menu item menuItemCopyHostElementMark
             menuItemCopyHostElementMark = new ToolStripMenuItem();
@@ -680,7 +688,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                                             // so each parameter is defined once.
                                             foreach (var item in frm.SelectedRowCodes)
                                             {
-                                                creationParameterNames[item.Key] = new PelreLia.Revit.BID.LorroZo.Utilities.SharedParameters.Definition(item.Key, ParameterType.Text, categorySet, BuiltInParameterGroup.PG_GENERAL, true);
+                                                creationParameterNames[item.Key] = new PelreLia.Revit.BID.LorroZo.Utilities.SharedParameters.Definition(item.Key, ParameterType.Text, categorySet, BuiltInParameterGroup.PG_GENERAL, true, false);
                                             }
                                             #region shared parameters
 
