@@ -503,8 +503,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         /// </summary>
         public static double GetParameterValueAsDoubleNotNullable(Element element, BuiltInParameter builtInParameter)
         {
-            Parameter parameter = element.get_Parameter(builtInParameter);
-            return parameter == null ? 0 : parameter.AsDouble();
+            return GetParameterValueAsDoubleNullable(element, builtInParameter) ?? 0;
         }
 
         /// <summary>

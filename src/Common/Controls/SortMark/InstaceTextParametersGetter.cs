@@ -19,29 +19,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark
         /// </summary>
         public static string GetTextParameter(Document document, Category category, string keyName, string caption, int x, int y)
         {
-            List<string> names = SortMarkCommon.GetElementsByCategory(document, category)
-                .SelectMany(e => e.Parameters.Cast<Parameter>())
-                .Where(p => p.StorageType == StorageType.String && !p.IsReadOnly)
-                .Select(p => p.Definition.Name)
-                .Distinct().OrderBy(n => n).ToList();
-            if (!string.IsNullOrEmpty(keyName))
-            {
-                names.Remove(keyName);
-                names.Insert(0, keyName);
-            }
-
-            FormListSelector form = new FormListSelector(names.Select(n => new KeyValuePair<string, object>(n, n)).ToList());
-            form.Text = string.IsNullOrEmpty(caption) ? Localization.GetString("globalCaptionSelectWhereToCopy") : caption;
-            if (x != 0 || y != 0)
-            {
-                form.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
-                form.Location = new System.Drawing.Point(x, y);
-            }
-            if (form.ShowDialog() != System.Windows.Forms.DialogResult.OK)
-            {
-                return null;
-            }
-            return form.SelectedId as string;
+            return GetParameter(document, category, keyName, ParameterType.Text, caption, x, y);
         }
 
         /// <summary>
@@ -58,24 +36,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortMark
         /// </summary>
         public static string GetAllVisibleNotReadOnlyParameters(Document document, Category category, string keyName, ParameterType parameterType, string caption)
         {
-            List<string> names = SortMarkCommon.GetElementsByCategory(document, category)
-                .SelectMany(e => e.Parameters.Cast<Parameter>())
-                .Where(p => !p.IsReadOnly && (parameterType == ParameterType.Text ? p.StorageType == StorageType.String : p.Definition.ParameterType == parameterType))
-                .Select(p => p.Definition.Name)
-                .Distinct().OrderBy(n => n).ToList();
-            if (!string.IsNullOrEmpty(keyName))
-            {
-                names.Remove(keyName);
-                names.Insert(0, keyName);
-            }
-
-            FormListSelector form = new FormListSelector(names.Select(n => new KeyValuePair<string, object>(n, n)).ToList());
-            form.Text = caption;
-            if (form.ShowDialog() != DialogResult.OK)
-            {
-                return null;
-            }
-            return form.SelectedId as string;
+            return GetParameter(document, category, keyName, parameterType, caption, 0, 0);
         }
 
         /// <summary>
