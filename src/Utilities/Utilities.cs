@@ -25,6 +25,14 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
         }
 
         /// <summary>
+        /// The text of a message key in the current language.
+        /// </summary>
+        public static string GetMessageText(string key)
+        {
+            return Ac.Mui.Localization.GetString(key);
+        }
+
+        /// <summary>
         /// A header click on a column whose values are all numbers (or empty) sorts the grid by
         /// their numeric value through a hidden column; other columns keep the browser's sort.
         /// </summary>

@@ -74,7 +74,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>Narrows the elements of a document (or of one view) step by step; it is enumerated lazily.</summary>
-    public class FilteredElementCollector : APIObject, IEnumerable<Element>
+    public partial class FilteredElementCollector : APIObject, IEnumerable<Element>
     {
         private readonly Document document;
         private readonly List<Func<Element, bool>> conditions = new List<Func<Element, bool>>();

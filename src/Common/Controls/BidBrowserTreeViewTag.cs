@@ -6,13 +6,14 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 {
     /// <summary>
     /// Payload kept in a tree node's Tag: a field name and value, with an optional caption that
-    /// defaults to null.
+    /// defaults to null, and the node's colour. The interference tree names it TreeViewTag.
     /// </summary>
     public class BidBrowserTreeViewTag
     {
         public string FieldName;
         public object FieldValue;
         public string Caption;
+        public System.Drawing.Color Color;
         /// <summary>
         /// Default constructor
         /// </summary>
@@ -30,6 +31,14 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             FieldName = fieldName;
             FieldValue = fieldValue;
             Caption = caption;
+        }
+        /// <summary>
+        /// Constructor with the colour the node is drawn in.
+        /// </summary>
+        public BidBrowserTreeViewTag(string fieldName, object fieldValue, string caption, System.Drawing.Color color)
+            : this(fieldName, fieldValue, caption)
+        {
+            Color = color;
         }
     }
 }

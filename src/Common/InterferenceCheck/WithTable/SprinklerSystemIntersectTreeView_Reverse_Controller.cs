@@ -8,6 +8,7 @@ using PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3.Interfaces;
 using PelreLia.Revit.BID.LorroZo.Utilities;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
+using TreeViewTag = PelreLia.Revit.BID.LorroZo.Common.Controls.BidBrowserTreeViewTag;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.InterferenceCheck.WithTable
 {
