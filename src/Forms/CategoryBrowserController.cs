@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -62,6 +63,31 @@ namespace PelreLia.Revit.BID.LorroZo.Forms
                     window = true;
             }
             return skylight && window;
+        }
+
+        /// <summary>
+        /// Splits a type name into its format: the name the types share (formatName), the
+        /// separator before the added symbol (formatString) and the symbol itself, a number or
+        /// letters (formatPath); "0915 x 2134mm-B" gives "0915 x 2134mm", "-" and "B". A name
+        /// with no such symbol is the format name as a whole.
+        /// </summary>
+        public static void findUnitNameAddin(string typeName, ref string formatString, ref string formatName, ref string formatPath)
+        {
+            formatName = typeName;
+            formatString = "";
+            formatPath = "";
+            int index = typeName.Length - 1;
+            while (index >= 0 && char.IsLetterOrDigit(typeName[index]))
+                index--;
+            if (index < 1 || index == typeName.Length - 1)
+                return;
+            string symbol = typeName.Substring(index + 1);
+            int number;
+            if (!int.TryParse(symbol, out number) && !symbol.All(char.IsLetter))
+                return;
+            formatName = typeName.Substring(0, index);
+            formatString = typeName.Substring(index, 1);
+            formatPath = symbol;
         }
 
         private static bool IsSkylight(Element element)

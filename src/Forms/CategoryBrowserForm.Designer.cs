@@ -40,6 +40,7 @@ namespace PelreLia.Revit.BID.LorroZo.Forms
             this.treeViewTypes.Size = new System.Drawing.Size(360, 300);
             this.treeViewTypes.TabIndex = 0;
             this.treeViewTypes.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeViewTypes_AfterSelect);
+            this.treeViewTypes.ItemDrag += new System.Windows.Forms.ItemDragEventHandler(this.treeViewTypes_ItemDrag);
             // 
             // cbKeepOldDimensions
             // 
@@ -68,7 +69,7 @@ namespace PelreLia.Revit.BID.LorroZo.Forms
             this.buttonTypeNameConfiguration.Size = new System.Drawing.Size(90, 23);
             this.buttonTypeNameConfiguration.TabIndex = 3;
             this.buttonTypeNameConfiguration.Text = "Type names";
-            this.buttonTypeNameConfiguration.Visible = false;
+            this.buttonTypeNameConfiguration.Click += new System.EventHandler(this.buttonTypeNameConfiguration_Click);
             // 
             // buttonOk
             // 
@@ -105,6 +106,7 @@ namespace PelreLia.Revit.BID.LorroZo.Forms
             this.Name = "CategoryBrowserForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Category browser";
+            this.VisibleChanged += new System.EventHandler(this.CategoryBrowserForm_VisibleChanged);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

@@ -20,6 +20,14 @@ namespace PelreLia.Revit.BID.LorroZo.Forms
 
         public ElementId SelectedElementId { get; private set; }
 
+        /// <summary>
+        /// When true, dragging a type out of the tree closes the form with exitCode "DragDrop"
+        /// and the type in selectedFamilySymbolForDrag, for the caller to place.
+        /// </summary>
+        public bool EnableDragDropWithSymbolPlace { get; set; }
+        public string exitCode;
+        public FamilySymbol selectedFamilySymbolForDrag;
+
         public CategoryBrowserForm(Transaction transaction)
         {
             InitializeComponent();
@@ -38,6 +46,32 @@ namespace PelreLia.Revit.BID.LorroZo.Forms
         /// </summary>
         public void buttonOkCallBack(EventHandler handler) { buttonOk.Click += handler; }
         public void cbKeepOldDimensionsCallBack(EventHandler handler) { cbKeepOldDimensions.CheckedChanged += handler; }
+
+        /// <summary>
+        /// Adds the categories of the document's family types: only those of the given
+        /// categories when there are any, less the excluded ones.
+        /// </summary>
+        public static void FillCategories(Document document, ref HashSet<ElementId> categoryIds, HashSet<BuiltInCategory> includeCategories, HashSet<BuiltInCategory> excludeCategories)
+        {
+            foreach (Element symbol in new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).ToElements())
+            {
+                if (symbol.Category == null)
+                    continue;
+                BuiltInCategory category = (BuiltInCategory)symbol.Category.Id.IntegerValue;
+                if ((includeCategories == null || includeCategories.Contains(category)) && (excludeCategories == null || !excludeCategories.Contains(category)))
+                    categoryIds.Add(symbol.Category.Id);
+            }
+        }
+
+        /// <summary>
+        /// Offers the types of the categories.
+        /// </summary>
+        public void Initialize(ExternalCommandData commandData, HashSet<ElementId> categoryIds)
+        {
+            _commandData = commandData;
+            _symbols = categoryIds.SelectMany(SymbolsOfCategory).ToList();
+            FillTree();
+        }
 
         /// <summary>
         /// Offers the given types.
@@ -119,6 +153,50 @@ namespace PelreLia.Revit.BID.LorroZo.Forms
                 }
             }
             treeViewTypes.ExpandAll();
+        }
+
+        private void CategoryBrowserForm_VisibleChanged(object sender, EventArgs e)
+        {
+            if (Visible)
+            {
+                exitCode = null;
+                selectedFamilySymbolForDrag = null;
+            }
+        }
+
+        private void treeViewTypes_ItemDrag(object sender, ItemDragEventArgs e)
+        {
+            ElementId id = ((TreeNode)e.Item).Tag as ElementId;
+            if (!EnableDragDropWithSymbolPlace || id == null)
+                return;
+            selectedFamilySymbolForDrag = _commandData.Application.ActiveUIDocument.Document.GetElement(id) as FamilySymbol;
+            exitCode = "DragDrop";
+            Close();
+        }
+
+        /// <summary>
+        /// Names a new type of the chosen type's family in the naming dialog and adds it, a copy
+        /// of the chosen type, to the tree.
+        /// </summary>
+        private void buttonTypeNameConfiguration_Click(object sender, EventArgs e)
+        {
+            Document document = _commandData.Application.ActiveUIDocument.Document;
+            FamilySymbol symbol = SelectedElementId == null ? null : document.GetElement(SelectedElementId) as FamilySymbol;
+            if (symbol == null)
+                return;
+            ITypeNamingController naming = new TypeNamingDefaultController();
+            NewTypeNaming newTypeNaming = naming.ShowForm(symbol);
+            if (newTypeNaming == null)
+                return;
+            // After a placement the caller's transaction may be left committed: the copy then
+            // takes a transaction of its own.
+            Transaction transaction = document.IsModifiable ? null : new Transaction(document, "Type name");
+            if (transaction != null)
+                transaction.Start();
+            _symbols.Add((FamilySymbol)symbol.Duplicate(newTypeNaming.Name));
+            if (transaction != null)
+                transaction.Commit();
+            FillTree();
         }
 
         private void treeViewTypes_AfterSelect(object sender, TreeViewEventArgs e)

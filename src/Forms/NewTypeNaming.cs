@@ -5,5 +5,9 @@ namespace PelreLia.Revit.BID.LorroZo.Forms
     /// </summary>
     public class NewTypeNaming
     {
+        /// <summary>
+        /// The name of the new type.
+        /// </summary>
+        public string Name { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using PelreLia.Revit.BID.LorroZo.Utilities;
-using PelreLia.Revit.BID.LorroZo.BoundingBoxIntersects;
 using Autodesk.Revit.DB;
 
 namespace PelreLia.Revit.BID.LorroZo.Forms

@@ -81,7 +81,7 @@ namespace Autodesk.Revit.UI
         public AddInId ActiveAddInId { get { return new AddInId(Guid.Empty); } }
     }
 
-    public class UIDocument : APIObject
+    public partial class UIDocument : APIObject
     {
         public UIDocument(Document document) { Document = document; Selection = Autodesk.Revit.UI.Selection.Selection.Of(document); }
         public Document Document { get; private set; }

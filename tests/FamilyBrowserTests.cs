@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using PelreLia.Revit.BID.LorroZo.Forms;
+using RevitHost;
+using Xunit;
+
+namespace BID.Tests
+{
+    /// <summary>J22: command FamilyBrowser places a type dragged out of the browser; J23: its type naming dialog.</summary>
+    public class FamilyBrowserTests
+    {
+        private static TreeNode Node(Form form, string text)
+        {
+            return DialogDriver.Find<TreeView>(form, "treeViewTypes").Nodes.Cast<TreeNode>()
+                .SelectMany(c => c.Nodes.Cast<TreeNode>()).SelectMany(f => f.Nodes.Cast<TreeNode>()).First(n => n.Text == text);
+        }
+
+        [Fact]
+        public void ADraggedTypeIsPlacedAtThePickAndTheBrowserComesBack()
+        {
+            string[] categories = null;
+            int shownAgain = 0;
+            DialogDriver.When<CategoryBrowserForm>(f =>
+            {
+                TreeView tree = DialogDriver.Find<TreeView>(f, "treeViewTypes");
+                categories = tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                f.VisibleChanged += (s, e) => { if (f.Visible) shownAgain++; };
+                Rectangle bounds = Node(f, "Desk-C").Bounds;
+                Point start = tree.PointToScreen(new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
+                new Thread(() =>
+                {
+                    // Press on the type, move along it (the tree starts the drag while still over the node)
+                    // and on out of the form, and let go, as the user drags it into the view.
+                    Xdotool("mousemove " + start.X + " " + start.Y);
+                    Xdotool("mousedown 1");
+                    Xdotool("mousemove " + (start.X + 6) + " " + start.Y);
+                    Xdotool("mousemove " + (start.X + 400) + " " + (start.Y + 300));
+                    Xdotool("mouseup 1");
+                    for (int i = 0; i < 50 && shownAgain == 0; i++) Thread.Sleep(100);
+                    f.BeginInvoke((Action)(() => DialogDriver.Click(f, "buttonClose")));
+                }) { IsBackground = true }.Start();
+            });
+
+            HostRun run = HostRunner.Run("familybrowser.xml", "FamilyBrowser", new[] { "500" }, new[] { "12,8,0" });
+
+            Assert.Equal(new[] { "Generic Models" }, categories);
+            FamilyInstance placed = run.Document.GetElement(new ElementId(501)) as FamilyInstance;
+            Assert.Equal("Desk-C", placed.Symbol.Name);
+            Assert.True(((LocationPoint)placed.Location).Point.IsAlmostEqualTo(new XYZ(12, 8, 0)));
+            Assert.Equal(1, shownAgain);
+        }
+
+        private static void Xdotool(string arguments)
+        {
+            System.Diagnostics.Process.Start("xdotool", arguments).WaitForExit();
+            Thread.Sleep(300);
+        }
+
+        [Fact]
+        public void TheNewTypeIsNamedWithTheFirstFreeSymbolOfTheFormat()
+        {
+            string offered = null;
+            DialogDriver.When<CategoryBrowserForm>(f =>
+            {
+                DialogDriver.When<NamingConfigurationForm>(n =>
+                {
+                    offered = DialogDriver.Find<Label>(n, "labelNewName").Text;
+                    DialogDriver.Click(n, "buttonOk");
+                });
+                DialogDriver.Find<TreeView>(f, "treeViewTypes").SelectedNode = Node(f, "Desk-A");
+                DialogDriver.Click(f, "buttonTypeNameConfiguration");
+                DialogDriver.Click(f, "buttonClose");
+            });
+
+            HostRun run = HostRunner.Run("familybrowser.xml", "FamilyBrowser", new[] { "500" });
+
+            Assert.Equal("Desk-B", offered);
+            Assert.Contains("added 501 FamilySymbol 'Desk-B'", run.Changes);
+        }
+
+        [Fact]
+        public void ASymbolTheFamilyUsesIsRefusedAndCancelNamesNothing()
+        {
+            List<string> messages = new List<string>();
+            bool stayedOpen = false;
+            DialogDriver.When<NamingConfigurationForm>(n =>
+            {
+                DialogDriver.Find<TextBox>(n, "textBoxSymbol").Text = "C";
+                DialogDriver.CloseMessageBox(messages);
+                DialogDriver.Click(n, "buttonOk");
+                stayedOpen = n.Visible;
+                DialogDriver.Click(n, "buttonCancel");
+            });
+            Autodesk.Revit.UI.ExternalCommandData data = HostRunner.Open("familybrowser.xml");
+            FamilySymbol desk = (FamilySymbol)data.Application.ActiveUIDocument.Document.GetElement(new ElementId(61));
+
+            NewTypeNaming naming = new TypeNamingDefaultController().ShowForm(desk);
+
+            Assert.True(stayedOpen);
+            Assert.Single(messages);
+            Assert.Null(naming);
+        }
+    }
+}
