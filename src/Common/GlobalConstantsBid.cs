@@ -18,6 +18,10 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         /// The hidden column that marks a row as shown (false hides it).
         /// </summary>
         public const string ZALTEZARowVisible_ParameterName = "ZALTEZARowVisible_PARA";
+        /// <summary>
+        /// The additional property of a family type's row that holds its FamilyHostingBehavior.
+        /// </summary>
+        public const string FamilyHostingBehavior_ParameterName = "FamilyHostingBehavior";
         /// The columns of a pick-list table: the value kept and the text shown.
         /// </summary>
         public const string Value_ColumnName = "Value";

@@ -350,6 +350,7 @@ namespace Autodesk.Revit.Creation
             FamilyInstance fi = Place(symbol, location, null, host, level, structuralType);
             if (wall != null) fi.Put("facing", wall.Orientation);
             document.AddInstanceParameters(fi);
+            if (wall != null) document.AddHostedInstanceParameters(fi);
             return fi;
         }
     }

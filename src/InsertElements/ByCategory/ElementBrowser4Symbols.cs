@@ -9,7 +9,6 @@ using Autodesk.Revit.DB;
 using PelreLia.Revit.BID.LorroZo.Common;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.DataSerializations;
-using PelreLia.Revit.BID.LorroZo.InsertElements.ByCategory.Configuration;
 using PelreLia.Revit.BID.LorroZo.InsertElements.ByCategory.Rules;
 using PelreLia.Revit.BID.LorroZo.Utilities;
 using Autodesk.Revit.UI;

@@ -8,7 +8,7 @@ namespace PelreLia.Revit.BID.LorroZo.InsertElements.ByCategory
     /// Form holding only the family symbol management control, sized for layout work on that
     /// control.
     /// </summary>
-    public class Form1 : Form
+    public partial class Form1 : Form
     {
         
         public Form1()
