@@ -40,9 +40,11 @@ namespace BID.Tests
             Assert.Equal(new[] { "Radiator 1000x400: Under windows (power)" }, types);
             List<FamilyInstance> radiators = new FilteredElementCollector(run.Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
                 .Where(fi => fi.Symbol.Id.IntegerValue == 61).OrderBy(fi => fi.Host.Id.IntegerValue).ToList();
-            Assert.Equal(new[] { 302, 303 }, radiators.Select(fi => fi.Host.Id.IntegerValue));
-            Assert.True(radiators[0].FacingOrientation.IsAlmostEqualTo(new XYZ(-1, 0, 0)), radiators[0].FacingOrientation.ToString());
-            Assert.True(radiators[1].FacingOrientation.IsAlmostEqualTo(new XYZ(0, 1, 0)), radiators[1].FacingOrientation.ToString());
+            // Wall 304 has no space beside it; wall 301, between two spaces, gets its radiator turned away from the side it faces.
+            Assert.Equal(new[] { 301, 302, 303 }, radiators.Select(fi => fi.Host.Id.IntegerValue));
+            Assert.True(radiators[0].FacingOrientation.IsAlmostEqualTo(new XYZ(0, -1, 0)), radiators[0].FacingOrientation.ToString());
+            Assert.True(radiators[1].FacingOrientation.IsAlmostEqualTo(new XYZ(-1, 0, 0)), radiators[1].FacingOrientation.ToString());
+            Assert.True(radiators[2].FacingOrientation.IsAlmostEqualTo(new XYZ(0, 1, 0)), radiators[2].FacingOrientation.ToString());
             Assert.All(radiators, fi => Assert.Equal(1.5, fi.get_Parameter(BuiltInParameter.INSTANCE_ELEVATION_PARAM).AsDouble(), 6));
         }
     }
