@@ -77,6 +77,41 @@ namespace PelreLia.Revit.BID.LorroZo.Common
         }
 
         /// <summary>
+        /// The categories of the document's elements (views left out), by name and in name order;
+        /// withElementTypes adds those of its element types.
+        /// </summary>
+        public static Dictionary<string, Category> GetAllCategories(Document document, bool withElementTypes)
+        {
+            FilteredElementCollector collector = new FilteredElementCollector(document);
+            if (!withElementTypes)
+            {
+                collector.WhereElementIsNotElementType();
+            }
+            Dictionary<string, Category> categories = new Dictionary<string, Category>();
+            foreach (Element element in collector)
+            {
+                if (element.Category != null && !(element is View) && !categories.ContainsKey(element.Category.Name))
+                {
+                    categories.Add(element.Category.Name, element.Category);
+                }
+            }
+            return categories.OrderBy(c => c.Key).ToDictionary(c => c.Key, c => c.Value);
+        }
+
+        /// <summary>
+        /// Adds the elements of the category in the documents to the list, with their rooms and
+        /// spaces.
+        /// </summary>
+        public static void GetCategoryElementInfoCS(List<Document> allDocuments, Category category, ref List<ElementInfoCS> elements)
+        {
+            foreach (Document document in allDocuments)
+            {
+                elements.AddRange(new FilteredElementCollector(document).OfCategoryId(category.Id).WhereElementIsNotElementType()
+                    .Select(element => new ElementInfoCS(element, true)));
+            }
+        }
+
+        /// <summary>
         /// Adds the elements of the category in the documents to the list, with the fields of the
         /// given groups read.
         /// </summary>

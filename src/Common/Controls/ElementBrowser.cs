@@ -19,8 +19,6 @@ using PelreLia.Revit.BID.LorroZo.Common.Forms;
 using PelreLia.Revit.BID.LorroZo.CalculateValue;
 using PelreLia.Revit.BID.LorroZo.Common.Interfaces;
 using PelreLia.Revit.BID.LorroZo.Forms;
-using PelreLia.Revit.BID.LorroZo.ModelChecker;
-using PelreLia.Revit.BID.LorroZo.SailingLists;
 using PelreLia.Revit.BID.LorroZo.Utilities;
 
 using Application = Autodesk.Revit.ApplicationServices.Application;
@@ -1083,7 +1081,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls {
 
             try {
                 // Runs for every formatted cell; the empty catch covers a grid without that
-                // column.
+                // column. Set only while shown: Mono repaints the grid on every set, even of the
+                // same value, which would format the cells again without end.
+                if (dataGridView.Columns[GlobalConstantsBid.ZALTEZAElementHid_ParameterName].Visible)
                 dataGridView.Columns[GlobalConstantsBid.ZALTEZAElementHid_ParameterName].Visible = false; // Hide the Hiddenparameters
             } catch {
 
@@ -1331,7 +1331,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls {
 
                     }
 
-                    CalculateValue calcValue = new CalculateValue(parametersThatCorelate, allEditValues, selectedParameterOriginal.StorageType);
+                    CalculateValue.CalculateValue calcValue = new CalculateValue.CalculateValue(parametersThatCorelate, allEditValues, selectedParameterOriginal.StorageType);
                     if (calcValue.ShowDialog() == DialogResult.OK) {
                         List<object> calculatedResults = calcValue.SelectedCalculatedValues;
 
@@ -1737,6 +1737,6 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls {
 
         public BidBrowser bidBrowser;
         protected TableLayoutPanel tableLayoutPanel1;
-        public Panel pnDynamicSection;
+        public System.Windows.Forms.Panel pnDynamicSection;
     }
 }

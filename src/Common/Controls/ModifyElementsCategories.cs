@@ -16,16 +16,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
         /// </summary>
         public static Dictionary<string, Category> ChooseCategory(ExternalCommandData commandData)
         {
-            Document document = commandData.Application.ActiveUIDocument.Document;
-            Dictionary<string, Category> categories = new Dictionary<string, Category>();
-            foreach (Element element in new FilteredElementCollector(document).WhereElementIsNotElementType())
-            {
-                if (element.Category != null && !(element is View) && !categories.ContainsKey(element.Category.Name))
-                {
-                    categories.Add(element.Category.Name, element.Category);
-                }
-            }
-            return categories.OrderBy(c => c.Key).ToDictionary(c => c.Key, c => c.Value);
+            return DocumentManager.GetAllCategories(commandData.Application.ActiveUIDocument.Document, false);
         }
     }
 }
