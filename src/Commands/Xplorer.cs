@@ -37,7 +37,7 @@ namespace PelreLia.Revit.BID.LorroZo.Commands
                 {
                     return Result.Cancelled;
                 }
-                form.Text = "Xplorer" + browser.CategoryName;
+                form.Text = "Xplorer";
                 form.Load += (sender, e) => FormSettingsManager.LoadFormData(form);
                 form.FormClosed += (sender, e) => FormSettingsManager.SaveFormData(form);
                 form.ShowDialog();

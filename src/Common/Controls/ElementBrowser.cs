@@ -576,6 +576,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls {
         public virtual bool Init(Form form, ExternalCommandData commandData, List<Document> allDocuments, List<ElementInfoCS> elements,
             HashSet<ElementInfoCS> selectedElements, SelectCategoryModify2 formSelectCategory) {
                 this.commandData = commandData;
+                // Kept for the category button, which collects the chosen categories from these documents.
+                _allDocuments = allDocuments;
 
                 this.selectedElements = selectedElements;
                 allParameters = new Dictionary<string, ParameterInfo>();

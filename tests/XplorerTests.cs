@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using PelreLia.Revit.BID.LorroZo.Common;
+using PelreLia.Revit.BID.LorroZo.Common.Controls;
+using PelreLia.Revit.BID.LorroZo.Common.FormSettings;
+using PelreLia.Revit.BID.LorroZo.Common.Forms;
+using PelreLia.Revit.BID.LorroZo.Utilities;
+using RevitHost;
+using Xunit;
+
+namespace BID.Tests
+{
+    /// <summary>J11: the Xplorer (ElementBrowser on BidBrowser) in its form.</summary>
+    public class XplorerTests
+    {
+        /// <summary>The columns the Xplorer shows (its default file).</summary>
+        private static void ShowColumns(params ParameterInfo[] columns)
+        {
+            ElementBrowser.SaveSelectedParameters(columns.ToList(), "SelectedParameters.xml");
+        }
+
+        private static void WhenXplorer(System.Action<Form, ElementBrowser, DataGridView> action)
+        {
+            DialogDriver.When(f => f.Text == "Xplorer", f =>
+            {
+                ElementBrowser browser = f.Controls.OfType<ElementBrowser>().Single();
+                action(f, browser, browser.bidBrowser.DataGridView);
+                f.Close();
+            });
+        }
+
+        [Fact]
+        public void ACellEditedInTheXplorerWritesTheParameterAndTheFormKeepsItsPlace()
+        {
+            ShowColumns(new ParameterInfo("Mark", StorageType.String, "globalCaptionMark"));
+            ApplicationData.GetFileName("FormSettingsManager.xml", true);
+            List<string> rows = new List<string>();
+            WhenXplorer((f, browser, grid) =>
+            {
+                rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Mark"].Value));
+                grid.Rows[1].Cells["Mark"].Value = "W9";
+            });
+
+            HostRun run = HostRunner.Run("browser.xml", "Xplorer", new[] { "300", "301" });
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal(new[] { "W1", "W2" }, rows);
+            Assert.Equal("W9", run.Document.GetElement(new ElementId(301)).LookupParameter("Mark").AsString());
+            Assert.Equal("W1", run.Document.GetElement(new ElementId(300)).LookupParameter("Mark").AsString());
+            var settings = (SerializableDictionary<string, FormData>)ApplicationData.DeserializeXml(typeof(SerializableDictionary<string, FormData>), "FormSettingsManager.xml");
+            Assert.True(settings.ContainsKey(typeof(Form).FullName));
+        }
+
+        [Fact]
+        public void ACalculatedValueIsTakenInDisplayUnitsAndWrittenInFeet()
+        {
+            ShowColumns(new ParameterInfo("Mark", StorageType.String), new ParameterInfo("Unconnected Height", StorageType.Double));
+            WhenXplorer((f, browser, grid) =>
+            {
+                grid.ClearSelection();
+                grid.Rows[0].Cells["Unconnected Height"].Selected = true;
+                DialogDriver.When<PelreLia.Revit.BID.LorroZo.CalculateValue.CalculateValue>(c =>
+                {
+                    DialogDriver.Find<TextBox>(c, "textBoxFormula").Text = "[Unconnected Height]*2";
+                    DialogDriver.Click(c, "buttonOK");
+                });
+                browser.bidBrowser.GridContextMenu.Items["miCalculateValue"].PerformClick();
+            });
+
+            HostRun run = HostRunner.Run("browser.xml", "Xplorer", new[] { "300", "301" });
+
+            // 10 ft shows as 3048 mm; twice that is written back as 20 ft.
+            Assert.Equal(20, run.Document.GetElement(new ElementId(300)).LookupParameter("Unconnected Height").AsDouble(), 6);
+        }
+
+        [Fact]
+        public void TheCategoryButtonShowsTheElementsOfTheChosenCategory()
+        {
+            ShowColumns(new ParameterInfo("Mark", StorageType.String));
+            List<string> rows = new List<string>();
+            WhenXplorer((f, browser, grid) =>
+            {
+                DialogDriver.When<FormShowData>(s =>
+                {
+                    s.dataGrid.ClearSelection();
+                    s.dataGrid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Category"].Value == "Doors").Selected = true;
+                    DialogDriver.Click(s, "buttonOK");
+                });
+                browser.bidBrowser.GenericButton1.PerformClick();
+                rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Mark"].Value));
+            });
+
+            HostRunner.Run("browser.xml", "Xplorer", new[] { "300" });
+
+            Assert.Equal(new[] { "D1" }, rows);
+        }
+    }
+}
