@@ -64,7 +64,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.FormSettings
 
         /// <summary>
         /// Keyed by the form's full type name, so each dialog class keeps exactly one entry and a
-        /// later save overwrites the earlier one; nothing is written to disk here.
+        /// later save overwrites the earlier one; Dispose then writes the file.
         /// </summary>
         public static void SaveFormData(Form form)
         {
