@@ -122,6 +122,7 @@ namespace BID.Tests
             SharedParameters.CheckSharedParameters(Doc, fileName, "BID", definitions, false);
             Assert.Equal(new[] { "Fire Rating", "Load Class" }, SharedParameters.ExistingParametersList.OrderBy(n => n));
             Assert.Empty(SharedParameters.NotCreatedParameters);
+            File.Delete(ApplicationData.GetFileName(fileName));
         }
 
         [Fact]

@@ -80,6 +80,7 @@ namespace BID.Tests
             Assert.Equal("609.6", set.GetRuleParameter("Throw").ValueString);
             Assert.True(set.GetValueBoolean("Reverse"));
             Assert.Contains("<ValueString>500</ValueString>", File.ReadAllText(ApplicationData.GetFileName(set.SerializationName)));
+            File.Delete(ApplicationData.GetFileName(set.SerializationName));
         }
     }
 }
