@@ -31,8 +31,9 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
         private static string GetFileName(string fileName, string product, string subProduct, bool deleteIfExist)
         {
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), product ?? "", subProduct ?? "");
-            Directory.CreateDirectory(folder);
             string fullFileName = Path.Combine(folder, fileName);
+            // A name may hold subfolders (the saved configurations: MC\<category>\sp_<name>.xml).
+            Directory.CreateDirectory(Path.GetDirectoryName(fullFileName));
             if (deleteIfExist && File.Exists(fullFileName))
             {
                 File.Delete(fullFileName);

@@ -313,6 +313,10 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             ids = new HashSet<int>() { (int)BuiltInCategory.OST_Walls };
 
             elementBrowser.InitTypes(commandData, allDocuments, elements, ids);
+            if (Progress.IsShown)
+            {
+                Progress.Hide();
+            }
 
             return base.ShowDialog();
         }
