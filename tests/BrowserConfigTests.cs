@@ -7,6 +7,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
+using PelreLia.Revit.BID.LorroZo.Common.Forms;
 using RevitHost;
 using Xunit;
 
@@ -78,6 +79,126 @@ namespace BID.Tests
             Assert.Equal(Result.Succeeded, run.Result);
             Assert.True(changed.Count > saved.Count);
             Assert.Equal(saved, loaded);
+        }
+
+        /// <summary>Runs command Modify on the selected elements with these columns shown; in the dialog the cells of
+        /// the column are selected in the given rows, the grid menu item clicked, then OK pressed.</summary>
+        private static HostRun RunMenuItem(string[] select, string category, string[] columns, string column, int[] rows, string item)
+        {
+            ElementBrowserModify2.SaveSelectedParameters(columns.Select(c => new ParameterInfo(c, StorageType.String)).ToList(), "sp_" + category + ".xml");
+            DialogDriver.When<MODIFY2_TEST>(f =>
+            {
+                DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
+                grid.ClearSelection();
+                foreach (int row in rows) grid.Rows[row].Cells[column].Selected = true;
+                ((MODIFY2_TEST)f).elementBrowser.bidBrowser.GridContextMenu.Items.Find(item, true).First().PerformClick();
+                DialogDriver.Click(f, "buttonOK");
+            });
+            return HostRunner.Run("browserconfig.xml", "Modify", select);
+        }
+
+        private static string Text(HostRun run, int id, string parameter)
+        {
+            return run.Document.GetElement(new ElementId(id)).LookupParameter(parameter).AsString();
+        }
+
+        [Fact]
+        public void ChangeValueWritesTheValueIntoEverySelectedCell()
+        {
+            DialogDriver.When<FormGetValue>(g => { DialogDriver.Find<TextBox>(g, "tbValue").Text = "checked"; DialogDriver.Click(g, "buttonOK"); });
+
+            HostRun run = RunMenuItem(new[] { "600", "601" }, "Generic Models", new[] { "Mark", "Comments" }, "Comments", new[] { 0, 1 }, "menuItemChangeValue");
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal("checked", Text(run, 600, "Comments"));
+            Assert.Equal("checked", Text(run, 601, "Comments"));
+        }
+
+        [Fact]
+        public void CopyValueCopiesTheChosenColumnIntoTheSelectedOne()
+        {
+            DialogDriver.When<FormShowData>(g =>
+            {
+                DataGridView parameters = DialogDriver.Find<DataGridView>(g, "dataGrid");
+                parameters.ClearSelection();
+                parameters.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["Parameter Name"].Value == "Mark").Selected = true;
+                DialogDriver.Click(g, "buttonOK");
+            });
+
+            HostRun run = RunMenuItem(new[] { "600", "601" }, "Generic Models", new[] { "Mark", "Comments" }, "Comments", new[] { 0, 1 }, "menuItemCopyValue");
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal("B1", Text(run, 600, "Comments"));
+            Assert.Equal("B2", Text(run, 601, "Comments"));
+        }
+
+        [Fact]
+        public void CalculateValueWritesTheFormulaOfEachElementIntoTheTarget()
+        {
+            DialogDriver.When<PelreLia.Revit.BID.LorroZo.CalculateValue.CalculateValue>(g =>
+            {
+                DialogDriver.Find<TextBox>(g, "textBoxFormula").Text = "[Width] * 2 + 1";
+                DialogDriver.Click(g, "buttonOK");
+            });
+
+            HostRun run = RunMenuItem(new[] { "600", "601" }, "Generic Models", new[] { "Mark", "Width", "Total" }, "Total", new[] { 0, 1 }, "miCalculateValue");
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal(5.0, run.Document.GetElement(new ElementId(600)).LookupParameter("Total").AsDouble(), 6);
+            Assert.Equal(7.0, run.Document.GetElement(new ElementId(601)).LookupParameter("Total").AsDouble(), 6);
+        }
+
+        [Fact]
+        public void SetZoneMovesTheSpaceIntoAnExistingZoneAndDeletesTheEmptiedOne()
+        {
+            DialogDriver.When<FormListSelector>(g =>
+            {
+                ListBox zones = DialogDriver.Find<ListBox>(g, "listBoxItems");
+                zones.SelectedIndex = zones.FindStringExact("Zone A");
+                DialogDriver.Click(g, "buttonOK");
+            });
+
+            HostRun run = RunMenuItem(new[] { "400", "401", "402" }, "Spaces", new[] { "Number" }, "Number", new[] { 2 }, "menuItemSetZone");
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal(700, ((Autodesk.Revit.DB.Mechanical.Space)run.Document.GetElement(new ElementId(402))).Zone.Id.IntegerValue);
+            Assert.Null(run.Document.GetElement(new ElementId(701)));
+        }
+
+        [Fact]
+        public void SetZoneToANewZoneCreatesItWithTheSpaces()
+        {
+            DialogDriver.When<FormListSelector>(g =>
+            {
+                DialogDriver.When<FormGetValue>(v => { DialogDriver.Find<TextBox>(v, "tbValue").Text = "Zone N"; DialogDriver.Click(v, "buttonOK"); });
+                ListBox zones = DialogDriver.Find<ListBox>(g, "listBoxItems");
+                zones.SelectedIndex = zones.Items.Count - 1;
+                DialogDriver.Click(g, "buttonOK");
+            });
+
+            HostRun run = RunMenuItem(new[] { "400", "401", "402" }, "Spaces", new[] { "Number" }, "Number", new[] { 0, 1 }, "menuItemSetZone");
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Autodesk.Revit.DB.Mechanical.Zone zone = ((Autodesk.Revit.DB.Mechanical.Space)run.Document.GetElement(new ElementId(400))).Zone;
+            Assert.Equal("Zone N", zone.Name);
+            Assert.Equal(new[] { 400, 401 }, zone.Spaces.Select(s => s.Id.IntegerValue).OrderBy(i => i));
+            Assert.Null(run.Document.GetElement(new ElementId(700)));
+        }
+
+        [Fact]
+        public void CreateParametersAddsTheEnteredParameterToTheSelectedElements()
+        {
+            DialogDriver.When<PelreLia.Revit.BID.LorroZo.Common.Controls.DataReader.GeneralParameterCreatorForm>(g =>
+            {
+                ((DataTable)DialogDriver.Find<DataGridView>(g, "dataGridViewParameters").DataSource).Rows.Add("Load Class", "Text", "L2", false);
+                DialogDriver.Click(g, "buttonOK");
+            });
+
+            HostRun run = RunMenuItem(new[] { "600", "601" }, "Generic Models", new[] { "Mark" }, "Mark", new[] { 0, 1 }, "menuItemShowGeneralParameterCreationForm");
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Equal("L2", Text(run, 600, "Load Class"));
+            Assert.Equal("L2", Text(run, 601, "Load Class"));
         }
     }
 }
