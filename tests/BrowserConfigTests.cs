@@ -8,6 +8,7 @@ using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
+using PelreLia.Revit.BID.LorroZo.Utilities;
 using RevitHost;
 using Xunit;
 
@@ -76,6 +77,7 @@ namespace BID.Tests
 
             HostRun run = HostRunner.Run("browser.xml", "Modify", new[] { "300", "301" });
 
+            foreach (string prefix in new[] { "sp_", "sg_" }) System.IO.File.Delete(ApplicationData.GetFileName(System.IO.Path.Combine("MC", "Walls", prefix + name + ".xml")));
             Assert.Equal(Result.Succeeded, run.Result);
             Assert.True(changed.Count > saved.Count);
             Assert.Equal(saved, loaded);
