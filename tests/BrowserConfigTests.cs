@@ -71,8 +71,11 @@ namespace BID.Tests
                     ComboBox configurations = DialogDriver.Find<ComboBox>(s, "comboBoxSavedConfiguration");
                     configurations.SelectedIndex = 0;
                     configurations.SelectedIndex = configurations.FindStringExact(name);
+                    s.Close();
                 });
                 DialogDriver.Click(f, "_buttonSaveAs");
+                // Saving closes the dialog for the command to open it again; should it not, the run ends here.
+                f.Close();
             });
 
             HostRun run = HostRunner.Run("browser.xml", "Modify", new[] { "300", "301" });
