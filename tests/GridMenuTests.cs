@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -7,7 +8,9 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using PelreLia.Revit.BID.LorroZo.Common;
 using PelreLia.Revit.BID.LorroZo.Common.Controls;
+using PelreLia.Revit.BID.LorroZo.Common.Controls.RoomData.Forms;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
+using PelreLia.Revit.BID.LorroZo.Forms;
 using RevitHost;
 using Xunit;
 
@@ -33,8 +36,8 @@ namespace BID.Tests
                 Rectangle cell = grid.GetCellDisplayRectangle(grid.SelectedCells[0].ColumnIndex, grid.SelectedCells[0].RowIndex, false);
                 DialogDriver.RightClick(grid, new Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2), () =>
                 {
-                    ToolStripItem menuItem = grid.ContextMenuStrip.Items.Find(item, true).First();
-                    shown = menuItem.Available;
+                    ToolStripItem menuItem = Items(grid.ContextMenuStrip.Items).First(i => i.Name == item);
+                    shown = menuItem.Available && (menuItem.OwnerItem == null || menuItem.OwnerItem.Available);
                     grid.ContextMenuStrip.Close();
                     if (shown) menuItem.PerformClick();
                     DialogDriver.Click(f, "buttonOK");
@@ -43,6 +46,12 @@ namespace BID.Tests
             HostRun run = HostRunner.Run("gridmenu.xml", "Modify", select);
             Assert.True(shown, item + " is not in the menu");
             return run;
+        }
+
+        /// <summary>The items of the menu and of its submenus (Mono's Items.Find does not look into submenus).</summary>
+        private static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
+        {
+            return items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripMenuItem ? Items(((ToolStripMenuItem)i).DropDownItems) : new ToolStripItem[0]));
         }
 
         private static int Id(DataGridViewRow row)
@@ -71,6 +80,78 @@ namespace BID.Tests
 
             Assert.Equal(Result.Succeeded, run.Result);
             Assert.Equal("Left", run.Document.GetElement(new ElementId(400)).LookupParameter("Swing").AsString());
+        }
+    
+        [Fact]
+        public void J6_ReplaceDoorGivesTheDoorTheTypeChosenInTheFamilyBrowser()
+        {
+            DialogDriver.When<CategoryBrowserForm>(f =>
+            {
+                TreeView tree = DialogDriver.Find<TreeView>(f, "treeViewTypes");
+                tree.SelectedNode = All(tree.Nodes).First(n => new ElementId(24).Equals(n.Tag));
+                DialogDriver.Click(f, "buttonOk");
+            });
+
+            HostRun run = RunItem(new[] { "400" }, new[] { 400 }, "menuItemReplaceDoor");
+
+            Assert.Equal(24, run.Document.GetElement(new ElementId(400)).GetTypeId().IntegerValue);
+        }
+
+        private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+        }
+
+        [Fact]
+        public void J7_GravityMarkersStandAtTheCentresOfTheSelectedWallAndFloor()
+        {
+            List<string> messages = new List<string>();
+            DialogDriver.When<CategoryBrowserForm>(f =>
+            {
+                TreeView tree = DialogDriver.Find<TreeView>(f, "treeViewTypes");
+                tree.SelectedNode = All(tree.Nodes).First(n => new ElementId(23).Equals(n.Tag));
+                DialogDriver.CloseMessageBox(messages);
+                DialogDriver.Click(f, "buttonOk");
+            });
+
+            HostRun run = RunItem(new[] { "300", "450" }, new[] { 300, 450 }, "menuItemInsertGravityPoint");
+
+            List<XYZ> markers = new FilteredElementCollector(run.Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(i => i.Symbol.Id.IntegerValue == 23).Select(i => ((LocationPoint)i.Location).Point).ToList();
+            Assert.Equal(2, markers.Count);
+            Assert.Contains(markers, p => p.IsAlmostEqualTo(new XYZ(10, 0, 5)));
+            Assert.Contains(markers, p => p.IsAlmostEqualTo(new XYZ(10, 7.5, -0.25)));
+            Assert.Single(messages);
+        }
+
+        [Fact]
+        public void J8_RoomDataLessWallShowsTheRoomsBoundaryAlongWallsAndOpen()
+        {
+            DataTable shown = null;
+            DialogDriver.When<FormShowRoomsData>(f =>
+            {
+                shown = ((DataTable)DialogDriver.Find<DataGridView>(f, "dataGridViewRooms").DataSource).Copy();
+                f.Close();
+            });
+
+            RunItem(new[] { "90" }, new[] { 90 }, "menuItemShowRoomDataLessWall");
+
+            Assert.Equal(1, shown.Rows.Count);
+            Assert.Equal("Office", shown.Rows[0]["Name"]);
+            Assert.Equal(300.0, (double)shown.Rows[0]["Area"], 6);
+            Assert.Equal(35.0, (double)shown.Rows[0]["WallLength"], 6);
+            Assert.Equal(35.0, (double)shown.Rows[0]["LessWallLength"], 6);
+        }
+
+        [Fact]
+        public void J19_DisallowWallJoinsAtEndStopsJoinsAtBothEndsOfTheSelectedWalls()
+        {
+            HostRun run = RunItem(new[] { "300", "301" }, new[] { 300 }, "menuItemDisallowWallJoinsAtEnd");
+
+            Wall wall = (Wall)run.Document.GetElement(new ElementId(300));
+            Assert.False(WallUtils.IsWallJoinAllowedAtEnd(wall, 0));
+            Assert.False(WallUtils.IsWallJoinAllowedAtEnd(wall, 1));
+            Assert.True(WallUtils.IsWallJoinAllowedAtEnd((Wall)run.Document.GetElement(new ElementId(301)), 0));
         }
     }
 }
