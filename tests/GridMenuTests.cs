@@ -11,6 +11,7 @@ using PelreLia.Revit.BID.LorroZo.Common.Controls;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.RoomData.Forms;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
 using PelreLia.Revit.BID.LorroZo.Forms;
+using PelreLia.Revit.BID.LorroZo.UniformatClasificationReader.Forms;
 using RevitHost;
 using Xunit;
 
@@ -36,8 +37,8 @@ namespace BID.Tests
                 Rectangle cell = grid.GetCellDisplayRectangle(grid.SelectedCells[0].ColumnIndex, grid.SelectedCells[0].RowIndex, false);
                 DialogDriver.RightClick(grid, new Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2), () =>
                 {
-                    ToolStripItem menuItem = Items(grid.ContextMenuStrip.Items).First(i => i.Name == item);
-                    shown = menuItem.Available && (menuItem.OwnerItem == null || menuItem.OwnerItem.Available);
+                    ToolStripItem menuItem = Items(grid.ContextMenuStrip.Items).FirstOrDefault(i => i.Name == item);
+                    shown = menuItem != null && menuItem.Available && (menuItem.OwnerItem == null || menuItem.OwnerItem.Available);
                     grid.ContextMenuStrip.Close();
                     if (shown) menuItem.PerformClick();
                     DialogDriver.Click(f, "buttonOK");
@@ -82,6 +83,23 @@ namespace BID.Tests
             Assert.Equal("Left", run.Document.GetElement(new ElementId(400)).LookupParameter("Swing").AsString());
         }
     
+        [Fact]
+        public void J5_UniformatLevelsAreWrittenIntoNewSharedParametersOneALevel()
+        {
+            DialogDriver.When<UniformatClassificationForm>(f =>
+            {
+                DataGridView codes = DialogDriver.Find<DataGridView>(f, "dataGridViewCodes");
+                codes.CurrentCell = codes.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "C1010").Cells[0];
+                DialogDriver.When(m => m.GetType().Name.Contains("MessageBox"), m => m.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick());
+                DialogDriver.Click(f, "buttonOk");
+            });
+
+            HostRun run = RunItem(new[] { "300", "301" }, new[] { 300 }, "menuItemUniformatClassification");
+
+            Element wall = run.Document.GetElement(new ElementId(300));
+            Assert.Equal(new[] { "C", "C10", "C1010" }, new[] { 1, 2, 3 }.Select(level => wall.LookupParameter("Uniformat Level " + level).AsString()));
+        }
+
         [Fact]
         public void J6_ReplaceDoorGivesTheDoorTheTypeChosenInTheFamilyBrowser()
         {
