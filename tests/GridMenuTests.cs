@@ -84,6 +84,18 @@ namespace BID.Tests
         }
     
         [Fact]
+        public void J5_FramingLocationMarksNameTheGridAtTheBeamsStartAndTheGridItLiesAlong()
+        {
+            ChooseParameter("Grid Mark");
+            HostRun start = RunItem(new[] { "200" }, new[] { 200 }, "menuItemSetFramingLocationMarkStart");
+            ChooseParameter("Grid Mark");
+            HostRun along = RunItem(new[] { "200" }, new[] { 200 }, "menuItemSetFramingLocationMarkLocation");
+
+            Assert.Equal("A", start.Document.GetElement(new ElementId(200)).LookupParameter("Grid Mark").AsString());
+            Assert.Equal("3", along.Document.GetElement(new ElementId(200)).LookupParameter("Grid Mark").AsString());
+        }
+
+        [Fact]
         public void J5_UniformatLevelsAreWrittenIntoNewSharedParametersOneALevel()
         {
             DialogDriver.When<UniformatClassificationForm>(f =>

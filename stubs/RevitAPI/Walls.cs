@@ -170,10 +170,12 @@ namespace Autodesk.Revit.DB
 
     public partial class Line
     {
-        /// <summary>As for any curve; when one of the two is unbound a meeting counts as Superset (the point lies on the unbound line).</summary>
+        /// <summary>As for any curve; when one of the two is unbound a meeting counts as Superset (the point lies on the unbound line),
+        /// and so does a line lying along the other within its ends (the other holds it).</summary>
         public override SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
         {
             SetComparisonResult r = base.Intersect(curve, out results);
+            if (r == SetComparisonResult.Disjoint && curve is Line && curve.Distance(p0) < 1e-9 && curve.Distance(p1) < 1e-9) return SetComparisonResult.Superset;
             Arc arc = curve as Arc;
             bool circle = arc != null && arc.Length >= 2 * Math.PI * arc.Radius - 1e-9;
             return r == SetComparisonResult.Overlap && (!IsBound || !curve.IsBound || circle) ? SetComparisonResult.Superset : r;
