@@ -17,13 +17,13 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J5–J8, J19: items of the element browser's grid menu, run from command Modify on gridmenu.xml.</summary>
+    /// <summary>J5–J8, J19, J20: items of the element browser's grid menu, run from command Modify on gridmenu.xml.</summary>
     public class GridMenuTests
     {
         /// <summary>Opens command Modify over the selection; in its browser selects the rows of the elements
         /// (the whole rows, or the cells of the column), right-clicks the grid and clicks the item, which must show;
         /// then closes the browser with OK.</summary>
-        private static HostRun RunItem(string[] select, int[] rows, string item, string column = null)
+        private static HostRun RunItem(string[] select, int[] rows, string item, string column = null, string model = "gridmenu.xml")
         {
             bool shown = false;
             DialogDriver.When<MODIFY2_TEST>(f =>
@@ -44,7 +44,7 @@ namespace BID.Tests
                     DialogDriver.Click(f, "buttonOK");
                 });
             });
-            HostRun run = HostRunner.Run("gridmenu.xml", "Modify", select);
+            HostRun run = HostRunner.Run(model, "Modify", select);
             Assert.True(shown, item + " is not in the menu");
             return run;
         }
@@ -182,6 +182,15 @@ namespace BID.Tests
             Assert.False(WallUtils.IsWallJoinAllowedAtEnd(wall, 0));
             Assert.False(WallUtils.IsWallJoinAllowedAtEnd(wall, 1));
             Assert.True(WallUtils.IsWallJoinAllowedAtEnd((Wall)run.Document.GetElement(new ElementId(301)), 0));
+        }
+
+        [Fact]
+        public void J20_ExplodeWallFromTheMenuMakesAWallPerLayer()
+        {
+            HostRun run = RunItem(new[] { "300" }, new[] { 300 }, "menuItemExplodeWall", model: "walls.xml");
+
+            Assert.Null(run.Document.GetElement(new ElementId(300)));
+            Assert.Equal(2, new FilteredElementCollector(run.Document).OfClass(typeof(Wall)).Cast<Wall>().Count(w => w.Id.IntegerValue > 400 && w.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).AsString() == "W1"));
         }
     }
 }

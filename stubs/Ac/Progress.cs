@@ -52,7 +52,7 @@ namespace Ac.Gui.Forms
 
         public static void Hide()
         {
-            if (window != null && !window.IsDisposed) window.Close();
+            if (window != null && !window.IsDisposed) window.Dispose();
             window = null;
         }
 

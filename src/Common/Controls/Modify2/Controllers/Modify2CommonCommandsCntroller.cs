@@ -320,6 +320,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
             GridContextMenu.Items.Insert(++currIndex, menuItemWallJoins);
             #endregion menu item menuItemWallJoins
 
+            #region menu item menuItemExplodeWall
+            menuItemExplodeWall = new ToolStripMenuItem(Localization.GetString("menuItemExplodeWall"), null, this.menuItemExplodeWall_Click, "menuItemExplodeWall");
+            GridContextMenu.Items.Insert(++currIndex, menuItemExplodeWall);
+            #endregion menu item menuItemExplodeWall
+
             #region menu item menuItemCopyHostElementMark
             menuItemCopyHostElementMark = new ToolStripMenuItem();
             menuItemCopyHostElementMark.Name = "menuItemCopyHostElementMark";
