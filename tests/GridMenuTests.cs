@@ -12,6 +12,7 @@ using PelreLia.Revit.BID.LorroZo.Common.Controls.RoomData.Forms;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
 using PelreLia.Revit.BID.LorroZo.Forms;
 using PelreLia.Revit.BID.LorroZo.UniformatClasificationReader.Forms;
+using PelreLia.Revit.BID.LorroZo.Utilities;
 using RevitHost;
 using Xunit;
 
@@ -125,6 +126,34 @@ namespace BID.Tests
             HostRun run = RunItem(new[] { "400" }, new[] { 400 }, "menuItemReplaceDoor");
 
             Assert.Equal(24, run.Document.GetElement(new ElementId(400)).GetTypeId().IntegerValue);
+        }
+
+        [Fact]
+        public void J6_TypeParameterValueAndMaterialAreWrittenToTheDoorsType()
+        {
+            // The browser shows the columns of the saved column file; the test's own file is deleted afterwards.
+            string columns = ApplicationData.GetFileName("sp_Doors.xml");
+            ElementBrowserModify2.SaveSelectedParameters(new List<ParameterInfo> { new ParameterInfo("Fire Rating", StorageType.String), new ParameterInfo("Door Material", StorageType.ElementId) }, "sp_Doors.xml");
+            try
+            {
+                DialogDriver.When<FormGetValue>(g => { DialogDriver.Find<TextBox>(g, "tbValue").Text = "60 min"; DialogDriver.Click(g, "buttonOK"); });
+                HostRun value = RunItem(new[] { "400" }, new[] { 400 }, "menuItemChangeTypeParameterValue", "Fire Rating");
+                DialogDriver.When<FormShowData>(g =>
+                {
+                    DataGridView materials = DialogDriver.Find<DataGridView>(g, "dataGrid");
+                    materials.ClearSelection();
+                    materials.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["CategoryName"].Value == "Steel").Selected = true;
+                    DialogDriver.Click(g, "buttonOK");
+                });
+                HostRun material = RunItem(new[] { "400" }, new[] { 400 }, "menuItemChangeTypeParameterValue", "Door Material");
+
+                Assert.Equal("60 min", value.Document.GetElement(new ElementId(21)).LookupParameter("Fire Rating").AsString());
+                Assert.Equal(61, material.Document.GetElement(new ElementId(21)).LookupParameter("Door Material").AsElementId().IntegerValue);
+            }
+            finally
+            {
+                System.IO.File.Delete(columns);
+            }
         }
 
         private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)

@@ -52,7 +52,8 @@ namespace Ac.Gui.Forms
 
         public static void Hide()
         {
-            if (window != null && !window.IsDisposed) window.Close();
+            // Disposed rather than closed: Mono ignores Close on a modeless window while a modal one is active.
+            if (window != null && !window.IsDisposed) window.Dispose();
             window = null;
         }
 

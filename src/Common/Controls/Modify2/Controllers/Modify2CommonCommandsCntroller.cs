@@ -153,7 +153,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
             {
                 if (_elementBrowser.bidBrowser.dataGridView.SelectedCells.Count > 0)
                 {
-                    FormGetValue formGetValue = new FormGetValue("Change Value", _elementBrowser.bidBrowser.dataGridView.SelectedCells[0]);
+                    FormGetValue formGetValue = new FormGetValue("Change Value", _elementBrowser.bidBrowser.dataGridView.SelectedCells[0].OwningColumn.ValueType);
 
                     formGetValue.ShowDialog();
 
