@@ -52,6 +52,7 @@ namespace Ac.Gui.Forms
 
         public static void Hide()
         {
+            // Disposed rather than closed: Mono ignores Close on a modeless window while a modal one is active.
             if (window != null && !window.IsDisposed) window.Dispose();
             window = null;
         }
