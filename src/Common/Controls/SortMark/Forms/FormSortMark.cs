@@ -83,7 +83,7 @@ internal partial class FormSortMark : global::System.Windows.Forms.Form, F1Help
         if (SetFormLocationByMouse)
             MyGUI.SetFormLocationByMouse(this);
         else
-            FormSettingsManagerSortMarkBID.LoadFormData(this);
+            FormSettingsManager.LoadFormData(this);
         // Set last so outside code can tell that initial population has finished.
         isLoaded = true;
     }
@@ -91,7 +91,7 @@ internal partial class FormSortMark : global::System.Windows.Forms.Form, F1Help
     private void FormSortAndMark_FormClosed(object sender, global::System.Windows.Forms.FormClosedEventArgs e)
     {
         // Runs on every close, including Cancel, so the window position is always stored.
-        FormSettingsManagerSortMarkBID.SaveFormData(this);
+        FormSettingsManager.SaveFormData(this);
     }
 
     /// <summary>
