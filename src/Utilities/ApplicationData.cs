@@ -87,7 +87,7 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
             return Deserialize(type, GetFileName(fileName, product, subProduct, false), false);
         }
 
-        private static object Deserialize(Type type, string fullFileName, bool silent)
+        internal static object Deserialize(Type type, string fullFileName, bool silent)
         {
             if (!File.Exists(fullFileName))
             {

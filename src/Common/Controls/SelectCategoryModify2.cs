@@ -47,13 +47,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             {
                 return;
             }
-            Document document = _commandData.Application.ActiveUIDocument.Document;
+            List<Document> documents = new List<Document> { _commandData.Application.ActiveUIDocument.Document };
+            List<ElementInfoCS> elements = CategoryElements;
             foreach (string name in this.checkedListBoxCategories.CheckedItems)
             {
-                foreach (Element element in new FilteredElementCollector(document).OfCategoryId(_categories[name].Id).WhereElementIsNotElementType())
-                {
-                    CategoryElements.Add(new ElementInfoCS(element, true));
-                }
+                DocumentManager.GetCategoryElementInfoCS(documents, _categories[name], ref elements);
             }
             DialogResult = DialogResult.OK;
             this.Close();

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using System.Xml.Serialization;
 using Autodesk.Revit.ApplicationServices;
+using PelreLia.Revit.BID.LorroZo.Utilities;
 
 namespace PelreLia.Revit.BID.LorroZo.Common.Serializations.KeyboardShortcuts
 {
@@ -35,25 +35,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Serializations.KeyboardShortcuts
         public static RevitShortcuts Init(Application application)
         {
             string fileName = Path.Combine(application.CurrentUsersDataFolderPath, "KeyboardShortcuts.xml");
-            if (!File.Exists(fileName))
-            {
-                return null;
-            }
-            try
-            {
-                XmlReaderSettings settings = new XmlReaderSettings();
-                settings.DtdProcessing = DtdProcessing.Ignore;
-                settings.XmlResolver = null;
-                using (XmlReader reader = XmlReader.Create(fileName, settings))
-                {
-                    return new XmlSerializer(typeof(RevitShortcuts)).Deserialize(reader) as RevitShortcuts;
-                }
-            }
-            catch (System.Exception ex)
-            {
-                Utilities.DebugUtilities.WriteLine(" RevitShortcuts.Init  ", ex);
-            }
-            return null;
+            return ApplicationData.Deserialize(typeof(RevitShortcuts), fileName, true) as RevitShortcuts;
         }
 
         /// <summary>
