@@ -23,8 +23,8 @@ namespace BID.Tests
     {
         /// <summary>Opens command Modify over the selection; in its browser selects the rows of the elements
         /// (the whole rows, or the cells of the column), right-clicks the grid and clicks the item, which must show;
-        /// then closes the browser with OK.</summary>
-        private static HostRun RunItem(string[] select, int[] rows, string item, string column = null, string model = "gridmenu.xml")
+        /// then closes the browser with OK. With shows false, the item must not show.</summary>
+        private static HostRun RunItem(string[] select, int[] rows, string item, string column = null, string model = "gridmenu.xml", bool shows = true)
         {
             bool shown = false;
             DialogDriver.When<MODIFY2_TEST>(f =>
@@ -41,12 +41,12 @@ namespace BID.Tests
                     ToolStripItem menuItem = Items(grid.ContextMenuStrip.Items).FirstOrDefault(i => i.Name == item);
                     shown = menuItem != null && menuItem.Available && (menuItem.OwnerItem == null || menuItem.OwnerItem.Available);
                     grid.ContextMenuStrip.Close();
-                    if (shown) menuItem.PerformClick();
+                    if (shown && shows) menuItem.PerformClick();
                     DialogDriver.Click(f, "buttonOK");
                 });
             });
             HostRun run = HostRunner.Run(model, "Modify", select);
-            Assert.True(shown, item + " is not in the menu");
+            Assert.True(shown == shows, item + (shows ? " is not in the menu" : " is in the menu"));
             return run;
         }
 
@@ -220,6 +220,12 @@ namespace BID.Tests
 
             Assert.Null(run.Document.GetElement(new ElementId(300)));
             Assert.Equal(2, new FilteredElementCollector(run.Document).OfClass(typeof(Wall)).Cast<Wall>().Count(w => w.Id.IntegerValue > 400 && w.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).AsString() == "W1"));
+        }
+
+        [Fact]
+        public void J20_ExplodeWallIsNotInTheMenuOfDoors()
+        {
+            RunItem(new[] { "400" }, new[] { 400 }, "menuItemExplodeWall", shows: false);
         }
     }
 }

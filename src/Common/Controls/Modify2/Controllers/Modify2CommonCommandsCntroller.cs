@@ -958,6 +958,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                     this.menuItemAllowWallJoinsAtEndOnlyIntersections.Visible = false;
                     this.menuItemDisallowWallJoinsAtEndOnlyIntersections.Visible = false;
                     this.menuItemWallJoins.Visible = false;
+                    this.menuItemExplodeWall.Visible = false;
                     this.menuItemReplaceType.Visible = false;
                     this.menuItemChangeType.Visible = false;
                     this._elementBrowser.miCalculateValue.Enabled = false;
@@ -1043,6 +1044,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                         this.menuItemAllowWallJoinsAtEndOnlyIntersections.Visible = alowDisallowWallJoinsEndMenu;
                         this.menuItemDisallowWallJoinsAtEndOnlyIntersections.Visible = alowDisallowWallJoinsEndMenu;
                         this.menuItemWallJoins.Visible = alowDisallowWallJoinsEndMenu;
+                        this.menuItemExplodeWall.Visible = alowDisallowWallJoinsEndMenu;
                         // The wall-join items are always enabled when shown; no per-wall state is
                         // checked here.
                         bool isEnabled = true;
