@@ -22,7 +22,7 @@ namespace BID.Tests
         }
 
         [Fact]
-        public void UpdateRadiatorsSizesTheRadiatorsUnderTheWindowsForTheRoomsLoad()
+        public void UpdateRadiatorsSizesTheRadiatorsUnderTheWindowsForTheRoomsLoadAndLeavesOtherEquipmentAlone()
         {
             HostRun run = HostRunner.Run("mep.xml", "UpdateRadiators");
             Assert.Equal(Result.Succeeded, run.Result);
@@ -34,6 +34,8 @@ namespace BID.Tests
             Assert.Equal(factor, Value(run.Document, 85, "Factor TC"), 6);
             double litersPerSecond = 1000 * factor / (4186.0 * 10) / 0.98;
             Assert.Equal(litersPerSecond, UnitUtils.ConvertFromInternalUnits(Value(run.Document, 85, "Flow"), DisplayUnitType.DUT_LITERS_PER_SECOND), 6);
+            // The fan coil in the office is of another family: its flow is not written.
+            Assert.Equal(0.1, Value(run.Document, 87, "Flow"));
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 // Stand-in of the CAD host's API (Autodesk.Revit.DB) for insert by rule: a type's preview image (a
-// blank bitmap of the asked size), a type's own Type Name and Family Name (derived), and the Elevation (INSTANCE_ELEVATION_PARAM) of an instance hosted
+// blank bitmap of the asked size), a type's own Type Name, Family Name and Family (derived), and the Elevation (INSTANCE_ELEVATION_PARAM) of an instance hosted
 // by a wall: its height above its level when placed, kept as a value of its own.
 using System.Collections.Generic;
 using System.Drawing;
@@ -17,6 +17,7 @@ namespace Autodesk.Revit.DB
             string familyName = symbol != null && symbol.Family != null ? symbol.Family.Name : Get<string>("familyName") ?? "";
             yield return Parameter.Derived(this, "Type Name", BuiltInParameter.ALL_MODEL_TYPE_NAME, () => Name);
             yield return Parameter.Derived(this, "Family Name", BuiltInParameter.ALL_MODEL_FAMILY_NAME, () => familyName);
+            yield return Parameter.Derived(this, "Family", BuiltInParameter.SYMBOL_FAMILY_NAME_PARAM, () => familyName);
         }
     }
 
