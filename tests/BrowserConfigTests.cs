@@ -24,8 +24,9 @@ namespace BID.Tests
         }
 
         [Fact]
-        public void WallTypesListsTheWallsWithAnEmptyGapDistanceColumn()
+        public void WallTypesShowsEachWallsGapInTheProjectsLengthUnit()
         {
+            ApplicationData.SerializeXml(new PelreLia.Revit.BID.LorroZo.BID.WallJoins.Configuration.WallJoinsConfiguration { GapDistanceInFeet = 0.5 }, "WallJoinsConfiguration.xml");
             DataTable table = null;
             DialogDriver.When<MODIFY2_TEST>(f =>
             {
@@ -34,11 +35,12 @@ namespace BID.Tests
             });
 
             HostRun run = HostRunner.Run("browser.xml", "WallTypes");
+            System.IO.File.Delete(ApplicationData.GetFileName("WallJoinsConfiguration.xml"));
 
             Assert.Equal(Result.Succeeded, run.Result);
             Assert.Equal(new[] { 300, 301 }, table.Rows.Cast<DataRow>().Select(r => ((ElementInfoCS)r["ZALTEZAElementHid"]).Id));
-            // Nothing fills the gap distance column (the first-commit code adds it empty).
-            Assert.All(table.Rows.Cast<DataRow>(), r => Assert.Equal(DBNull.Value, r["GAPDISTANCE"]));
+            // No wall type has a gap of its own: each wall shows the configured 0.5 ft in millimetres.
+            Assert.All(table.Rows.Cast<DataRow>(), r => Assert.Equal("152.4", r["GAPDISTANCE"]));
         }
 
         [Fact]
@@ -87,19 +89,30 @@ namespace BID.Tests
         }
 
         /// <summary>Runs command Modify on the selected elements with these columns shown; in the dialog the cells of
-        /// the column are selected in the given rows, the grid menu item clicked, then OK pressed.</summary>
+        /// the column are selected in the given rows, the grid right-clicked below its rows (where Mono's grid keeps
+        /// the selection) and the menu item clicked, which must show; then OK pressed.</summary>
         private static HostRun RunMenuItem(string[] select, string category, string[] columns, string column, int[] rows, string item)
         {
             ElementBrowserModify2.SaveSelectedParameters(columns.Select(c => new ParameterInfo(c, StorageType.String)).ToList(), "sp_" + category + ".xml");
+            bool shown = false;
             DialogDriver.When<MODIFY2_TEST>(f =>
             {
                 DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
                 grid.ClearSelection();
                 foreach (int row in rows) grid.Rows[row].Cells[column].Selected = true;
-                ((MODIFY2_TEST)f).elementBrowser.bidBrowser.GridContextMenu.Items.Find(item, true).First().PerformClick();
-                DialogDriver.Click(f, "buttonOK");
+                System.Drawing.Rectangle last = grid.GetRowDisplayRectangle(grid.Rows.Count - 1, false);
+                DialogDriver.RightClick(grid, new System.Drawing.Point(last.X + 40, last.Bottom + 10), () =>
+                {
+                    ToolStripItem menuItem = grid.ContextMenuStrip.Items.Find(item, true).First();
+                    shown = menuItem.Available;
+                    grid.ContextMenuStrip.Close();
+                    if (shown) menuItem.PerformClick();
+                    DialogDriver.Click(f, "buttonOK");
+                });
             });
-            return HostRunner.Run("browserconfig.xml", "Modify", select);
+            HostRun run = HostRunner.Run("browserconfig.xml", "Modify", select);
+            Assert.True(shown, item + " is not in the menu");
+            return run;
         }
 
         private static string Text(HostRun run, int id, string parameter)

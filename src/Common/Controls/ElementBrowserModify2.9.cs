@@ -3,6 +3,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
     using Ac.Mui;
     using Autodesk.Revit.DB;
     using Autodesk.Revit.UI;
+    using PelreLia.Revit.BID.LorroZo.BID.WallJoins.Configuration;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -292,6 +293,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             _dataTable = eTDT.BuildTable(_allElements, hiddenColumns, allParameters, commonParameters, allDocuments, _dataTable, mandatoryParameter);
 
             if (_dataTable == null) return false;
+            // Each wall's gap by its type, the configured gap when its type has none, in the project's length unit.
+            var wallTypes = new WallTypesXmlInformation();
+            double defaultGap = WallJoinsConfiguration.GetConfiguration().GapDistanceInFeet;
+            foreach (DataRow row in _dataTable.Rows)
+                row["GAPDISTANCE"] = Math.Round(MyUnit.CovertFromAPI(commandData.Application.ActiveUIDocument.Document, UnitType.UT_Length, wallTypes.GetGapDistanceForType(((ElementInfoCS)row["ZALTEZAElementHid"]).Element as Wall, defaultGap)), 3).ToString();
 
             bidBrowser.Init(commandData, _dataTable, this.selectedParameters, (BidBrowserControler)controler,
                 _allElements, _allDocuments);

@@ -1761,7 +1761,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
 
 
         /// <summary>
-        /// Shows set-zone only when every element involved is a room in the active document; with
+        /// Shows set-zone only when every element involved is a space in the active document; with
         /// one row, one cell or one row of cells, every row in the grid is checked, not just the
         /// selection.
         /// </summary>
@@ -1782,7 +1782,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                             return false;
                         }
 
-                        if (((ElementInfoCS)sRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_Rooms)
+                        if (((ElementInfoCS)sRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_MEPSpaces)
                         {
                             ifShow = false;
                         }
@@ -1800,7 +1800,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                                 return false;
                             }
 
-                            if (((ElementInfoCS)sRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_Rooms)
+                            if (((ElementInfoCS)sRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_MEPSpaces)
                             {
                                 ifShow = false;
                             }
@@ -1813,7 +1813,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                                 return false;
                             }
 
-                            if (((ElementInfoCS)sRow.OwningRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_Rooms)
+                            if (((ElementInfoCS)sRow.OwningRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_MEPSpaces)
                             {
                                 ifShow = false;
                             }
