@@ -1763,7 +1763,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
 
 
         /// <summary>
-        /// Shows set-zone only when every element involved is a room in the active document; with
+        /// Shows set-zone only when every element involved is a space in the active document; with
         /// one row, one cell or one row of cells, every row in the grid is checked, not just the
         /// selection.
         /// </summary>
@@ -1784,7 +1784,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                             return false;
                         }
 
-                        if (((ElementInfoCS)sRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_Rooms)
+                        if (((ElementInfoCS)sRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_MEPSpaces)
                         {
                             ifShow = false;
                         }
@@ -1802,7 +1802,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                                 return false;
                             }
 
-                            if (((ElementInfoCS)sRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_Rooms)
+                            if (((ElementInfoCS)sRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_MEPSpaces)
                             {
                                 ifShow = false;
                             }
@@ -1815,7 +1815,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                                 return false;
                             }
 
-                            if (((ElementInfoCS)sRow.OwningRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_Rooms)
+                            if (((ElementInfoCS)sRow.OwningRow.Cells["ZALTEZAElementHid"].Value).Element.Category.Id.IntegerValue != (int)BuiltInCategory.OST_MEPSpaces)
                             {
                                 ifShow = false;
                             }
