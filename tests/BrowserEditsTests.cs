@@ -35,6 +35,49 @@ namespace BID.Tests
         }
 
         [Fact]
+        public void DeleteRowsAfterATypedEditKeepsTheEditAndTheDeletionWhenAnotherRowIsClicked()
+        {
+            ElementBrowserModify2.SaveSelectedParameters(new List<ParameterInfo> { new ParameterInfo("Number", StorageType.String) }, "sp_Spaces.xml");
+            bool shown = false;
+            DialogDriver.When<MODIFY2_TEST>(f =>
+            {
+                DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
+                System.Drawing.Point[] cells = grid.Rows.Cast<DataGridViewRow>().Select(r => grid.GetCellDisplayRectangle(grid.Columns["Number"].Index, r.Index, false))
+                    .Select(c => new System.Drawing.Point(c.X + c.Width / 2, c.Y + c.Height / 2)).ToArray();
+                System.Drawing.Point[] screen = cells.Select(grid.PointToScreen).ToArray();
+                Button ok = DialogDriver.Find<Button>(f, "buttonOK");
+                System.Drawing.Point okPoint = ok.PointToScreen(new System.Drawing.Point(ok.Width / 2, ok.Height / 2));
+                ManualResetEvent deleted = new ManualResetEvent(false);
+                new Thread(() =>
+                {
+                    // Types into the first row (Enter), deletes the third with the grid menu, clicks the second, then OK.
+                    DialogDriver.Xdotool("mousemove " + screen[0].X + " " + screen[0].Y + " click 1");
+                    DialogDriver.Xdotool("type S1x");
+                    DialogDriver.Xdotool("key Return");
+                    DialogDriver.Xdotool("mousemove " + screen[2].X + " " + screen[2].Y + " click 1");
+                    grid.BeginInvoke((System.Action)(() => DialogDriver.RightClick(grid, cells[2], () =>
+                    {
+                        ToolStripItem item = grid.ContextMenuStrip.Items["menuItemDeleteRows"];
+                        shown = item.Available;
+                        grid.ContextMenuStrip.Close();
+                        if (shown) item.PerformClick();
+                        deleted.Set();
+                    })));
+                    deleted.WaitOne(30000);
+                    DialogDriver.Xdotool("mousemove " + screen[1].X + " " + screen[1].Y + " click 1");
+                    DialogDriver.Xdotool("mousemove " + okPoint.X + " " + okPoint.Y + " click 1");
+                }) { IsBackground = true }.Start();
+            });
+
+            HostRun run = HostRunner.Run("browserconfig.xml", "Modify", new[] { "400", "401", "402" });
+
+            Assert.True(shown, "Delete Rows is not in the menu");
+            Assert.Equal(Result.Succeeded, run.Result);
+            Assert.Null(run.Document.GetElement(new ElementId(402)));
+            Assert.Equal("S1x", run.Document.GetElement(new ElementId(400)).LookupParameter("Number").AsString());
+        }
+
+        [Fact]
         public void ABlueprintGivesTheElementThreeSectionsOnASheetWithTheOtherElementsHidden()
         {
             ExternalCommandData commandData = HostRunner.Open("blueprint.xml");

@@ -82,6 +82,13 @@ namespace BID.Tests
             }) { IsBackground = true }.Start();
         }
 
+        /// <summary>Runs xdotool with the arguments (the X mouse and keyboard, as the user uses them) and waits a moment.</summary>
+        public static void Xdotool(string arguments)
+        {
+            System.Diagnostics.Process.Start("xdotool", arguments).WaitForExit();
+            Thread.Sleep(300);
+        }
+
         public static void Click(Control form, string buttonName)
         {
             Find<Button>(form, buttonName).PerformClick();

@@ -36,11 +36,11 @@ namespace BID.Tests
                 {
                     // Press on the type, move along it (the tree starts the drag while still over the node)
                     // and on out of the form, and let go, as the user drags it into the view.
-                    Xdotool("mousemove " + start.X + " " + start.Y);
-                    Xdotool("mousedown 1");
-                    Xdotool("mousemove " + (start.X + 6) + " " + start.Y);
-                    Xdotool("mousemove " + (start.X + 400) + " " + (start.Y + 300));
-                    Xdotool("mouseup 1");
+                    DialogDriver.Xdotool("mousemove " + start.X + " " + start.Y);
+                    DialogDriver.Xdotool("mousedown 1");
+                    DialogDriver.Xdotool("mousemove " + (start.X + 6) + " " + start.Y);
+                    DialogDriver.Xdotool("mousemove " + (start.X + 400) + " " + (start.Y + 300));
+                    DialogDriver.Xdotool("mouseup 1");
                     for (int i = 0; i < 50 && shownAgain == 0; i++) Thread.Sleep(100);
                     f.BeginInvoke((Action)(() => DialogDriver.Click(f, "buttonClose")));
                 }) { IsBackground = true }.Start();
@@ -53,12 +53,6 @@ namespace BID.Tests
             Assert.Equal("Desk-C", placed.Symbol.Name);
             Assert.True(((LocationPoint)placed.Location).Point.IsAlmostEqualTo(new XYZ(12, 8, 0)));
             Assert.Equal(1, shownAgain);
-        }
-
-        private static void Xdotool(string arguments)
-        {
-            System.Diagnostics.Process.Start("xdotool", arguments).WaitForExit();
-            Thread.Sleep(300);
         }
 
         [Fact]

@@ -863,6 +863,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             {
                 BeforeDelete(this, EventArgs.Empty);
             }
+            // The grid leaves its current cell (ending an edit) before its rows go.
+            dataGridView.CurrentCell = null;
 
             Transaction transaction = StartModlessTransaction("Delete");
             foreach (DataGridViewRow gridRow in rows)
