@@ -191,19 +191,41 @@ namespace BID.Tests
         }
 
         [Fact]
-        public void CreateParametersAddsTheEnteredParameterToTheSelectedElements()
+        public void CreateParametersAddsTheParameterTypedIntoTheNewRowToTheSelectedElements()
         {
-            DialogDriver.When<PelreLia.Revit.BID.LorroZo.Common.Controls.DataReader.GeneralParameterCreatorForm>(g =>
+            // Without the add-in's Library folder beside BID.dll the item opens the parameter creator dialog.
+            string library = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(ElementBrowserModify2).Assembly.Location), "Library");
+            System.IO.Directory.Move(library, library + ".aside");
+            try
             {
-                ((DataTable)DialogDriver.Find<DataGridView>(g, "dataGridViewParameters").DataSource).Rows.Add("Load Class", "Text", "L2", false);
-                DialogDriver.Click(g, "buttonOK");
-            });
+                DialogDriver.When<PelreLia.Revit.BID.LorroZo.Common.Controls.DataReader.GeneralParameterCreatorForm>(g =>
+                {
+                    DataGridView grid = DialogDriver.Find<DataGridView>(g, "dataGridViewParameters");
+                    System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns["Name"].Index, grid.NewRowIndex, false);
+                    System.Drawing.Point name = grid.PointToScreen(new System.Drawing.Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));
+                    Button ok = DialogDriver.Find<Button>(g, "buttonOK");
+                    System.Drawing.Point okPoint = ok.PointToScreen(new System.Drawing.Point(ok.Width / 2, ok.Height / 2));
+                    new System.Threading.Thread(() =>
+                    {
+                        // The user types the new row (Tab between its cells) and presses OK straight away.
+                        DialogDriver.Xdotool("mousemove " + name.X + " " + name.Y + " click 1");
+                        DialogDriver.Xdotool("type \"Load Class\"");
+                        DialogDriver.Xdotool("key Tab type Text");
+                        DialogDriver.Xdotool("key Tab type L2");
+                        DialogDriver.Xdotool("mousemove " + okPoint.X + " " + okPoint.Y + " click 1");
+                    }) { IsBackground = true }.Start();
+                });
 
-            HostRun run = RunMenuItem(new[] { "600", "601" }, "Generic Models", new[] { "Mark" }, "Mark", new[] { 0, 1 }, "menuItemShowGeneralParameterCreationForm");
+                HostRun run = RunMenuItem(new[] { "600", "601" }, "Generic Models", new[] { "Mark" }, "Mark", new[] { 0, 1 }, "menuItemShowGeneralParameterCreationForm");
 
-            Assert.Equal(Result.Succeeded, run.Result);
-            Assert.Equal("L2", Text(run, 600, "Load Class"));
-            Assert.Equal("L2", Text(run, 601, "Load Class"));
+                Assert.Equal(Result.Succeeded, run.Result);
+                Assert.Equal("L2", Text(run, 600, "Load Class"));
+                Assert.Equal("L2", Text(run, 601, "Load Class"));
+            }
+            finally
+            {
+                System.IO.Directory.Move(library + ".aside", library);
+            }
         }
     }
 }

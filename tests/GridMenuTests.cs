@@ -24,7 +24,7 @@ namespace BID.Tests
         /// <summary>Opens command Modify over the selection; in its browser selects the rows of the elements
         /// (the whole rows, or the cells of the column), right-clicks the grid and clicks the item, which must show;
         /// then closes the browser with OK.</summary>
-        private static HostRun RunItem(string[] select, int[] rows, string item, string column = null, string model = "gridmenu.xml")
+        internal static HostRun RunItem(string[] select, int[] rows, string item, string column = null, string model = "gridmenu.xml")
         {
             bool shown = false;
             DialogDriver.When<MODIFY2_TEST>(f =>

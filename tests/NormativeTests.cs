@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using PelreLia.Revit.BID.LorroZo.Common.Controls;
 using PelreLia.Revit.BID.LorroZo.Common.Controls.DataReader;
 using PelreLia.Revit.BID.LorroZo.Common.Forms;
 using PelreLia.Revit.BID.LorroZo.Common.Normatives;
@@ -50,6 +52,8 @@ namespace BID.Tests
         {
             DialogDriver.When<GeneralParameterCreatorFormWithWizzard>(f =>
             {
+                // The first step (by file name) is the project's climate file.
+                DialogDriver.Find<ListBox>(f, "listBoxSteps").SelectedIndex = 0;
                 DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridViewParameters");
                 grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["Name"].Value == "Altitude").Cells["Value"].Value = altitude;
                 DialogDriver.Click(f, "buttonOK");
@@ -96,6 +100,22 @@ namespace BID.Tests
             FillWizard("270000");
             Assert.Equal(Result.Succeeded, OnSta(() => new NormativeData(commandData, Library).ManageData("PV_M_", "Project data")));
             Assert.Equal(-16, Info(doc, "Outdoor Design Temperature").AsDouble());
+        }
+
+        [Fact]
+        public void CreateParametersOfModifysGridMenuRunsTheWizardOverTheAddInsLibrary()
+        {
+            ElementBrowserModify2.SaveSelectedParameters(new List<ParameterInfo> { new ParameterInfo("Number", StorageType.String) }, "sp_Spaces.xml");
+            ChooseStandard();
+            // The wizard is confirmed as it comes (the parameter creator dialog, should it come instead, too, so the run ends).
+            DialogDriver.When(f => f is GeneralParameterCreatorFormWithWizzard || f is GeneralParameterCreatorForm, f => DialogDriver.Click(f, "buttonOK"));
+
+            RevitHost.HostRun run = GridMenuTests.RunItem(new[] { "400", "401", "402" }, new[] { 401 }, "menuItemShowGeneralParameterCreationForm", "Number", "browserconfig.xml");
+
+            Assert.Equal(Result.Succeeded, run.Result);
+            Element space = run.Document.GetElement(new ElementId(401));
+            Assert.Equal("Office", space.LookupParameter("Space Use").AsString());
+            Assert.Equal(20, space.LookupParameter("Design Indoor Temperature").AsDouble());
         }
     }
 }

@@ -73,6 +73,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.DataReader
         private void buttonOK_Click(object sender, EventArgs e)
         {
             dataGridViewParameters.EndEdit();
+            BindingContext[dataGridViewParameters.DataSource].EndCurrentEdit();
             CreateProjectParametersRun = ApplyParameters(_document, _elements, (DataTable)dataGridViewParameters.DataSource, _instanceParameters);
             DialogResult = DialogResult.OK;
             Close();
