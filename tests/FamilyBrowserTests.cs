@@ -55,7 +55,7 @@ namespace BID.Tests
             Assert.Equal(1, shownAgain);
         }
 
-        private static void Xdotool(string arguments)
+        internal static void Xdotool(string arguments)
         {
             System.Diagnostics.Process.Start("xdotool", arguments).WaitForExit();
             Thread.Sleep(300);

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -52,6 +54,34 @@ namespace BID.Tests
             Assert.Equal("W1", run.Document.GetElement(new ElementId(300)).LookupParameter("Mark").AsString());
             var settings = (SerializableDictionary<string, FormData>)ApplicationData.DeserializeXml(typeof(SerializableDictionary<string, FormData>), "FormSettingsManager.xml");
             Assert.True(settings.ContainsKey(typeof(Form).FullName));
+        }
+
+        [Fact]
+        public void TheSplitterMovedInTheXplorerComesBackWhereItWasLeft()
+        {
+            ShowColumns(new ParameterInfo("Mark", StorageType.String));
+            ApplicationData.GetFileName("FormSettingsManager.xml", true);
+            int moved = 0, reopened = 0;
+            DialogDriver.When(f => f.Text == "Xplorer", f =>
+            {
+                SplitContainer split = f.Controls.OfType<ElementBrowser>().Single().bidBrowser.splitContainer1;
+                Rectangle bar = split.SplitterRectangle;
+                Point start = split.PointToScreen(new Point(bar.X + bar.Width / 2, bar.Y + bar.Height / 2));
+                new Thread(() =>
+                {
+                    // Drag the splitter 60 px to the right, as the user does, and close the form.
+                    FamilyBrowserTests.Xdotool("mousemove " + start.X + " " + start.Y + " mousedown 1");
+                    FamilyBrowserTests.Xdotool("mousemove " + (start.X + 30) + " " + start.Y);
+                    FamilyBrowserTests.Xdotool("mousemove " + (start.X + 60) + " " + start.Y + " mouseup 1");
+                    f.Invoke((System.Action)(() => { moved = split.SplitterDistance; f.Close(); }));
+                }) { IsBackground = true }.Start();
+            });
+            HostRunner.Run("browser.xml", "Xplorer", new[] { "300" });
+            WhenXplorer((f, browser, grid) => reopened = browser.bidBrowser.splitContainer1.SplitterDistance);
+
+            HostRunner.Run("browser.xml", "Xplorer", new[] { "300" });
+
+            Assert.Equal(moved, reopened);
         }
 
         [Fact]
