@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -52,6 +54,29 @@ namespace BID.Tests
             Assert.Equal(Result.Succeeded, run.Result);
             Assert.Equal(new[] { "D1", "F1" }, rows);
             Assert.True(fileBar);
+        }
+
+        [Fact]
+        public void AValueTypedIntoACellOfTheModelessBrowserIsWrittenIntoTheModel()
+        {
+            DialogDriver.When<MODIFY2_TEST>(f =>
+            {
+                DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
+                Rectangle d1 = grid.GetCellDisplayRectangle(grid.Columns["Mark"].Index, 0, false), f1 = grid.GetCellDisplayRectangle(grid.Columns["Mark"].Index, 1, false);
+                Point type = grid.PointToScreen(new Point(d1.X + d1.Width / 2, d1.Y + d1.Height / 2)), next = grid.PointToScreen(new Point(f1.X + f1.Width / 2, f1.Y + f1.Height / 2));
+                new Thread(() =>
+                {
+                    // Click the door's mark, type the new one and click the window's row, as the user does.
+                    FamilyBrowserTests.Xdotool("mousemove " + type.X + " " + type.Y + " click 1");
+                    FamilyBrowserTests.Xdotool("type X9");
+                    FamilyBrowserTests.Xdotool("mousemove " + next.X + " " + next.Y + " click 1");
+                    f.BeginInvoke((System.Action)f.Close);
+                }) { IsBackground = true }.Start();
+            });
+
+            HostRun run = HostRunner.Run("openings.xml", "OpeningsModeless", new string[0]);
+
+            Assert.Contains("changed 400 parameter Mark: D1 -> X9", run.Changes);
         }
 
         [Fact]

@@ -119,6 +119,10 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
         /// </summary>
         public bool initTransaction4Modless;
         /// <summary>
+        /// The modeless transaction of a value typed into a cell, from its commit to the end of the edit.
+        /// </summary>
+        private Transaction _editTransaction;
+        /// <summary>
         /// Builds the tree in place of the grouping by fields when set.
         /// </summary>
         public ITreeViewController treeViewController;
@@ -537,10 +541,20 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 
         private void dataGridView_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
+            if (dataGridView.IsCurrentCellInEditMode)
+            {
+                _editTransaction = StartModlessTransaction("Change Value");
+            }
             if (e.RowIndex >= 0 && DataUpdate != null)
             {
                 DataUpdate(this, EventArgs.Empty);
             }
+        }
+
+        private void dataGridView_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            CommitModlessTransaction(_editTransaction);
+            _editTransaction = null;
         }
 
         private static bool IsRowVisible(DataRow row)
