@@ -57,6 +57,32 @@ namespace BID.Tests
         }
 
         [Fact]
+        public void SelectParametersOffersTheHostAndSizeAndTheyShowWithTheirValues()
+        {
+            ElementBrowserModify2.SaveSelectedParameters(new List<ParameterInfo> { new ParameterInfo("Mark", StorageType.String) }, "Openings");
+            List<string> rows = new List<string>();
+            DialogDriver.When<MODIFY2_TEST>(f =>
+            {
+                DialogDriver.When<SelectElementsForm>(s =>
+                {
+                    ListBox available = DialogDriver.Find<ListBox>(s, "listBoxAvailable");
+                    new[] { "Host Id", "Opening Width", "Opening Height" }.ToList().ForEach(p => available.SelectedItems.Add(p));
+                    DialogDriver.Click(s, "buttonAdd");
+                    DialogDriver.Click(s, "buttonOK");
+                });
+                DialogDriver.Click(f, "btGeneric");
+                DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
+                string[] shown = { "Mark", "Host Id", "Opening Width", "Opening Height" };
+                rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join(" ", shown.Where(c => grid.Columns[c].Visible).Select(c => c + "=" + r.Cells[c].FormattedValue))));
+                DialogDriver.Click(f, "buttonOK");
+            });
+
+            HostRunner.Run("openings.xml", "Openings", new string[0]);
+
+            Assert.Equal(new[] { "Mark=D1 Host Id=300 Opening Width=3 Opening Height=7", "Mark=F1 Host Id=301 Opening Width=3 Opening Height=4" }, rows);
+        }
+
+        [Fact]
         public void AValueTypedIntoACellOfTheModelessBrowserIsWrittenIntoTheModel()
         {
             DialogDriver.When<MODIFY2_TEST>(f =>

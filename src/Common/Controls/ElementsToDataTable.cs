@@ -143,6 +143,12 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                             if (!table.Columns.Contains(column.ColumnName))
                             {
                                 table.Columns.Add(column.ColumnName, column.DataType);
+                                // The row's numbers (an opening's host id and size) are offered as parameters too.
+                                if (column.DataType == typeof(int) || column.DataType == typeof(double))
+                                {
+                                    allParameters[column.ColumnName] = commonParameters[column.ColumnName] =
+                                        new ParameterInfo(column.ColumnName, column.DataType == typeof(int) ? StorageType.Integer : StorageType.Double);
+                                }
                             }
                         }
                     }
