@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -52,6 +54,55 @@ namespace BID.Tests
             Assert.Equal(Result.Succeeded, run.Result);
             Assert.Equal(new[] { "D1", "F1" }, rows);
             Assert.True(fileBar);
+        }
+
+        [Fact]
+        public void SelectParametersOffersTheHostAndSizeAndTheyShowWithTheirValues()
+        {
+            ElementBrowserModify2.SaveSelectedParameters(new List<ParameterInfo> { new ParameterInfo("Mark", StorageType.String) }, "Openings");
+            List<string> rows = new List<string>();
+            DialogDriver.When<MODIFY2_TEST>(f =>
+            {
+                DialogDriver.When<SelectElementsForm>(s =>
+                {
+                    ListBox available = DialogDriver.Find<ListBox>(s, "listBoxAvailable");
+                    new[] { "Host Id", "Opening Width", "Opening Height" }.ToList().ForEach(p => available.SelectedItems.Add(p));
+                    DialogDriver.Click(s, "buttonAdd");
+                    DialogDriver.Click(s, "buttonOK");
+                });
+                DialogDriver.Click(f, "btGeneric");
+                DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
+                string[] shown = { "Mark", "Host Id", "Opening Width", "Opening Height" };
+                rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join(" ", shown.Where(c => grid.Columns[c].Visible).Select(c => c + "=" + r.Cells[c].FormattedValue))));
+                DialogDriver.Click(f, "buttonOK");
+            });
+
+            HostRunner.Run("openings.xml", "Openings", new string[0]);
+
+            Assert.Equal(new[] { "Mark=D1 Host Id=300 Opening Width=3 Opening Height=7", "Mark=F1 Host Id=301 Opening Width=3 Opening Height=4" }, rows);
+        }
+
+        [Fact]
+        public void AValueTypedIntoACellOfTheModelessBrowserIsWrittenIntoTheModel()
+        {
+            DialogDriver.When<MODIFY2_TEST>(f =>
+            {
+                DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
+                Rectangle d1 = grid.GetCellDisplayRectangle(grid.Columns["Mark"].Index, 0, false), f1 = grid.GetCellDisplayRectangle(grid.Columns["Mark"].Index, 1, false);
+                Point type = grid.PointToScreen(new Point(d1.X + d1.Width / 2, d1.Y + d1.Height / 2)), next = grid.PointToScreen(new Point(f1.X + f1.Width / 2, f1.Y + f1.Height / 2));
+                new Thread(() =>
+                {
+                    // Click the door's mark, type the new one and click the window's row, as the user does.
+                    DialogDriver.Xdotool("mousemove " + type.X + " " + type.Y + " click 1");
+                    DialogDriver.Xdotool("type X9");
+                    DialogDriver.Xdotool("mousemove " + next.X + " " + next.Y + " click 1");
+                    f.BeginInvoke((System.Action)f.Close);
+                }) { IsBackground = true }.Start();
+            });
+
+            HostRun run = HostRunner.Run("openings.xml", "OpeningsModeless", new string[0]);
+
+            Assert.Contains("changed 400 parameter Mark: D1 -> X9", run.Changes);
         }
 
         [Fact]
