@@ -28,9 +28,11 @@ namespace BID.Tests
         {
             ApplicationData.SerializeXml(new PelreLia.Revit.BID.LorroZo.BID.WallJoins.Configuration.WallJoinsConfiguration { GapDistanceInFeet = 0.5 }, "WallJoinsConfiguration.xml");
             DataTable table = null;
+            List<string> visible = null;
             DialogDriver.When<MODIFY2_TEST>(f =>
             {
                 table = (DataTable)DialogDriver.Find<DataGridView>(f, "dataGridView").DataSource;
+                visible = VisibleColumns(f);
                 DialogDriver.Click(f, "buttonOK");
             });
 
@@ -41,6 +43,7 @@ namespace BID.Tests
             Assert.Equal(new[] { 300, 301 }, table.Rows.Cast<DataRow>().Select(r => ((ElementInfoCS)r["ZALTEZAElementHid"]).Id));
             // No wall type has a gap of its own: each wall shows the configured 0.5 ft in millimetres.
             Assert.All(table.Rows.Cast<DataRow>(), r => Assert.Equal("152.4", r["GAPDISTANCE"]));
+            Assert.Contains("GAPDISTANCE", visible);
         }
 
         [Fact]

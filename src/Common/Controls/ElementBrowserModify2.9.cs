@@ -299,6 +299,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             foreach (DataRow row in _dataTable.Rows)
                 row["GAPDISTANCE"] = Math.Round(MyUnit.CovertFromAPI(commandData.Application.ActiveUIDocument.Document, UnitType.UT_Length, wallTypes.GetGapDistanceForType(((ElementInfoCS)row["ZALTEZAElementHid"]).Element as Wall, defaultGap)), 3).ToString();
 
+            if (!this.selectedParameters.Contains("GAPDISTANCE")) this.selectedParameters.Add("GAPDISTANCE");
             bidBrowser.Init(commandData, _dataTable, this.selectedParameters, (BidBrowserControler)controler,
                 _allElements, _allDocuments);
             bidBrowser.AfterConfigure += bidBrowser.FillMoreElementInfoIfNeeded;
