@@ -33,7 +33,7 @@ namespace BID.Tests
             HostRun run = HostRunner.Run("openings.xml", "Openings", new string[0]);
 
             Assert.Equal(Result.Succeeded, run.Result);
-            Assert.Equal(new[] { "D1:300:3x7", "F1:301:3x4" }, rows);
+            Assert.Equal(new[] { "D1:300:914.4x2133.6", "F1:301:914.4x1219.2" }, rows);
         }
 
         [Fact]
@@ -79,7 +79,7 @@ namespace BID.Tests
 
             HostRunner.Run("openings.xml", "Openings", new string[0]);
 
-            Assert.Equal(new[] { "Mark=D1 Host Id=300 Opening Width=3 Opening Height=7", "Mark=F1 Host Id=301 Opening Width=3 Opening Height=4" }, rows);
+            Assert.Equal(new[] { "Mark=D1 Host Id=300 Opening Width=914.4 Opening Height=2133.6", "Mark=F1 Host Id=301 Opening Width=914.4 Opening Height=1219.2" }, rows);
         }
 
         [Fact]
