@@ -66,20 +66,20 @@ namespace BID.Tests
                 DialogDriver.When<SelectElementsForm>(s =>
                 {
                     ListBox available = DialogDriver.Find<ListBox>(s, "listBoxAvailable");
-                    new[] { "Host Id", "Opening Width", "Opening Height" }.ToList().ForEach(p => available.SelectedItems.Add(p));
+                    new[] { "Host Id", "Width", "Opening Width", "Opening Height" }.ToList().ForEach(p => available.SelectedItems.Add(p));
                     DialogDriver.Click(s, "buttonAdd");
                     DialogDriver.Click(s, "buttonOK");
                 });
                 DialogDriver.Click(f, "btGeneric");
                 DataGridView grid = DialogDriver.Find<DataGridView>(f, "dataGridView");
-                string[] shown = { "Mark", "Host Id", "Opening Width", "Opening Height" };
+                string[] shown = { "Mark", "Host Id", "Width", "Opening Width", "Opening Height" };
                 rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join(" ", shown.Where(c => grid.Columns[c].Visible).Select(c => c + "=" + r.Cells[c].FormattedValue))));
                 DialogDriver.Click(f, "buttonOK");
             });
 
             HostRunner.Run("openings.xml", "Openings", new string[0]);
 
-            Assert.Equal(new[] { "Mark=D1 Host Id=300 Opening Width=914.4 Opening Height=2133.6", "Mark=F1 Host Id=301 Opening Width=914.4 Opening Height=1219.2" }, rows);
+            Assert.Equal(new[] { "Mark=D1 Host Id=300 Width=914.4 Opening Width=914.4 Opening Height=2133.6", "Mark=F1 Host Id=301 Width=914.4 Opening Width=914.4 Opening Height=1219.2" }, rows);
         }
 
         [Fact]

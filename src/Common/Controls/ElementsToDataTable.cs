@@ -275,7 +275,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                     }
                     return parameter.AsInteger();
                 case StorageType.Double:
-                    return MyUnit.CovertFromAPI(parameter.DisplayUnitType, parameter.AsDouble());
+                    return MyUnit.CovertFromApiWithRounding(parameter);
                 case StorageType.String:
                     return (object)parameter.AsString() ?? DBNull.Value;
                 default:
