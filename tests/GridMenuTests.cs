@@ -193,8 +193,9 @@ namespace BID.Tests
                 f.Close();
             });
 
-            RunItem(new[] { "90" }, new[] { 90 }, "menuItemShowRoomDataLessWall");
+            HostRun run = RunItem(new[] { "90" }, new[] { 90 }, "menuItemShowRoomDataLessWall");
 
+            Assert.Empty(run.Changes);
             Assert.Equal(1, shown.Rows.Count);
             Assert.Equal("Office", shown.Rows[0]["Name"]);
             Assert.Equal(300.0, (double)shown.Rows[0]["Area"], 6);
@@ -225,7 +226,7 @@ namespace BID.Tests
         [Fact]
         public void J20_ExplodeWallIsNotInTheMenuOfDoors()
         {
-            RunItem(new[] { "400" }, new[] { 400 }, "menuItemExplodeWall", shows: false);
+            Assert.Empty(RunItem(new[] { "400" }, new[] { 400 }, "menuItemExplodeWall", shows: false).Changes);
         }
     }
 }

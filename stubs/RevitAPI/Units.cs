@@ -47,10 +47,12 @@ namespace Autodesk.Revit.DB
 
     public partial class Document
     {
-        /// <summary>The project's units element; a model without one gets it on first use.</summary>
+        private ProjectUnit defaultUnits;
+
+        /// <summary>The model's units element; a model without one uses the default units, which are not an element of it.</summary>
         public ProjectUnit ProjectUnit
         {
-            get { return Elements.OfType<ProjectUnit>().FirstOrDefault() ?? Add(new ProjectUnit()); }
+            get { return Elements.OfType<ProjectUnit>().FirstOrDefault() ?? defaultUnits ?? (defaultUnits = new ProjectUnit { doc = this }); }
         }
     }
 }
