@@ -83,6 +83,9 @@ namespace BID.Tests
             Assert.True(InTransaction(() => store.SetValue("version", RvtPersistence.PersistenceTypes.KeyValue, "8")));
             Assert.Equal("7", store.GetValue("Version", RvtPersistence.PersistenceTypes.KeyValue));
             Assert.Null(store.GetValue("Missing", RvtPersistence.PersistenceTypes.KeyValue));
+            // core.xml has no units element: a value stored on the project's units is kept too.
+            RvtPersistence units = new RvtPersistence();
+            Assert.True(InTransaction(() => { units.Init(Doc, true); return units.SetValue("Sheet prefix", RvtPersistence.PersistenceTypes.KeyValue, "A-"); }));
 
             string saved = Path.Combine(Path.GetDirectoryName(Doc.PathName), "saved.xml");
             Autodesk.Revit.StandIn.ModelFile.Save(Doc, saved);
@@ -90,8 +93,11 @@ namespace BID.Tests
             Transaction t = new Transaction(reopened.Application.ActiveUIDocument.Document, "read");
             t.Start();
             RvtPersistence again = RvtPersistence.Init(reopened);
+            RvtPersistence unitsAgain = new RvtPersistence();
+            unitsAgain.Init(reopened.Application.ActiveUIDocument.Document, true);
             t.Commit();
             Assert.Equal("8", again.GetValue("version", RvtPersistence.PersistenceTypes.KeyValue));
+            Assert.Equal("A-", unitsAgain.GetValue("Sheet prefix", RvtPersistence.PersistenceTypes.KeyValue));
         }
 
         [Fact]

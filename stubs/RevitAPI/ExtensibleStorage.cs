@@ -138,13 +138,13 @@ namespace Autodesk.Revit.DB
 
         public void SetEntity(Entity entity)
         {
-            if (doc != null) doc.CheckModifiable();
+            if (doc != null) { doc.CheckModifiable(); doc.KeepDefaultUnits(this); }
             Put(EntityKey(entity.Schema.GUID), entity.Clone());
         }
 
         public bool DeleteEntity(Schema schema)
         {
-            if (doc != null) doc.CheckModifiable();
+            if (doc != null) { doc.CheckModifiable(); doc.KeepDefaultUnits(this); }
             return State.Remove(EntityKey(schema.GUID));
         }
 

@@ -1,7 +1,8 @@
 // Stand-in of the CAD host's API (Autodesk.Revit.DB): the project's units. Lengths show in
 // millimetres, areas in square metres, volumes in cubic metres, angles in degrees; the model may
 // set another display unit for a unit type ("units": "UT_Length=DUT_METERS;...") and the rounding
-// ("rounding": "UT_Length=0.1;...").
+// ("rounding": "UT_Length=0.1;..."). A model without a units element reads the default units;
+// they become its element when an entity is stored on them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,6 +54,14 @@ namespace Autodesk.Revit.DB
         public ProjectUnit ProjectUnit
         {
             get { return Elements.OfType<ProjectUnit>().FirstOrDefault() ?? defaultUnits ?? (defaultUnits = new ProjectUnit { doc = this }); }
+        }
+
+        /// <summary>Something stored on the default units makes them the model's units element, so it is saved and rolled back.</summary>
+        internal void KeepDefaultUnits(Element e)
+        {
+            if (e != defaultUnits) return;
+            defaultUnits = null;
+            Add(e);
         }
     }
 }
