@@ -370,7 +370,7 @@ namespace PelreLia.Revit.BID.LorroZo.BID.AnalyzeQuantities
                         if (eicAQ != null)
                             eicAQ.DeleteFile();
                         else
-                            break;
+                            return;
                         recursive = true;
                         continue;
                     }
