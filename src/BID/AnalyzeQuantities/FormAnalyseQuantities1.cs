@@ -131,8 +131,8 @@ namespace PelreLia.Revit.BID.LorroZo.BID.AnalyzeQuantities
                                        string                   categorySelectedParametersXmlFile,
                                        ElementInfoControler     controller)
         {
-            // The progress window is hidden before the dialog is shown, except when Init fails:
-            // the early return leaves it open.
+            // The progress window is hidden before the dialog is shown, and also when Init fails
+            // before the early return.
             Ac.Gui.Forms.Progress.Show("Processing Data", true);
             Ac.Gui.Forms.Progress.ProgressMargue();
 
@@ -154,6 +154,10 @@ namespace PelreLia.Revit.BID.LorroZo.BID.AnalyzeQuantities
             // A failed Init returns Cancel without showing the dialog.
             if (!elementBrowser.Init(_commandData, allDocuments, elements, selectedElements))
             {
+                if (Ac.Gui.Forms.Progress.IsShown)
+                {
+                    Ac.Gui.Forms.Progress.Hide();
+                }
                 return DialogResult.Cancel;
             }
 
