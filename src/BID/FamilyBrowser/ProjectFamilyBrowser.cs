@@ -91,7 +91,7 @@ namespace PelreLia.Revit.BID.LorroZo.BID.FamilyBrowser
                         }
                         commandData.Application.ActiveUIDocument.PromptForFamilyInstancePlacement(formCategoryBrowser.selectedFamilySymbolForDrag);
                         // currentTransaction is dereferenced here without the null check used
-                        // above, so a null transaction throws and the empty catch swallows it.
+                        // above, so a null transaction throws and the catch swallows it.
                         if (currentTransaction.GetStatus() == TransactionStatus.Committed)
                         {
                             currentTransaction.Start();
@@ -99,6 +99,10 @@ namespace PelreLia.Revit.BID.LorroZo.BID.FamilyBrowser
                     }
                     catch
                     {
+                        if (currentTransaction != null && currentTransaction.GetStatus() == TransactionStatus.Committed)
+                        {
+                            currentTransaction.Start();
+                        }
                     }
                 }
                 else
