@@ -211,16 +211,15 @@ namespace PelreLia.Revit.BID.LorroZo.BID.WallJoins
         /// </summary>
         internal static Curve LengthenCurve(Curve curve, ExternalCommandData commandData)
         {
-            // The start point moves along Direction and the end point moves against it. Each end
-            // therefore shifts inward by 1000 feet, so lines shorter than 2000 feet come out
-            // reversed.
+            // The start point moves against Direction and the end point moves along it. Each end
+            // therefore shifts outward by 1000 feet.
             double lengthAtStart = 1000; //in feet
             double lengthAtEnd = 1000; //in feet
             if (curve is Line)
             {
                 Line thisLine = curve as Line;
-                XYZ newStart = thisLine.get_EndPoint(0) + thisLine.Direction * lengthAtStart;
-                XYZ newEnd = thisLine.get_EndPoint(1) + thisLine.Direction.Negate() * lengthAtEnd;
+                XYZ newStart = thisLine.get_EndPoint(0) + thisLine.Direction.Negate() * lengthAtStart;
+                XYZ newEnd = thisLine.get_EndPoint(1) + thisLine.Direction * lengthAtEnd;
                 Line newLine = commandData.Application.Application.Create.NewLineBound(newStart, newEnd);
                 return newLine;
             }
