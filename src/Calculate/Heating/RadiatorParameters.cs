@@ -203,9 +203,8 @@ namespace PelreLia.Revit.BID.LorroZo.Calculate.Heating
             ElementInfoCS ElementInfo = new ElementInfoCS(radiatorElement, true);
             Autodesk.Revit.DB.Mechanical.Space space = ElementInfo.Space;
             Autodesk.Revit.DB.Mechanical.Zone zone = null;
-            // Space is dereferenced without a null check; a radiator outside any space throws
-            // here.
-            if (space.Zone != null)
+            // A radiator outside any space has no zone and yields zero.
+            if (space != null && space.Zone != null)
             {
                 zone = space.Zone;
                 zoneTemperature = ElementInfoCS.GetParameterValueAsDoubleNotNullable(zone, BuiltInParameter.ZONE_TEMPERATURE);
