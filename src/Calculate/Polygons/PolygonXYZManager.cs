@@ -65,9 +65,8 @@ namespace PelreLia.Revit.BID.LorroZo.Calculate.Polygons
                         points.Add(bs.Curve.get_EndPoint(0));
                         points.Add(bs.Curve.get_EndPoint(1));
 
-                        // An arc's endpoints alone would miss its bulge. Adding the point at its
-                        // parameter midpoint, and a copy moved one unit along the absolute curve
-                        // vector, lets the rectangle reach outward.
+                        // An arc's endpoints alone would miss its bulge. Adding the points at its
+                        // parameter midpoint and quarter point lets the rectangle reach outward.
                         if (bs.Curve.IsCyclic && bs.Curve is Arc)
                         {
                             Arc arc = bs.Curve as Arc;
@@ -75,11 +74,7 @@ namespace PelreLia.Revit.BID.LorroZo.Calculate.Polygons
                             {
                                 XYZ arcCenter = arc.Evaluate(0.5, true);
                                 points.Add(arcCenter);
-                                XYZ vectorOfArc = MyGeometry.GetVectorOfCurve(arc);
-                                // Taking absolute components means the shift always goes toward
-                                // positive X, Y and Z, whatever the arc's direction.
-                                vectorOfArc = new XYZ(Math.Abs(vectorOfArc.X), Math.Abs(vectorOfArc.Y), Math.Abs(vectorOfArc.Z));
-                                arcCenter = arcCenter + vectorOfArc * 1.0;
+                                arcCenter = arc.Evaluate(0.25, true);
                                 points.Add(arcCenter);
                             }
                         }
