@@ -165,11 +165,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             double dz = bb.Max.Z - bb.Min.Z;
             double dy = bb.Max.Y - bb.Min.Y;
 
-            // The X and Z signs here are the reverse of the other two views, and the assignments
+            // All signs here are the reverse of the other two views, and the assignments
             // below swap them back. For a box of dx=4, dy=2, dz=6 the result is Min=(-2,-1,-3) and
             // Max=(2,1,3).
-            XYZ max = new XYZ(-dx / 2, dy / 2, dz / 2);
-            XYZ min = new XYZ(dx / 2, -dy / 2, -dz / 2);
+            XYZ max = new XYZ(-dx / 2, -dy / 2, -dz / 2);
+            XYZ min = new XYZ(dx / 2, dy / 2, dz / 2);
             BoundingBoxXYZ bbox = new BoundingBoxXYZ();
             bbox.Enabled = true;
             bbox.Max = min;
@@ -258,9 +258,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             double dy = bb.Max.Y - bb.Min.Y;
             double dz = bb.Max.Z - bb.Min.Z;
 
-            // Min.Z is +dy/2 and Max.Z is -dy/2, so the depth range is given in reverse order.
-            XYZ max = new XYZ(dx / 2, dz / 2, -dy / 2);
-            XYZ min = new XYZ(-dx / 2, -dz / 2, dy / 2);
+            // Min.Z is -dy/2 and Max.Z is +dy/2, so the depth range spans the box's Y extent.
+            XYZ max = new XYZ(dx / 2, dz / 2, dy / 2);
+            XYZ min = new XYZ(-dx / 2, -dz / 2, -dy / 2);
             BoundingBoxXYZ bbox = new BoundingBoxXYZ();
             bbox.Enabled = true;
             bbox.Max = max;
@@ -458,6 +458,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 }
                 if (esView.Size > 0)
                 {
+                    print.ViewTop.Hide(esView);
                     _document.ActiveView.Hide(esView);
                 }
             }
