@@ -572,7 +572,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.DefineConnections
                     if (p.StorageType == StorageType.Double)
                         return p.Set((double)value);
                     if (p.StorageType == StorageType.ElementId)
-                        return p.Set((int)value);
+                        return p.Set(value is ElementId ? (ElementId)value : new ElementId((int)value));
                     if (p.StorageType == StorageType.String)
                         return p.Set((string)value);
                 }
