@@ -87,14 +87,15 @@ namespace BID.Tests
         [Fact]
         public void ACalculatedValueIsTakenInDisplayUnitsAndWrittenInFeet()
         {
-            ShowColumns(new ParameterInfo("Mark", StorageType.String), new ParameterInfo("Unconnected Height", StorageType.Double));
+            // The whole-number column offered last as an input leaves the length target unrounded.
+            ShowColumns(new ParameterInfo("Mark", StorageType.String), new ParameterInfo("Unconnected Height", StorageType.Double), new ParameterInfo("Anchors", StorageType.Integer));
             WhenXplorer((f, browser, grid) =>
             {
                 grid.ClearSelection();
                 grid.Rows[0].Cells["Unconnected Height"].Selected = true;
                 DialogDriver.When<PelreLia.Revit.BID.LorroZo.CalculateValue.CalculateValue>(c =>
                 {
-                    DialogDriver.Find<TextBox>(c, "textBoxFormula").Text = "[Unconnected Height]*2";
+                    DialogDriver.Find<TextBox>(c, "textBoxFormula").Text = "[Unconnected Height]*2 + 0.4";
                     DialogDriver.Click(c, "buttonOK");
                 });
                 browser.bidBrowser.GridContextMenu.Items["miCalculateValue"].PerformClick();
@@ -102,8 +103,8 @@ namespace BID.Tests
 
             HostRun run = HostRunner.Run("browser.xml", "Xplorer", new[] { "300", "301" });
 
-            // 10 ft shows as 3048 mm; twice that is written back as 20 ft.
-            Assert.Equal(20, run.Document.GetElement(new ElementId(300)).LookupParameter("Unconnected Height").AsDouble(), 6);
+            // 10 ft shows as 3048 mm; twice that and 0.4 mm is written back in feet.
+            Assert.Equal(6096.4 / 304.8, run.Document.GetElement(new ElementId(300)).LookupParameter("Unconnected Height").AsDouble(), 6);
         }
 
         [Fact]

@@ -914,7 +914,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls {
 
             // Colum must be equal for all selected cells
             bool sameColumn = true;  
-            int firstColumn = bidBrowser.DataGridView.SelectedCells[0].ColumnIndex;
+            int firstColumn = bidBrowser.DataGridView.SelectedCells.Count > 0 ? bidBrowser.DataGridView.SelectedCells[0].ColumnIndex : -1;
+            if (firstColumn < 0) sameColumn = false;
 
             // A single read-only cell or a second column disables Calculate Value and Copy Value,
             // whose handlers call GetSelectedColumns().Single().
@@ -1342,7 +1343,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls {
                         for (int i = 0; i < selectdCells.Count; i++) {
                             if (selectedParameter != null) {
 
-                                if (StorageType.Integer == selectedParameter.StorageType) {
+                                if (StorageType.Integer == selectedParameterOriginal.StorageType) {
 
                                     try {
                                         double d = 0;
@@ -1371,7 +1372,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls {
                                     } catch {
                                         selectdCells[i].Value = calculatedResults[i];
                                     }
-                                } else if (StorageType.Double == selectedParameter.StorageType) {
+                                } else if (StorageType.Double == selectedParameterOriginal.StorageType) {
                                     try {
                                         double d = 0;
                                         string s = calculatedResults[i].ToString();

@@ -260,7 +260,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                                 {
                                     if (selectedParameter != null)
                                     {
-                                        if (selectedParameter.StorageType == StorageType.Integer)
+                                        if (selectedParameterOriginal.StorageType == StorageType.Integer)
                                         {
                                             try
                                             {
@@ -290,7 +290,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                                         }
                                         else
                                         {
-                                            if (selectedParameter.StorageType == StorageType.Double)
+                                            if (selectedParameterOriginal.StorageType == StorageType.Double)
                                             {
                                                 try
                                                 {
