@@ -108,18 +108,21 @@ namespace BID.Tests
         [Fact]
         public void TheModify3BrowserListsTheOpeningsWithTheirHost()
         {
+            // The columns saved for the browser are the ones it shows.
+            ElementBrowserModify2.SaveSelectedParameters(new List<ParameterInfo> { new ParameterInfo("Mark", StorageType.String), new ParameterInfo("Host Id", StorageType.Integer) }, "Openings3");
             List<string> rows = new List<string>();
             DialogDriver.When<MODIFY3_TEST>(f =>
             {
                 DataGridView grid = DialogDriver.Find<DataGridView>(f.elementBrowser, "dataGridView");
                 rows.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem).Row).Select(r => r["Mark"] + ":" + r["Host Id"]));
+                rows.Add(string.Join(" ", grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Name).OrderBy(n => n)));
                 DialogDriver.Click(f, "buttonOK");
             });
 
             HostRun run = HostRunner.Run("openings.xml", "Openings3", new string[0]);
 
             Assert.Equal(Result.Succeeded, run.Result);
-            Assert.Equal(new[] { "D1:300", "F1:301" }, rows);
+            Assert.Equal(new[] { "D1:300", "F1:301", "Host Id Mark" }, rows);
         }
 
         [Fact]

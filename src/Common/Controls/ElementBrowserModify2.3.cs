@@ -56,12 +56,6 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             if (_selectedParametersInfoList != null)
             {
                 this.selectedParameters = new List<string>(_selectedParametersInfoList.Select(p => p.Name));
-                // The loaded names are replaced by exactly Family, Type and Name. This branch
-                // always shows these three columns, whatever the saved selection holds.
-                selectedParameters.Clear();
-                selectedParameters.Add("Family");
-                selectedParameters.Add("Type");
-                selectedParameters.Add("Name");
             }
             else
             {
