@@ -60,12 +60,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 					var row = GetBoundRow(firstRow);
 					var element = ((ElementInfoCS)row["ZALTEZAElementHid"]).Element;
 					var selectedParameter = ElementInfoCS.GetParameter(element, targetParameterName);
-					// Every entry carries the same Parameter, the first row's target, under each
-					// non-empty column header. If the first element lacks the target parameter,
-					// the list ends up empty.
+					// Each entry carries the first row's Parameter named by a non-empty column
+					// header, or the target where the first element has no parameter of that name.
 					var allParametersOfFirstRowList = bidBrowser.dataGridView.Columns
 						.Cast<DataGridViewColumn>().Where(c => c.HeaderText != "")
-						.Select(c => new { Name = c.HeaderText, Value = selectedParameter })
+						.Select(c => new { Name = c.HeaderText, Value = ElementInfoCS.GetParameter(element, c.HeaderText) ?? selectedParameter })
 						.Where(bh => bh.Value is Parameter)
 						.Select(bh => new KeyValuePair<string, object>(bh.Name, bh.Value)).ToList();
 
@@ -103,7 +102,10 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 
 							// The parameter is looked up again on each row's element, because the
 							// earlier Parameter belongs to another element.
-							selectedParameter = ElementInfoCS.GetParameter(element3, selectedParameter.Definition.Name);
+							var parameter3 = ElementInfoCS.GetParameter(element3, selectedParameter.Definition.Name);
+							if (parameter3 == null)
+								continue;
+							selectedParameter = parameter3;
 
 							// String targets take the grid cell's value, with DBNull written as an
 							// empty string. Other targets read the source parameter from the same
@@ -164,7 +166,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 
 					var allParametersOfFirstRowList = bidBrowser.dataGridView.Columns
 						.Cast<DataGridViewColumn>().Where(c => c.HeaderText != "")
-						.Select(c => new { Name = c.HeaderText, Value = selectedParameter })
+						.Select(c => new { Name = c.HeaderText, Value = ElementInfoCS.GetParameter(element, c.HeaderText) ?? selectedParameter })
 						.Where(bh => bh.Value is Parameter)
 						.Select(bh => new KeyValuePair<string, object>(bh.Name, bh.Value)).ToList();
 
