@@ -200,6 +200,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                                 foreach (var ElementSelected in _allElements)
                                 {
                                     Parameter originals = ElementInfoCS.GetParameter(ElementSelected, _selectedParameterName);
+                                    if (originals == null)
+                                    {
+                                        ii++;
+                                        continue;
+                                    }
 
                                     // The value goes through SetParameterValue first, then the
                                     // switch below sets it again by storage type, so for a number
