@@ -859,8 +859,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
 
 
             bidBrowser.Init(commandData, _dataTable, selectedParameters, (BidBrowserControler)controler, _allElements, _allDocuments);
-            // The handler is added on every refresh, so after several refreshes it runs once per
-            // refresh that added it.
+            // The handler is removed before it is added, so it runs once however often this refreshes.
+            bidBrowser.AfterConfigure -= new EventHandler(bidBrowser.FillMoreElementInfoIfNeeded);
             bidBrowser.AfterConfigure += new EventHandler(bidBrowser.FillMoreElementInfoIfNeeded);
             // The element manager is created once and kept across refreshes.
             if (_bem == null)

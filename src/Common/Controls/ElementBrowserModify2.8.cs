@@ -532,7 +532,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             bidBrowser.Init(commandData, dt, selectedParameters, (BidBrowserControler)controler, _allElements, _allDocuments); 
 
             // Subscribe BidBrowser events
+            bidBrowser.RowCountChanged -= new EventHandler(SetRowsCountCallBack);
             bidBrowser.RowCountChanged += new EventHandler(SetRowsCountCallBack);
+            bidBrowser.AfterConfigure -= new EventHandler(bidBrowser.FillMoreElementInfoIfNeeded);
             bidBrowser.AfterConfigure += new EventHandler(bidBrowser.FillMoreElementInfoIfNeeded);
 
             // The element manager is created on the first refresh only and kept afterwards.
