@@ -366,6 +366,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 {
                     foreach (Element e in commandData.Application.ActiveUIDocument.Selection.Elements)
                     {
+                        if (e == null || e.Category == null) continue;
                         categorySelectedParameterXmlFile = "sp_" + e.Category.Name + ".xml";
                         selectedCategoriesName = e.Category.Name;
                         break;
@@ -623,10 +624,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             {
                 if (categories.Count == 1)
                 {
-                    // The single-category name comes from the active selection, not from
-                    // elementsDictionary. If the selection is empty, the file stays as passed.
-                    foreach (Element e in commandData.Application.ActiveUIDocument.Selection.Elements)
+                    // The single-category name comes from the first elementsDictionary key that
+                    // has a category.
+                    foreach (Element e in elementsDictionary.Keys)
                     {
+                        if (e == null || e.Category == null) continue;
                         categorySelectedParameterXmlFile = "sp_" + e.Category.Name + ".xml";
                         selectedCategoriesName = e.Category.Name;
                         break;
@@ -803,8 +805,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             {
                 if (categories.Count == 1)
                 {
-                    foreach (Element e in commandData.Application.ActiveUIDocument.Selection.Elements)
+                    foreach (Element e in elementsDictionary.Keys)
                     {
+                        if (e == null || e.Category == null) continue;
                         categorySelectedParameterXmlFile = "sp_" + e.Category.Name + ".xml";
                         selectedCategoriesName = e.Category.Name;
                         break;
@@ -1289,12 +1292,13 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
         void MODIFY2_TEST_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Geometry is saved on every close, whatever the DialogResult or ExitCode.
-            Point p = Location;
+            System.Drawing.Rectangle bounds = WindowState == FormWindowState.Minimized ? RestoreBounds : Bounds;
+            Point p = bounds.Location;
             locationX = p.X;
-            p = Location;
+            p = bounds.Location;
             locationY = p.Y;
-            height = this.Height;
-            width = this.Width;
+            height = bounds.Height;
+            width = bounds.Width;
 
             try
             { 
@@ -1430,6 +1434,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 {
                     foreach (Element e in commandData.Application.ActiveUIDocument.Selection.Elements)
                     {
+                        if (e == null || e.Category == null) continue;
                         categorySelectedParameterXmlFile = "sp_" + e.Category.Name + ".xml";
                         selectedCategoriesName = e.Category.Name;
                         break;
