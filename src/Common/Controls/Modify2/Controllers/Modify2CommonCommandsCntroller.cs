@@ -2520,8 +2520,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
             dtFamTemp.Columns.Add("FamilySymbolName", typeof(string));
             dtFamTemp.Columns.Add("FamilySymbolId", typeof(ElementId));
 
-            // fam is not null here, because the selection was checked above, except when the
-            // selection is empty, where this throws.
+            // fam is not null past this point, because the selection was checked above and an
+            // empty selection returns here.
+            if (fam == null) { return; }
             foreach (FamilySymbol famSym in fam.Symbols)
             {
                 dtFamTemp.Rows.Add(famSym.Name, famSym.Id);
@@ -3347,9 +3348,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                 }
             }
             
-            // Only the first element's category is checked in this branch; an empty list throws
-            // here.
-            if (selectedElements[0].Category.Id.IntegerValue == windowId)
+            // Only the first element's category is checked in this branch; an empty list goes to
+            // the other branch.
+            if (selectedElements.Count > 0 && selectedElements[0].Category.Id.IntegerValue == windowId)
             {
                 List<int> selectedIds = EPUtils.GetElementIds(selectedElements);
 
