@@ -220,8 +220,16 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers.ModifyM
                 {
                     string fullSelection = null;
                     string fullListing = null;
-                    // GetFiles is called first with the old name to find the files to delete, then
-                    // again with the new name for the copies.
+                    GetFiles(fileName, out fullSelection, out fullListing);
+
+                    if (!string.Equals(fileName, currentConfigurationFileName, StringComparison.OrdinalIgnoreCase) && System.IO.File.Exists(fullSelection))
+                    {
+                        Utilities.Utilities.ShowText(Localization.GetString("messageConfiguration001", new object[] { fileName }));
+                        return;
+                    }
+
+                    // GetFiles is called with the new name to check it is free, then with the old
+                    // name to find the files to delete, then again with the new name for the copies.
                     GetFiles(currentConfigurationFileName, out fullSelection, out fullListing);
 
                     //clear out the to be used files
