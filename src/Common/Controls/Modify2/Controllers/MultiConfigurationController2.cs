@@ -834,9 +834,15 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify2.Controllers
                         {
                             string dspFFN = null;
                             string dsgFFN = null;
+                            GetFiles(newConfigurationName, out dspFFN, out dsgFFN);
+                            // A name used by another saved setup is refused, as in Save As.
+                            if (!string.Equals(newConfigurationName, oldConfigurationName, StringComparison.OrdinalIgnoreCase) && File.Exists(dspFFN))
+                            {
+                                Utilities.Utilities.ShowText(Localization.GetString("messageConfiguration001", newConfigurationName));
+                                return;
+                            }
                             GetFiles(oldConfigurationName, out dspFFN, out dsgFFN);
-                            // The old files are deleted before the new ones are written; if the
-                            // new name already exists, its files are overwritten by this copy.
+                            // The old files are deleted before the new ones are written.
                             inOut.DeleteFile(dspFFN);
                             inOut.DeleteFile(dsgFFN);
 
