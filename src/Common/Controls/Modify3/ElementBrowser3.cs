@@ -101,9 +101,9 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3
                                 parameters = InstaceTextParametersGetter.GetAllVisibleInstanceParametersCalculateValue(wrapedCommandData.commandData.Application.ActiveUIDocument.Document, elements[0].Category, param.StorageType, false);
                             }
 
-                            // value is declared outside both loops and is not cleared per element,
+                            // value is declared outside both loops and is cleared per element,
                             // so an element that has no such parameter on itself or its type gets
-                            // the previous element's value rather than DBNull.
+                            // DBNull.
                             object value = null;
 
                             // objectLists has one inner list per candidate parameter, and each
@@ -115,6 +115,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3
                                 foreach (Element elem in elements)
                                 {
                                     Element el = elem;
+                                    value = null;
 
                                     Parameter par = ElementInfoCS.GetParameter(el, parameters[i].Key);
                                     // Falls back to the element's type when the instance has no
