@@ -406,10 +406,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.Modify3
         {
             // Recorded on every close, including Adjust View and refresh closes, so the next
             // instance opens at the same bounds.
-            locationX = this.Location.X;
-            locationY = this.Location.Y;
-            height = this.Height;
-            width = this.Width;
+            System.Drawing.Rectangle bounds = this.WindowState == System.Windows.Forms.FormWindowState.Normal ? this.Bounds : this.RestoreBounds;
+            locationX = bounds.X;
+            locationY = bounds.Y;
+            height = bounds.Height;
+            width = bounds.Width;
         }
 
         private void buttonCancel_Click(object sender, EventArgs e)
