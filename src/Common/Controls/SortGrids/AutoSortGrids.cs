@@ -75,11 +75,10 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortGrids
                     GetMarkAlgorithm(startMarkValue, ref prefixIndex, ref postfix);
 
                     // -2 means the start mark changes character type more than once (for example
-                    // "A1B"). The whole run stops here, so later settings are not applied and the
-                    // progress form is never finished.
+                    // "A1B"). This setting is skipped and the run goes on with the next one.
                     if (prefixIndex == -2)
                     {
-                        return;
+                        continue;
                     }
 
                     string prefix = "";
@@ -378,6 +377,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortGrids
         private static void UpdateDocument(Document doc, DataTable dtGridData)
         {
             dtGridData.AcceptChanges();
+            int gridCount = new FilteredElementCollector(doc).OfClass(typeof(Grid)).ToElements().Count;
 
             // Only updates the grids which are selected
             foreach (DataRow dataRow in dtGridData.Rows)
@@ -390,8 +390,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortGrids
                     string endOfName = "'";
 
                     // If the quoted name is already taken, the loop adds one more quote and tries
-                    // again. It repeats until the assignment does not throw, so a rename that
-                    // always fails would never end.
+                    // again. It repeats until the assignment does not throw, or until more quotes
+                    // have been tried than there are grids in the document.
                     do
                     {
                         try
@@ -409,7 +409,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortGrids
                             endOfName = endOfName + "'";
                         }
                     }
-                    while (hasUpdatedAllGridNames);
+                    while (hasUpdatedAllGridNames && grid != null && endOfName.Length <= gridCount + 1);
                 }
             }
 
@@ -675,8 +675,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortGrids
         }
 
         /// <summary>
-        /// Returns null when the document has no grids. The caller passes that result on to the
-        /// filter step.
+        /// Returns an empty table when the document has no grids. The caller passes that result on
+        /// to the filter step.
         /// </summary>
         private static DataTable BuildDataTable(Document doc)
         {
@@ -754,7 +754,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls.SortGrids
 
             if (dtGridData.Rows.Count == 0)
             {
-                return null;
+                return dtGridData;
             }
 
             // Decide the orientation of the grids based on the points for the algorithm to utilize when sorting the grids.
