@@ -772,7 +772,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Forms
 
 		private void dgData_CellValidated(object sender, DataGridViewCellEventArgs e)
 		{
-			string mark = this.dgData.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
+			string mark = Convert.ToString(this.dgData.Rows[e.RowIndex].Cells[e.ColumnIndex].Value);
 			string.IsNullOrWhiteSpace(mark);
 		}
 	}
