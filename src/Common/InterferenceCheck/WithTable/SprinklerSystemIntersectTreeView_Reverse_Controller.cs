@@ -76,11 +76,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common.InterferenceCheck.WithTable
                                 TreeNode relatedNode = null;
                            
                                 TreeViewTag tag = null;
-                                // Rows without element info are shown by their unique id; rows
-                                // with it show the type name and the integer element id.
+                                // Rows without element info or its element are shown by their unique id;
+                                // rows with both show the type name and the integer element id.
                                 ElementInfoCS elementHid = relatedRow["ZALTEZAElementHid"] as ElementInfoCS;
                                
-                                if (elementHid != null)
+                                if (elementHid != null && elementHid.Element != null)
                                 {
                                     string CategoryName = "";
                                     string FamilyName = "";
