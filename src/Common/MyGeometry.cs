@@ -138,8 +138,8 @@ namespace PelreLia.Revit.BID.LorroZo.Common
 			XYZ direction = (curve.get_EndPoint(1) - curve.get_EndPoint(0)).Normalize();
 			XYZ helper = null;
 			// Same helper-axis rule as in DrawLine. Only the chord between the endpoints is used,
-			// so a curve that leaves this plane (for example a 3D arc) may be rejected by
-			// NewModelCurve.
+			// so a non-arc curve that leaves this plane may be rejected by NewModelCurve. An arc
+			// uses its own plane normal instead.
 			if (Math.Abs(direction.Z) < 0.9)
 			{
 				helper = new XYZ(0, 0, 1);
@@ -149,6 +149,10 @@ namespace PelreLia.Revit.BID.LorroZo.Common
 				helper = new XYZ(1, 0, 0);
 			}
 			XYZ normal = direction.CrossProduct(helper).Normalize();
+			if (curve is Arc)
+			{
+				normal = (curve as Arc).Normal;
+			}
 			Plane plane = appCreation.NewPlane(normal, curve.get_EndPoint(0));
 			SketchPlane sketchPlane = docCreation.NewSketchPlane(plane);
 			return docCreation.NewModelCurve(curve, sketchPlane);
@@ -1422,9 +1426,11 @@ namespace PelreLia.Revit.BID.LorroZo.Common
 				{
 					return null;
 				}
-				// The input list is returned as given when every index was copied into the
-				// dictionary.
-				return lineList;
+				// The oriented start line, if found, comes first, followed by the other lines in
+				// their input order.
+				var result = new List<Line>(newLinesDictionary.Values);
+				result.AddRange(lines.Where(item => !newLinesDictionary.ContainsKey(item.Key)).Select(item => item.Value));
+				return result;
 			}
 			catch (Exception)
 			{
