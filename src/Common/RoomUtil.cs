@@ -38,7 +38,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common
                     if (room != null)
                         return room;
 
-                    // For doors the no-phase ToRoom and FromRoom are read even when a phase
+                    // For doors the no-phase ToRoom and FromRoom are read only when no phase
                     // exists, and FromRoom wins when both are set.
                     if (fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Doors)
                     {
@@ -49,10 +49,13 @@ namespace PelreLia.Revit.BID.LorroZo.Common
                             else if (fi.get_FromRoom(phase) != null)
                                 room = fi.get_FromRoom(phase);
                         }
-                        if (fi.ToRoom != null)
-                            room = fi.ToRoom;
-                        if (fi.FromRoom != null)
-                            room = fi.FromRoom;
+                        else
+                        {
+                            if (fi.ToRoom != null)
+                                room = fi.ToRoom;
+                            if (fi.FromRoom != null)
+                                room = fi.FromRoom;
+                        }
                     }
                     else
                     {
@@ -91,7 +94,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common
                 return room;
 
             // In a group a room is returned only when the members give exactly one distinct room;
-            // more than one makes SingleOrDefault throw.
+            // more than one gives no room.
             if (checkGroup)
             {
                 if (element.Group != null)
@@ -104,7 +107,7 @@ namespace PelreLia.Revit.BID.LorroZo.Common
                                 Select(el => GetRoom(el, false)).
                                     Where(rm => rm != null).
                                         Distinct(ElementComparer<Autodesk.Revit.DB.Architecture.Room>.Instance);
-                        room = rooms.SingleOrDefault();
+                        room = rooms.Count() == 1 ? rooms.First() : null;
                     }
                 }
             }
