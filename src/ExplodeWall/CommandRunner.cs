@@ -387,6 +387,7 @@ namespace PelreLia.Revit.BID.LorroZo.ExplodeWall
                             }
                         }
                         var orientationWallConnected = wif.Orientation;
+                        bool wallDeleted = false;
                         // compare orientation of wall with orientation of wall connected
                         try
                         {
@@ -400,6 +401,7 @@ namespace PelreLia.Revit.BID.LorroZo.ExplodeWall
                             {
                                 // problend on create new wall. Delete it and create a new one
                                 document.Delete(wall);
+                                wallDeleted = true;
                                 if (!newWallInfo.Curve.IsCyclic)
                                 {
                                     wall = document.Create.NewWall(
@@ -420,6 +422,7 @@ namespace PelreLia.Revit.BID.LorroZo.ExplodeWall
                                         , true
                                         , false);
                                 }
+                                wallDeleted = false;
                                 ElementTransformUtilities.MoveElement(wall, XYZ.Zero, true);
                                 if (!wall.Orientation.IsAlmostEqualTo(orientationWallConnected))
                                 {
@@ -441,9 +444,16 @@ namespace PelreLia.Revit.BID.LorroZo.ExplodeWall
                         }
                         catch (Exception)
                         {
+                            // A layer whose wall was deleted and not made again is rolled back
+                            // and left out.
+                            if (wallDeleted)
+                            {
+                                trans0.RollBack();
+                                continue;
+                            }
                         }
-                        // Any exception in the recreate step is swallowed; the commit keeps
-                        // whatever wall exists at that point.
+                        // An exception raised once a wall exists is swallowed; the commit keeps
+                        // that wall.
                         trans0.Commit();
 
                         // try to restore wall parameters
