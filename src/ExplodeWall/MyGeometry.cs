@@ -25,10 +25,10 @@ namespace PelreLia.Revit.BID.LorroZo.ExplodeWall
             XYZ norm = (XYZ2 - XYZ1).Normalize();
             XYZ planeAxis = null;
             // The plane normal is the direction crossed with a helper axis. Vertical Z is used
-            // unless the line is nearly vertical (Z component 0.9 or more), where X is used so the
-            // cross product does not approach zero. A line pointing steeply downward still has Z
-            // below 0.9 and still uses Z.
-            if (norm.Z < .9)
+            // unless the line is nearly vertical (absolute Z component 0.9 or more), where X is used
+            // so the cross product does not approach zero. A line pointing steeply downward also
+            // uses X.
+            if (Math.Abs(norm.Z) < .9)
                 planeAxis = new XYZ(0, 0, 1);
             else
                 planeAxis = new XYZ(1, 0, 0);
