@@ -225,8 +225,8 @@ namespace PelreLia.Revit.BID.LorroZo.InsertElements.ByCategory
              TreeViewEventArgs treeViewEventArgs = new TreeViewEventArgs(bidBrowser.treeView.Nodes[0]);
              bidBrowser.treeView_AfterSelect(null, treeViewEventArgs);
 
-            // The element manager is created once; with the modeless option and none existing, the
-            // next call dereferences a null manager.
+            // The element manager is created once; with the modeless option and none existing, no
+            // manager is created here and selection setup is skipped.
             if (_bem == null)
             {
                 if (!useModlessBem)
@@ -235,7 +235,10 @@ namespace PelreLia.Revit.BID.LorroZo.InsertElements.ByCategory
                        commandData,
                         this.pnDynamicSection);
                 }
-                _bem.GenerateElementSelectionFunction();
+                if (_bem != null)
+                {
+                    _bem.GenerateElementSelectionFunction();
+                }
             }
             return true;
         }
