@@ -243,10 +243,10 @@ namespace PelreLia.Revit.BID.LorroZo.MEP.SystemElementsWalker
 
                     if (!this.SelectOnlyInModel)
                     {
-                        // The flow-direction parameter is read without a null check here; an
-                        // exception is caught by the outer catch, which hides progress and falls
-                        // through to return Cancel.
-                        SystemElementsForm systemElementsForm = new SystemElementsForm(commandData, false, element.get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM).AsString());
+                        // The flow-direction parameter is absent on pipes and cable trays; an
+                        // empty string is passed then. An exception is caught by the outer catch,
+                        // which hides progress and falls through to return Cancel.
+                        SystemElementsForm systemElementsForm = new SystemElementsForm(commandData, false, element.get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM) != null ? element.get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM).AsString() : string.Empty);
                         systemElementsForm.DesignPointMode = DesignPointMode;
 
                        
@@ -398,7 +398,7 @@ namespace PelreLia.Revit.BID.LorroZo.MEP.SystemElementsWalker
 
                         if (!this.SelectOnlyInModel)
                         {
-                            SystemElementsForm systemElementsForm = new SystemElementsForm(commandData, false, element.get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM).AsString());
+                            SystemElementsForm systemElementsForm = new SystemElementsForm(commandData, false, element.get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM) != null ? element.get_Parameter(BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM).AsString() : string.Empty);
                             systemElementsForm.DesignPointMode = DesignPointMode;
 
                             
