@@ -322,6 +322,7 @@ namespace PelreLia.Revit.BID.LorroZo.MEP.Utilities
                         // Four connectors make a cross only if their owners form two collinear
                         // pairs. Any other arrangement places nothing.
                         bool ok = false;
+                        int main1 = 1, branch0 = 2, branch1 = 3;
                         if (MyGeometry.IsCollinearLocationCurveCurves(l[0].Owner, l[1].Owner) == true &&
                             MyGeometry.IsCollinearLocationCurveCurves(l[2].Owner, l[3].Owner) == true)
                         {
@@ -331,26 +332,28 @@ namespace PelreLia.Revit.BID.LorroZo.MEP.Utilities
                             MyGeometry.IsCollinearLocationCurveCurves(l[1].Owner, l[3].Owner) == true)
                         {
                             ok = true;
+                            main1 = 2; branch0 = 1;
                         }
                         else if (MyGeometry.IsCollinearLocationCurveCurves(l[0].Owner, l[3].Owner) == true &&
                             MyGeometry.IsCollinearLocationCurveCurves(l[1].Owner, l[2].Owner) == true)
                         {
                             ok = true;
+                            main1 = 3; branch0 = 1; branch1 = 2;
                         }
                         if (ok == true)
                         {
                             bool cont = false;
                             // When a main direction is given and the first connector does not face
-                            // along it, connectors 2 and 3 are passed as the main run instead.
+                            // along it, the other collinear pair is passed as the main run instead.
                             if ((mainVector != null) &&
                                 (MyGeometry.IsCollinearVectors(mainVector, l[0].CoordinateSystem.BasisZ) == false))
                             {
-                                fi = MEPSystemUtilities.NewCrossFitting(_document, l[2], l[3], l[0], l[1]);
+                                fi = MEPSystemUtilities.NewCrossFitting(_document, l[branch0], l[branch1], l[0], l[main1]);
                                 cont = true;
                             }
                             if (cont == false)
                             {
-                                fi = MEPSystemUtilities.NewCrossFitting(_document, l[0], l[1], l[2], l[3]);
+                                fi = MEPSystemUtilities.NewCrossFitting(_document, l[0], l[main1], l[branch0], l[branch1]);
                             }
 
                             _document.RegenerateDocument();
@@ -395,10 +398,10 @@ namespace PelreLia.Revit.BID.LorroZo.MEP.Utilities
                                 double par1 = pl[0].GetParameterValueAsDoubleNotNullable(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM);
                                 double par2 = pl[1].GetParameterValueAsDoubleNotNullable(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM);
 
-                                // Two parallel pipes, angle under 0.001 rad, get a transition only
+                                // Two parallel pipes, angle within 0.001 rad of 0 or pi, get a transition only
                                 // if their diameters differ by more than 0.001. Every other case
                                 // places nothing.
-                                if (Math.Abs(a) < 0.001 && Math.Abs(par1 - par2) > 0.001)
+                                if ((Math.Abs(a) < 0.001 || Math.Abs(Math.PI - a) < 0.001) && Math.Abs(par1 - par2) > 0.001)
                                 {
                                     fi = MEPSystemUtilities.NewTransitionFitting(_document, l[0], l[1]);
                                     _document.RegenerateDocument();
