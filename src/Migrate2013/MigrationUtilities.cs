@@ -74,7 +74,7 @@ namespace PelreLia.Revit.BID.LorroZo.Migrate2013
                 ElementSet elementSet = new ElementSet();
                 Document doc = view.Document;                
 
-                ICollection<ElementId> copiedElementIds = LinearArray.ArrayElementWithoutAssociation(doc, view, id, 2, translationToAnchorMember, ArrayAnchorMember.None);
+                ICollection<ElementId> copiedElementIds = LinearArray.ArrayElementWithoutAssociation(doc, view, id, count, translationToAnchorMember, arrayAnchorMember);
                 foreach (ElementId copieddId in copiedElementIds)
                 {
                     try
