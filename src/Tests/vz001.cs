@@ -86,16 +86,20 @@ namespace PelreLia.Revit.BID.LorroZo.Tests
             // The GUID identifies the schema in every document, so changing it makes values
             // already stored unreadable through this schema.
             var schemaGuid = new Guid("720080CB-DA99-40DC-9415-E53F280AA1F0");
-            SchemaBuilder sb = new SchemaBuilder(schemaGuid);
-            sb.SetReadAccessLevel(AccessLevel.Public);
-            sb.SetWriteAccessLevel(AccessLevel.Vendor);
-            sb.SetVendorId("XMPL");
-            FieldBuilder fb = sb.AddSimpleField("WireSpliceLocation", typeof(XYZ));
-            // A length unit type is required before a display unit can be passed to Set and Get.
-            fb.SetUnitType(UnitType.UT_Length);
-            fb.SetDocumentation("A stored location value representing a wiring splice in a wall.");
-            sb.SetSchemaName("WireSpliceLocation");
-            Schema sc = sb.Finish();
+            Schema sc = Schema.Lookup(schemaGuid);
+            if (sc == null)
+            {
+                SchemaBuilder sb = new SchemaBuilder(schemaGuid);
+                sb.SetReadAccessLevel(AccessLevel.Public);
+                sb.SetWriteAccessLevel(AccessLevel.Vendor);
+                sb.SetVendorId("XMPL");
+                FieldBuilder fb = sb.AddSimpleField("WireSpliceLocation", typeof(XYZ));
+                // A length unit type is required before a display unit can be passed to Set and Get.
+                fb.SetUnitType(UnitType.UT_Length);
+                fb.SetDocumentation("A stored location value representing a wiring splice in a wall.");
+                sb.SetSchemaName("WireSpliceLocation");
+                sc = sb.Finish();
+            }
 
             Entity eWall = new Entity(sc);
 	        Field fd = sc.GetField("WireSpliceLocation");
