@@ -169,23 +169,21 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities.InterferenceCheckInterferenceRun
 
 									}
 
-									// One collector is reused for every solid, so each WherePasses
-									// adds a further filter to the earlier ones.
-									FilteredElementCollector collector = new FilteredElementCollector(((Autodesk.Revit.DB.Element) fi).Document, spaceElements);
                                     List<ElementId> excludeElemIds = new List<ElementId>();
                                     if (hostData != null && hostData.HostElement != null && hostData.HostElement.Id != null)
                                     {
                                         excludeElemIds.Add(hostData.HostElement.Id);
                                     }
                                     excludeElemIds.Add(((Autodesk.Revit.DB.Element) fi).Id);
-                                    collector.Excluding(excludeElemIds);
 									
+									// A fresh collector is built for each solid, since each WherePasses
+									// adds a further filter to the earlier ones.
 									foreach (Solid solid in elemSolids)
 									{
 										if (solid != null)
 										{
 												ElementIntersectsSolidFilter eisf = new ElementIntersectsSolidFilter(solid);
-												IList<Autodesk.Revit.DB.Element> intersectingElemList = collector.WherePasses(eisf).ToElements();
+												IList<Autodesk.Revit.DB.Element> intersectingElemList = new FilteredElementCollector(((Autodesk.Revit.DB.Element) fi).Document, spaceElements).Excluding(excludeElemIds).WherePasses(eisf).ToElements();
 												if (intersectingElemList != null && intersectingElemList.Count > 0)
 												{
 													if (intersectingElements == null) intersectingElements = new List<Autodesk.Revit.DB.Element>();
@@ -209,7 +207,6 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities.InterferenceCheckInterferenceRun
 												if (intersectingElemList != null) intersectingElemList.Clear();
 										}
 									}
-									collector.Dispose();
 								}
 							}
 					}
