@@ -14,7 +14,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J2: the wall browser; J3: saved configurations; J4: the grid edits of J1's dialog.</summary>
+    /// <summary>The wall browser; saved configurations; the grid edits of the element browser's dialog.</summary>
     public class BrowserConfigTests
     {
         private static List<string> VisibleColumns(Form form)

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J1: the element browser over the selected elements; J4: blueprint sheets.</summary>
+    /// <summary>The element browser over the selected elements; blueprint sheets.</summary>
     public class BrowserEditsTests
     {
         [Fact]

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J17: command ChartFamilyType fits the noise line through two points read off a chart picture and
+    /// <summary>Command ChartFamilyType fits the noise line through two points read off a chart picture and
     /// writes A, B and the airflow into the chosen type of the family document chartfamily.xml.</summary>
     public class ChartFamilyTypeTests
     {

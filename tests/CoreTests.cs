@@ -15,7 +15,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J34–J37, J39: the core calls, made directly on a model as their callers make them.</summary>
+    /// <summary>The core calls, made directly on a model as their callers make them.</summary>
     public class CoreTests
     {
         private readonly ExternalCommandData commandData = HostRunner.Open("core.xml");

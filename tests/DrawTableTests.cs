@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J24: command DrawTable hands a grid of the selected elements (Id, Category, Name and a Total row) to the
+    /// <summary>Command DrawTable hands a grid of the selected elements (Id, Category, Name and a Total row) to the
     /// table formatting dialog, which draws it in a drafting view with the widths and heights FindColumnsWidths
     /// computes. Model tables.xml: text note types 50 (size 8) and 51 (size 10); doors 30 ("Entrance
     /// door of the hall"), 31 and window 40.</summary>

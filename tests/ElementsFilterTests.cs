@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J25: command FilterElements lists the elements in a tree grouped by the filter fields, with the saved
+    /// <summary>Command FilterElements lists the elements in a tree grouped by the filter fields, with the saved
     /// filter or, without one, the doors checked (or the selected elements, grouped by id too), and replaces the
     /// selection by the checked elements. Model tables.xml: doors 30 and 31, window 40, wall 20.</summary>
     public class ElementsFilterTests : IDisposable

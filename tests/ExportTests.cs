@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J31: JobReader reads the jobs and their resources from the Kodai folder.</summary>
+    /// <summary>JobReader reads the jobs and their resources from the Kodai folder.</summary>
     public class ExportTests
     {
         private static string Folder()

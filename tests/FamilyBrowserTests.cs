@@ -11,7 +11,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J22: command FamilyBrowser places a type dragged out of the browser; J23: its type naming dialog.</summary>
+    /// <summary>Command FamilyBrowser places a type dragged out of the browser; its type naming dialog.</summary>
     public class FamilyBrowserTests
     {
         private static TreeNode Node(Form form, string text)

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J5–J8, J19, J20: items of the element browser's grid menu, run from command Modify on gridmenu.xml.</summary>
+    /// <summary>Items of the element browser's grid menu, run from command Modify on gridmenu.xml.</summary>
     public class GridMenuTests
     {
         /// <summary>Opens command Modify over the selection; in its browser selects the rows of the elements

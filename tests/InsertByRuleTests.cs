@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J13 on models/insertbyrule.xml: a wall-hosted radiator type inserted under the windows.</summary>
+    /// <summary>On models/insertbyrule.xml: a wall-hosted radiator type inserted under the windows.</summary>
     public class InsertByRuleTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J9: the interference check of the elements of a category against the elements of their space.</summary>
+    /// <summary>The interference check of the elements of a category against the elements of their space.</summary>
     public class InterferenceTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J32: KeyMatcher finds the first key whose every property matches the element.</summary>
+    /// <summary>KeyMatcher finds the first key whose every property matches the element.</summary>
     public class KeyNotesTests
     {
         private static Element Beam()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J38: ProjectTaskNode builds the task tree; children and phase stay out of the XML.</summary>
+    /// <summary>ProjectTaskNode builds the task tree; children and phase stay out of the XML.</summary>
     public class MSProjectTests
     {
         [Fact]

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J28 (the system walker) and J33 (plumbing utilities) on models/mep.xml.</summary>
+    /// <summary>The system walker and the plumbing utilities on models/mep.xml.</summary>
     public class MepTests
     {
         private static HostRun Walk(string pick)

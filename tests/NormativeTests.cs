@@ -14,7 +14,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J30: the calculation standard, the normative data wizard and the monthly values, on the sample
+    /// <summary>The calculation standard, the normative data wizard and the monthly values, on the sample
     /// library shipped beside the add-in (Library/Normatives/EN 12831).</summary>
     public class NormativeTests
     {

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J10: the openings of the model in the element browser; the cut-outs kept in the project.</summary>
+    /// <summary>The openings of the model in the element browser; the cut-outs kept in the project.</summary>
     public class OpeningsTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J12: the quantities of the selected elements, grouped.</summary>
+    /// <summary>The quantities of the selected elements, grouped.</summary>
     public class QuantitiesTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J29 on models/mep.xml: the radiators under the office's windows.</summary>
+    /// <summary>On models/mep.xml: the radiators under the office's windows.</summary>
     public class RadiatorTests
     {
         private static double Value(Document doc, int id, string name)

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J21: command RotateBeam turns the beam to face away from the element it was inserted at.</summary>
+    /// <summary>Command RotateBeam turns the beam to face away from the element it was inserted at.</summary>
     public class RotateBeamTests
     {
         private static XYZ Facing(HostRun run, int id)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J26: command SchemaManager lists the schemas and deletes the chosen ones with their entities.</summary>
+    /// <summary>Command SchemaManager lists the schemas and deletes the chosen ones with their entities.</summary>
     public class SchemaManagerTests
     {
         [Fact]

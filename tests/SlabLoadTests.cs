@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J40: the loads of the slabs resting on a beam written onto the beam (SetLoad.SetLoads).</summary>
+    /// <summary>The loads of the slabs resting on a beam written onto the beam (SetLoad.SetLoads).</summary>
     public class SlabLoadTests
     {
         [Fact]

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J16: command SortGrids renumbers the grids with the dialog's settings; the grid updater renumbers them
+    /// <summary>Command SortGrids renumbers the grids with the dialog's settings; the grid updater renumbers them
     /// again when grids move. Model sortgrids.xml: vertical grids 501 (x=20) "1", 502 (x=0) "3", 503 (x=10) "2";
     /// horizontal grids 511 (y=0) "B", 510 (y=15) "A".</summary>
     public class SortGridsTests : IDisposable

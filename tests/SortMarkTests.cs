@@ -14,7 +14,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J15: command SortMark numbers the selected elements; the numbering's rules on the framing and columns of sortmark.xml.</summary>
+    /// <summary>Command SortMark numbers the selected elements; the numbering's rules on the framing and columns of sortmark.xml.</summary>
     public class SortMarkTests
     {
         private static string Mark(Document doc, int id, string parameter = "Mark")

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J27: the view tools, run as commands through the host.</summary>
+    /// <summary>The view tools, run as commands through the host.</summary>
     public class ViewTests
     {
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J14 on models/virtualgrid.xml: the virtual grid of air terminals in space 400 (30 x 20 ft).</summary>
+    /// <summary>On models/virtualgrid.xml: the virtual grid of air terminals in space 400 (30 x 20 ft).</summary>
     public class VirtualGridTests
     {
         private const double Spacing = 13.123359580039999; // 4 m, the distance entered by default

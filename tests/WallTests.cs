@@ -15,7 +15,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J18, J19, J20 on models/walls.xml: the gap settings, the wall-end tools and the wall split.</summary>
+    /// <summary>On models/walls.xml: the gap settings, the wall-end tools and the wall split.</summary>
     public class WallTests
     {
         private const string GapFile = "WallJoinsConfiguration.xml";

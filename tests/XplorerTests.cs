@@ -15,7 +15,7 @@ using Xunit;
 
 namespace BID.Tests
 {
-    /// <summary>J11: the Xplorer (ElementBrowser on BidBrowser) in its form.</summary>
+    /// <summary>The Xplorer (ElementBrowser on BidBrowser) in its form.</summary>
     public class XplorerTests
     {
         /// <summary>The columns the Xplorer shows (its default file).</summary>
