@@ -128,6 +128,18 @@ namespace BID.Tests
             SharedParameters.CheckSharedParameters(Doc, fileName, "BID", definitions, false);
             Assert.Equal(new[] { "Fire Rating", "Load Class" }, SharedParameters.ExistingParametersList.OrderBy(n => n));
             Assert.Empty(SharedParameters.NotCreatedParameters);
+
+            // Fire Rating asked for as a type parameter while it is bound to instances: it is left
+            // as it is, and the parameters after it are still made.
+            definitions = new Dictionary<string, SharedParameters.Definition>
+            {
+                { "Fire Rating", new SharedParameters.Definition("Fire Rating", ParameterType.Text, walls, BuiltInParameterGroup.INVALID, true, true) },
+                { "Fire Zone", new SharedParameters.Definition("Fire Zone", ParameterType.Text, walls) },
+            };
+            InTransaction(() => { SharedParameters.CreateSharedParametersNew(Doc, fileName, "BID", definitions, false); return 0; });
+            Assert.NotNull(E(300).get_Parameter("Fire Zone"));
+            Assert.NotNull(E(300).get_Parameter("Fire Rating"));
+            Assert.Equal(" - Fire Zone\n", SharedParameters.CreatedParameters);
             File.Delete(ApplicationData.GetFileName(fileName));
         }
 

@@ -147,8 +147,8 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
 
             // Each name gets empty entries first, so the lookups below by name never throw for a
             // parameter of the kind being handled. Only the kind matching TypeBinded is prepared,
-            // so an existing binding of the other kind finds no entry and throws
-            // KeyNotFoundException. This method does not catch that exception.
+            // and an existing binding of the other kind is passed over; binding the name again is
+            // then refused by the document, and the name is not reported as created.
             foreach (Definition pd in paramDefs.Values)
             {
                 if (!pd.TypeBinded)
@@ -177,7 +177,7 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
 
                 if (paramDefs.ContainsKey(name))
                 {
-                    if (binding is InstanceBinding)
+                    if (binding is InstanceBinding && InstCategories.ContainsKey(name))
                     {
                         InstanceBinding inst_binding = (InstanceBinding)binding;
                         foreach (Autodesk.Revit.DB.Category cat in inst_binding.Categories)
@@ -193,7 +193,7 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
                         ExistingInstParams[name][ExistingInstParams[name].Count] = inst_binding;
                         ExistingInstParamsDefs[name][ExistingInstParamsDefs[name].Count] = definition;
                     }
-                    else if (binding is TypeBinding)
+                    else if (binding is TypeBinding && TypCategories.ContainsKey(name))
                     {
                         TypeBinding inst_binding = (TypeBinding)binding;
                         foreach (Autodesk.Revit.DB.Category cat in inst_binding.Categories)
@@ -278,8 +278,8 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
                             definition = definition_group.Definitions[pd.Name];
                         }
 						InstanceBinding instance_binding = document.Application.Create.NewInstanceBinding(pd.Categories);
-						document.ParameterBindings.Insert(definition, instance_binding, pd.ParameterGroup);
-						CreatedParameters += " - " + pd.Name + "\n";
+						if (document.ParameterBindings.Insert(definition, instance_binding, pd.ParameterGroup))
+							CreatedParameters += " - " + pd.Name + "\n";
 							
                     }
                 }
@@ -341,8 +341,8 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
                             definition = definition_group.Definitions[pd.Name];
                         }
 						TypeBinding instance_binding = document.Application.Create.NewTypeBinding(pd.Categories);
-						document.ParameterBindings.Insert(definition, instance_binding, pd.ParameterGroup);
-						CreatedParameters += " - " + pd.Name + "\n";
+						if (document.ParameterBindings.Insert(definition, instance_binding, pd.ParameterGroup))
+							CreatedParameters += " - " + pd.Name + "\n";
                     }
                 }
             }
@@ -411,7 +411,7 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
                     docInfo.Add(name, new ParameterBindingInformation(binding, definition));
                 if (paramDefs.ContainsKey(name))
                 {
-                    if (binding is InstanceBinding)
+                    if (binding is InstanceBinding && InstCategories.ContainsKey(name))
                     {
                         InstanceBinding inst_binding = (InstanceBinding)binding;
                         foreach (Autodesk.Revit.DB.Category cat in inst_binding.Categories)
@@ -425,7 +425,7 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
                         ExistingInstParams[name][ExistingInstParams[name].Count] = inst_binding;
                         ExistingInstParamsDefs[name][ExistingInstParamsDefs[name].Count] = definition;
                     }
-                    else if (binding is TypeBinding)
+                    else if (binding is TypeBinding && TypCategories.ContainsKey(name))
                     {
                         TypeBinding inst_binding = (TypeBinding)binding;
                         foreach (Autodesk.Revit.DB.Category cat in inst_binding.Categories)
@@ -444,8 +444,7 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
 
 
 
-            // The try inside the loop covers this parameter only, including the
-            // KeyNotFoundException thrown when it is bound with the other kind.
+            // The try inside the loop covers this parameter only.
             foreach (Definition pd in paramDefs.Values)
             {
                
@@ -556,8 +555,8 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
                                 definition = definition_group.Definitions[pd.Name];
                             }
                             InstanceBinding instance_binding = document.Application.Create.NewInstanceBinding(pd.Categories);
-                            document.ParameterBindings.Insert(definition, instance_binding, pd.ParameterGroup);
-                            CreatedParameters += " - " + pd.Name + "\n";
+                            if (document.ParameterBindings.Insert(definition, instance_binding, pd.ParameterGroup))
+                                CreatedParameters += " - " + pd.Name + "\n";
 
                         }
                     }
@@ -662,8 +661,8 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
                                 definition = definition_group.Definitions[pd.Name];
                             }
                             TypeBinding instance_binding = document.Application.Create.NewTypeBinding(pd.Categories);
-                            document.ParameterBindings.Insert(definition, instance_binding, pd.ParameterGroup);
-                            CreatedParameters += " - " + pd.Name + "\n";
+                            if (document.ParameterBindings.Insert(definition, instance_binding, pd.ParameterGroup))
+                                CreatedParameters += " - " + pd.Name + "\n";
                         }
                     }
                     catch (Exception ex)
