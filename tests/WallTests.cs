@@ -136,7 +136,7 @@ namespace BID.Tests
         public void CornersJoinLayerToLayerEitherWayRoundAndTheTJoinedWallReachesTheNearestLayer()
         {
             DeleteSettings();
-            HostRun run = HostRunner.Run("walls.xml", "ExplodeWall", new[] { "300", "301", "302", "310", "311" });
+            HostRun run = HostRunner.Run("walls.xml", "ExplodeWall", new[] { "300", "301", "302", "310", "311", "303" });
 
             Assert.Equal(Result.Succeeded, run.Result);
             Func<XYZ, int> endsAt = p => new FilteredElementCollector(run.Document).OfClass(typeof(Wall)).Cast<Wall>()
@@ -148,6 +148,9 @@ namespace BID.Tests
             Assert.Equal(2, endsAt(new XYZ(60.3, -0.15, 0)));
             Assert.Equal(2, endsAt(new XYZ(59.85, 0.3, 0)));
             Assert.True(CurveOf(run, 302).get_EndPoint(1).IsAlmostEqualTo(new XYZ(5, -0.15, 0), 1e-6), CurveOf(run, 302).get_EndPoint(1).ToString());
+            // The layers of the two-layer wall 303 end at the concrete layer of 310 that they meet.
+            Assert.Equal(1, endsAt(new XYZ(49.7, -0.15, 0)));
+            Assert.Equal(1, endsAt(new XYZ(50.15, -0.15, 0)));
         }
     }
 }

@@ -55,8 +55,8 @@ namespace PelreLia.Revit.BID.LorroZo.ExplodeWall
         }
 
         /// <summary>
-        /// Runs the whole split: collect, plan new curves, rebuild end-to-end joins, delete
-        /// originals, create new walls with openings, then rebuild T-joins. The caller must have an
+        /// Runs the whole split: collect, plan new curves, rebuild end-to-end joins and T-joins,
+        /// delete originals, then create new walls with openings. The caller must have an
         /// open Transaction, because only SubTransactions are started here.
         /// </summary>
         public void Explode(IList<Element> elements)
@@ -196,8 +196,8 @@ namespace PelreLia.Revit.BID.LorroZo.ExplodeWall
             // Extend curves of new walls
             foreach (WallsToConnect wallsToConnect in listWallsToConnect)
             {
-                // T-joins are skipped here and handled after the new walls exist, because they use
-                // the created walls.
+                // T-joins are skipped here and handled in the next pass, once every end-to-end join
+                // has set its curves.
                 if (wallsToConnect.WallConenctionType != WallConnectionType.TType)
                 {
                     List<NewWallInformation> wall0s = dictNewWallInformation[wallsToConnect.Wall0Id];
@@ -300,6 +300,92 @@ namespace PelreLia.Revit.BID.LorroZo.ExplodeWall
                         }
                     }
                 }
+            }
+
+            // Connect walls T-Type before the new walls are made from the curves
+            SubTransaction transact = new SubTransaction(commandData.Application.ActiveUIDocument.Document);
+            transact.Start();
+            try
+            {
+                foreach (WallsToConnect wallsToConnect in listWallsToConnect)
+                {
+                    if (wallsToConnect.WallConenctionType == WallConnectionType.TType)
+                    {
+                        List<NewWallInformation> newWallsInformation0 = dictNewWallInformation[wallsToConnect.Wall0Id];
+                        List<NewWallInformation> newWallsInformation1 = dictNewWallInformation[wallsToConnect.Wall1Id];
+                        //test wall one layers and skip
+                        try
+                        {
+                            // Indexing [0] throws on an empty list; the empty catch lets the join
+                            // continue to the steps below.
+                            if (newWallsInformation0[0].OriginalWall.OneLayerWall && newWallsInformation1[0].OriginalWall.OneLayerWall)
+                            {
+                                continue;
+                            }
+                        }
+                        catch { }
+
+                        ClearWasConnected(newWallsInformation0);
+                        ClearWasConnected(newWallsInformation1);
+
+                        newWallsInformation0 = newWallsInformation0.ToList<NewWallInformation>();
+                        newWallsInformation1 = newWallsInformation1.ToList<NewWallInformation>();
+
+                        NewWallInformation newWallInformationFound = null;
+                        double minDistance = double.MaxValue;
+                        XYZ intersectPoint = null;
+
+                        // connectorId is the wall whose end meets the other's side. Its layers are
+                        // extended to the single nearest layer of the wall it meets.
+                        if (wallsToConnect.connectorId == wallsToConnect.Wall0Id)
+                        {
+                            newWallInformationFound = GetNearestWall(newWallsInformation0, minDistance, newWallsInformation1, out intersectPoint);
+                            for (int k = 0; k < newWallsInformation0.Count; k++)
+                            {
+                                ConnectWallTType(newWallsInformation0[k], newWallInformationFound, intersectPoint);
+                            }
+                        }
+                        else if (wallsToConnect.connectorId == wallsToConnect.Wall1Id)
+                        {
+                            // Picks the connecting layer closest to the far end of the connected
+                            // wall's first layer. Points are flattened to this layer's start Z so
+                            // the distances stay in plan.
+                            foreach (NewWallInformation newWallInformation in newWallsInformation0)
+                            {
+                                XYZ nearestPoint = null;
+                                XYZ startPoint = newWallsInformation1[0].Curve.get_EndPoint(0);
+                                startPoint = new XYZ(startPoint.X, startPoint.Y, newWallInformation.Curve.get_EndPoint(0).Z);
+                                XYZ endPoint = newWallsInformation1[0].Curve.get_EndPoint(1);
+                                endPoint = new XYZ(endPoint.X, endPoint.Y, newWallInformation.Curve.get_EndPoint(0).Z);
+                                // Takes the endpoint with the larger distance to this layer's
+                                // curve.
+                                if (newWallInformation.Curve.Distance(startPoint) > newWallInformation.Curve.Distance(endPoint))
+                                {
+                                    nearestPoint = startPoint;
+                                }
+                                else
+                                {
+                                    nearestPoint = endPoint;
+                                }
+                                if (newWallInformation.Curve.Distance(nearestPoint) < minDistance)
+                                {
+                                    minDistance = newWallInformation.Curve.Distance(nearestPoint);
+                                    newWallInformationFound = newWallInformation;
+                                    intersectPoint = MyGeometry.GetPointProjected(newWallInformationFound.Curve, nearestPoint);
+                                }
+                            }
+                            for (int k = 0; k < newWallsInformation1.Count; k++)
+                            {
+                                ConnectWallTType(newWallsInformation1[k], newWallInformationFound, intersectPoint);
+                            }
+                        }
+
+                    }
+                }
+            }
+            finally
+            {
+                transact.Commit();
             }
 
             // Delete all walls
@@ -514,92 +600,6 @@ namespace PelreLia.Revit.BID.LorroZo.ExplodeWall
                 }
                 FormProgressThread.ProgressNext();
                 FormProgressThread.ProgressComment("Creating wall " + (++counterInfo) + " out of " + dictNewWallInformation.Values.Count);
-            }
-
-            // Connect walls T-Type after new walls are created
-            SubTransaction transact = new SubTransaction(commandData.Application.ActiveUIDocument.Document);
-            transact.Start();
-            try
-            {
-                foreach (WallsToConnect wallsToConnect in listWallsToConnect)
-                {
-                    if (wallsToConnect.WallConenctionType == WallConnectionType.TType)
-                    {
-                        List<NewWallInformation> newWallsInformation0 = dictNewWallInformation[wallsToConnect.Wall0Id];
-                        List<NewWallInformation> newWallsInformation1 = dictNewWallInformation[wallsToConnect.Wall1Id];
-                        //test wall one layers and skip
-                        try
-                        {
-                            // Indexing [0] throws on an empty list; the empty catch lets the join
-                            // continue to the steps below.
-                            if (newWallsInformation0[0].OriginalWall.OneLayerWall && newWallsInformation1[0].OriginalWall.OneLayerWall)
-                            {
-                                continue;
-                            }
-                        }
-                        catch { }
-
-                        ClearWasConnected(newWallsInformation0);
-                        ClearWasConnected(newWallsInformation1);
-
-                        newWallsInformation0 = newWallsInformation0.ToList<NewWallInformation>();
-                        newWallsInformation1 = newWallsInformation1.ToList<NewWallInformation>();
-
-                        NewWallInformation newWallInformationFound = null;
-                        double minDistance = double.MaxValue;
-                        XYZ intersectPoint = null;
-
-                        // connectorId is the wall whose end meets the other's side. Its layers are
-                        // extended to the single nearest layer of the wall it meets.
-                        if (wallsToConnect.connectorId == wallsToConnect.Wall0Id)
-                        {
-                            newWallInformationFound = GetNearestWall(newWallsInformation0, minDistance, newWallsInformation1, out intersectPoint);
-                            for (int k = 0; k < newWallsInformation0.Count; k++)
-                            {
-                                ConnectWallTType(newWallsInformation0[k], newWallInformationFound, intersectPoint);
-                            }
-                        }
-                        else if (wallsToConnect.connectorId == wallsToConnect.Wall1Id)
-                        {
-                            // Picks the connecting layer closest to the far end of the connected
-                            // wall's first layer. Points are flattened to this layer's start Z so
-                            // the distances stay in plan.
-                            foreach (NewWallInformation newWallInformation in newWallsInformation0)
-                            {
-                                XYZ nearestPoint = null;
-                                XYZ startPoint = newWallsInformation1[0].Curve.get_EndPoint(0);
-                                startPoint = new XYZ(startPoint.X, startPoint.Y, newWallInformation.Curve.get_EndPoint(0).Z);
-                                XYZ endPoint = newWallsInformation1[0].Curve.get_EndPoint(1);
-                                endPoint = new XYZ(endPoint.X, endPoint.Y, newWallInformation.Curve.get_EndPoint(0).Z);
-                                // Takes the endpoint with the larger distance to this layer's
-                                // curve.
-                                if (newWallInformation.Curve.Distance(startPoint) > newWallInformation.Curve.Distance(endPoint))
-                                {
-                                    nearestPoint = startPoint;
-                                }
-                                else
-                                {
-                                    nearestPoint = endPoint;
-                                }
-                                if (newWallInformation.Curve.Distance(nearestPoint) < minDistance)
-                                {
-                                    minDistance = newWallInformation.Curve.Distance(nearestPoint);
-                                    newWallInformationFound = newWallInformation;
-                                    intersectPoint = MyGeometry.GetPointProjected(newWallInformationFound.Curve, nearestPoint);
-                                }
-                            }
-                            for (int k = 0; k < newWallsInformation1.Count; k++)
-                            {
-                                ConnectWallTType(newWallsInformation1[k], newWallInformationFound, intersectPoint);
-                            }
-                        }
-
-                    }
-                }
-            }
-            finally
-            {
-                transact.Commit();
             }
             FormProgressThread.Finish();
         }
