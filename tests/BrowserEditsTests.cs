@@ -85,21 +85,24 @@ namespace BID.Tests
             new Transaction(doc, "test").Start();
             HashSet<ElementInfoCS> elements = new HashSet<ElementInfoCS> { new ElementInfoCS(doc.GetElement(new ElementId(300)), false) };
             DialogResult result = DialogResult.None;
-            DialogDriver.When<CreateBuePrintForm>(f => DialogDriver.Click(f, "buttonOK"));
-            Thread thread = new Thread(() => { using (CreateBuePrintForm form = new CreateBuePrintForm(elements, commandData)) result = form.ShowDialog(); });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(60000), "the dialog did not close");
+            // Made twice for the same element: the second views take names of their own.
+            for (int run = 0; run < 2; run++)
+            {
+                DialogDriver.When<CreateBuePrintForm>(f => DialogDriver.Click(f, "buttonOK"));
+                Thread thread = new Thread(() => { using (CreateBuePrintForm form = new CreateBuePrintForm(elements, commandData)) result = form.ShowDialog(); });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                Assert.True(thread.Join(60000), "the dialog did not close");
+            }
 
             Assert.Equal(DialogResult.OK, result);
             List<ViewSection> sections = new FilteredElementCollector(doc).OfClass(typeof(ViewSection)).Cast<ViewSection>().ToList();
-            Assert.Equal(new[] { "Front - 300", "Side - 300", "Top - 300" }, sections.Select(v => v.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "Front - 300", "Front - 300 (2)", "Side - 300", "Side - 300 (2)", "Top - 300", "Top - 300 (2)" }, sections.Select(v => v.Name).OrderBy(n => n));
             Assert.All(sections, v => Assert.Equal(50, v.Scale));
             ViewSection front = sections.Single(v => v.Name == "Front - 300");
             Assert.Contains(new ElementId(500), front.HiddenElementIds);
             Assert.DoesNotContain(new ElementId(300), front.HiddenElementIds);
-            ViewSheet sheet = new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).Cast<ViewSheet>().Single();
-            Assert.Equal(3, sheet.PlacedViews.Count);
+            Assert.All(new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).Cast<ViewSheet>(), sheet => Assert.Equal(3, sheet.PlacedViews.Count));
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in of the CAD host's API (Autodesk.Revit.DB, Autodesk.Revit.Creation): the additions the
 // element browser's blueprint sheets and the slab-load tool use: new plans, sections and sheets,
-// a view's crop box and hidden elements, views placed on a sheet, the basis of a transform by
+// a view's crop box, hidden elements and unique name, views placed on a sheet, the basis of a transform by
 // index, and the category filter.
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +21,18 @@ namespace Autodesk.Revit.DB
 
     public partial class View
     {
+        /// <summary>A view's name is unique among the views of its class; sheets may share names.</summary>
+        public override string Name
+        {
+            get { return base.Name; }
+            set
+            {
+                if (doc != null && !(this is ViewSheet) && doc.Elements.Any(e => e.GetType() == GetType() && e != this && e.Name == value))
+                    throw new Autodesk.Revit.Exceptions.ArgumentException("The name " + value + " is already in use.");
+                base.Name = value;
+            }
+        }
+
         /// <summary>The crop box of the view (for a section: its box, in the section's coordinates).</summary>
         public BoundingBoxXYZ CropBox { get { return Get<BoundingBoxXYZ>("cropBox"); } set { Put("cropBox", value); } }
         public bool CropBoxActive { get { return Get<bool>("cropBoxActive"); } set { Put("cropBoxActive", value); } }

@@ -88,23 +88,23 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
                 ViewSection viewFront = GetFrontView(elem);
                 if (viewFront != null)
                 {
-                    // The names use the element id, so running this twice on the same element in
-                    // one document asks for a view name that already exists.
-                    viewFront.Name = "Front - " + elem.Id.IntegerValue;
+                    // The names use the element id; running this twice on the same element in one
+                    // document gives the new views numbered names.
+                    viewFront.Name = GetFreeViewName(viewFront, "Front - " + elem.Id.IntegerValue);
                     viewFront.Scale = _scale;
                 }
 
                 ViewSection viewSide = GetSideView(elem);
                 if (viewSide != null)
                 {
-                    viewSide.Name = "Side - " + elem.Id.IntegerValue;
+                    viewSide.Name = GetFreeViewName(viewSide, "Side - " + elem.Id.IntegerValue);
                     viewSide.Scale = _scale;
                 }
 
                 ViewSection viewTop = GetTopView(elem);
                 if (viewTop != null)
                 {
-                    viewTop.Name = "Top - " + elem.Id.IntegerValue;
+                    viewTop.Name = GetFreeViewName(viewTop, "Top - " + elem.Id.IntegerValue);
                     viewTop.Scale = _scale;
                 }
 
@@ -120,6 +120,20 @@ namespace PelreLia.Revit.BID.LorroZo.Common.Controls
             {
                 CreateSheets(_bluePrints);
             }
+        }
+
+        /// <summary>
+        /// The name, or the name with " (2)", " (3)" and so on when another view of the same class
+        /// has it already.
+        /// </summary>
+        private string GetFreeViewName(View view, string name)
+        {
+            string freeName = name;
+            for (int n = 2; new FilteredElementCollector(_document).OfClass(view.GetType()).Any(v => v.Id != view.Id && v.Name == freeName); n++)
+            {
+                freeName = name + " (" + n + ")";
+            }
+            return freeName;
         }
 
         /// <summary>
