@@ -58,22 +58,26 @@ namespace BID.Tests
         [Fact]
         public void TheNewTypeIsNamedWithTheFirstFreeSymbolOfTheFormat()
         {
-            string offered = null;
+            List<string> offered = new List<string>();
             DialogDriver.When<CategoryBrowserForm>(f =>
             {
-                DialogDriver.When<NamingConfigurationForm>(n =>
+                // Letters, then numbers: Shelf-1 and Shelf-3 leave 2 free.
+                foreach (string type in new[] { "Desk-A", "Shelf-3" })
                 {
-                    offered = DialogDriver.Find<Label>(n, "labelNewName").Text;
-                    DialogDriver.Click(n, "buttonOk");
-                });
-                DialogDriver.Find<TreeView>(f, "treeViewTypes").SelectedNode = Node(f, "Desk-A");
-                DialogDriver.Click(f, "buttonTypeNameConfiguration");
+                    DialogDriver.When<NamingConfigurationForm>(n =>
+                    {
+                        offered.Add(DialogDriver.Find<Label>(n, "labelNewName").Text);
+                        DialogDriver.Click(n, "buttonOk");
+                    });
+                    DialogDriver.Find<TreeView>(f, "treeViewTypes").SelectedNode = Node(f, type);
+                    DialogDriver.Click(f, "buttonTypeNameConfiguration");
+                }
                 DialogDriver.Click(f, "buttonClose");
             });
 
             HostRun run = HostRunner.Run("familybrowser.xml", "FamilyBrowser", new[] { "500" });
 
-            Assert.Equal("Desk-B", offered);
+            Assert.Equal(new[] { "Desk-B", "Shelf-2" }, offered);
             Assert.Contains("added 501 FamilySymbol 'Desk-B'", run.Changes);
         }
 

@@ -207,10 +207,10 @@ namespace PelreLia.Revit.BID.LorroZo.Utilities
                             // strings have equal values.
                             returnIndex = _newList.IndexOf(currentNumber);
                             smallestNumberFound = thisNumberFound;
-                            // A number that beats the current smallest skips the letter checks.
-                            // One that does not beat it falls through to them.
-                            continue;
                         }
+                        // A number skips the letter checks, whether it beats the current
+                        // smallest or not.
+                        continue;
                     }
                     if (IsLower(currentNumber))
                     {
