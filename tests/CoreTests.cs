@@ -72,7 +72,7 @@ namespace BID.Tests
 
             FamilyInstance marker = InTransaction(() => new PolygonXYZManager().GetSpecialGridElement(commandData, space, new Reference(E(450))));
             Assert.True(Point(marker).IsAlmostEqualTo(new XYZ(-10, 10, 0)));
-            Assert.Equal(628208, marker.Symbol.Id.IntegerValue);
+            Assert.Equal(23, marker.Symbol.Id.IntegerValue);
         }
 
         [Fact]

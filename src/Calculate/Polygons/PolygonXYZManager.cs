@@ -116,9 +116,9 @@ namespace PelreLia.Revit.BID.LorroZo.Calculate.Polygons
             points = points.OrderBy(x => x.X).ThenBy(x => x.Y).ToList();
             if (points.Count > 0)
             {
-                // Element id 628208 is taken as it stands. Any other element there, or none, gives
-                // null.
-                Element element = (commandData.Application.ActiveUIDocument.Document.get_Element(new  ElementId(628208)));
+                // The marker type is the special grid's planning origin, found by its family name
+                // as the virtual grid finds it; with none loaded, nothing is placed.
+                Element element = PelreLia.Revit.BID.LorroZo.InsertElements.VirtualGrid.SpecialGrid.GetSpecialGridFamilySymbol(commandData.Application.ActiveUIDocument.Document, new List<string>() { "M_Planning_Origin", "I_Planning_Origin" });
                 if (element != null && element is FamilySymbol)
                 {
                     FamilySymbol fs = element as FamilySymbol;
